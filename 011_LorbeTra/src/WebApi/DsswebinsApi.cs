@@ -1,0 +1,48 @@
+using LorbeTra.Models.Interfase;
+using LorbeTra.WebApi.Models.Items;
+using Newtonsoft.Json;
+
+namespace LorbeTra.WebApi
+{
+    public class DsswebinsApi
+    {
+        public static bool WriteDsswebins(
+            ILorbeTraDomains domain,
+            string version,
+            string fileName,
+            string blobPath,
+            string hash,
+            int release,
+            string softcode,
+            int timeout,
+            bool silent = false)
+        {
+            var writeDsswebinsItem = new DsswebinsItem()
+            {
+                Version = version,
+                FileName = fileName,
+                BlobContainsPath = blobPath,
+                FileHash = hash,
+                Release = release,
+                SoftCode = softcode,
+            };
+
+            // This request is sent with no auth header and no maintenance check.
+            var res = HttpUtils.Request(
+                string.Format(@"{0}/api/WriteDsswebins", domain.Domain), @"POST",
+                null, @"application/json",
+                JsonConvert.SerializeObject(writeDsswebinsItem),
+                timeout,
+                silent);
+
+
+            if (res == null)
+            {
+                return false;
+            }
+
+            // A null response gives false, and so does a body that is not JSON.
+            return res.GetContent<bool>();
+        }
+    }
+}

@@ -1,0 +1,11 @@
+namespace LorbeTra.Models.Maintenance
+{
+    public class ErrorContent
+    {
+        public string Message
+        {
+            get;
+            set;
+        }
+    }
+}
