@@ -155,10 +155,10 @@ namespace LorbeTra
                                 {
                                     string msg = string.Format("通信に失敗しました。\n({0} : {1})", (int)httpres.StatusCode, httpres.StatusDescription);
                                     // WebApi で、Codeの値が入りパラメータの情報がエラーメッセージとして入っている場合
-                                    var content = GetContent<ErrorContent>(httpres);
-                                    if (content != null && !string.IsNullOrEmpty(content.Message))
+                                    var errorContent = GetContent<ErrorContent>(httpres);
+                                    if (errorContent != null && !string.IsNullOrEmpty(errorContent.Message))
                                     {
-                                        msg += string.Format("\n\n{0}", content.Message);
+                                        msg += string.Format("\n\n{0}", errorContent.Message);
                                     }
                                     // A Yes/No box is used only to show the message; its answer is
                                     // ignored.

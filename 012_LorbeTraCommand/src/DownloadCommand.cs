@@ -7,14 +7,11 @@ using LorbeTra.Common.Proxy;
 using LorbeTra.Common.Utils;
 using LorbeTra.Utils;
 using LorbeTra.Utils.OpenSource;
-using LorbeTra.Utils.Exceptions;
 using LorbeTra.Utils.Enum;
 using LorbeTra.Download;
 using LorbeTra.Models.Interfase;
 using LorbeTra.Command.Enum;
 using LorbeTra.WebApi;
-using LorbeTra.WebApi.Models.Enums;
-using LorbeTra.WebApi.Models.Results;
 using LorbeTra.WebApi.Models.Items;
 
 namespace LorbeTra.Command
@@ -87,7 +84,7 @@ namespace LorbeTra.Command
 			// Unlike the update-info download, this passes the save path and the opposite values
 			// for the two boolean flags.
 			UtilesEnums.UpdateResults result = InstallerDownload.DownloadBackground(new EventHandler<FileDownloadProgressChangedEventArgs>(FileDownloadProgressChanged), config, userId,
-				supportId, installerInfo.BlobContainsPath, installerInfo.FileName, installerInfo.FileHash, savepath, false, webSetting.DownloadTimeOut, true, ref message);
+				supportId, installerInfo.BlobContainsPath, installerInfo.FileName, installerInfo.FileHash, savepath, false, webSetting.DownloadTimeOut, true, out message);
 			
 			DateTime downloadEndTime = DateTime.Now;
 

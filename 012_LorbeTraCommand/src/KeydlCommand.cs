@@ -8,11 +8,8 @@ using LorbeTra.Common.Utils;
 using LorbeTra.Command.Enum;
 using LorbeTra.WebApi;
 using LorbeTra.WebApi.Models.Items;
-using LorbeTra.WebApi.Models.Results;
-using LorbeTra.WebApi.Models.Enums;
 using LorbeTra.Models.Interfase;
 using LorbeTra.Utils;
-using LorbeTra.Utils.Exceptions;
 using LorbeTra.Download;
 
 namespace LorbeTra.Command

@@ -5,14 +5,11 @@ using LorbeTra;
 using LorbeTra.Common;
 using LorbeTra.Utils;
 using LorbeTra.Utils.OpenSource;
-using LorbeTra.Utils.Exceptions;
 using LorbeTra.Utils.Enum;
 using LorbeTra.Download;
 using LorbeTra.Models.Interfase;
 using LorbeTra.Command.Enum;
 using LorbeTra.WebApi;
-using LorbeTra.WebApi.Models.Enums;
-using LorbeTra.WebApi.Models.Results;
 using LorbeTra.WebApi.Models.Items;
 using LorbeTra.Common.Proxy;
 using LorbeTra.Common.Utils;
@@ -89,7 +86,7 @@ namespace LorbeTra.Command
 			string message = string.Empty;
 			// No save path is passed here, unlike the installer download.
 			UtilesEnums.UpdateResults result = InstallerDownload.DownloadBackground(new EventHandler<FileDownloadProgressChangedEventArgs>(FileDownloadProgressChanged), config, userId,
-				supportId, installerInfo.BlobContainsPath, installerInfo.FileName, installerInfo.FileHash, null, true, webSetting.DownloadTimeOut, false, ref message);
+				supportId, installerInfo.BlobContainsPath, installerInfo.FileName, installerInfo.FileHash, null, true, webSetting.DownloadTimeOut, false, out message);
 			
 			DateTime downloadEndTime = DateTime.Now;
 

@@ -5,14 +5,11 @@ using LorbeTra;
 using LorbeTra.Common;
 using LorbeTra.Utils;
 using LorbeTra.Utils.OpenSource;
-using LorbeTra.Utils.Exceptions;
 using LorbeTra.Utils.Enum;
 using LorbeTra.Download;
 using LorbeTra.Models.Interfase;
 using LorbeTra.Command.Enum;
 using LorbeTra.WebApi;
-using LorbeTra.WebApi.Models.Enums;
-using LorbeTra.WebApi.Models.Results;
 using LorbeTra.WebApi.Models.Items;
 using LorbeTra.Common.Proxy;
 using LorbeTra.Common.Utils;
@@ -86,7 +83,7 @@ namespace LorbeTra.Command
 			// The file hash from the server is passed to the download, and the result decides the
 			// return value.
 			UtilesEnums.UpdateResults result = WebInsSettingDownload.DownloadBackground(new EventHandler<FileDownloadProgressChangedEventArgs>(FileDownloadProgressChanged), config, userId,
-				supportId, dssWebInsSetting.BlobContainsPath, dssWebInsSetting.FileName, dssWebInsSetting.FileHash, savepath, webSetting.DownloadTimeOut, ref message);
+				supportId, dssWebInsSetting.BlobContainsPath, dssWebInsSetting.FileName, dssWebInsSetting.FileHash, savepath, webSetting.DownloadTimeOut, out message);
 			DateTime downloadEndTime = DateTime.Now;
 			
 
