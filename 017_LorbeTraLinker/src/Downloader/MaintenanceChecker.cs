@@ -44,7 +44,7 @@ namespace LorbeTraLinker.Downloader
             try
             {
                 LorbeTra.Command.MaintenanceCommand command = new LorbeTra.Command.MaintenanceCommand();
-                return command.IsMaintenance(userId, supportId, IsDevmode, ref summary, ref reason, false);
+                return command.IsMaintenance(userId, supportId, IsDevmode, out summary, out reason, false);
             }
             catch (Exception ex)
             {

@@ -33,8 +33,8 @@ namespace LorbeTraLinker.Downloader
         {
             // The ID check below overwrites this.
             errormessage = null;
-            // An empty string means the IDs were missing. Callers also treat empty as success, so
-            // the two cases look alike.
+            // An empty string means the IDs were missing. Callers treat empty as failure, the same
+            // as a failed download.
             if (!IsUserSupportID(out errormessage)) { return string.Empty; }
 
             DownloadCallbackDelegate callback = null;

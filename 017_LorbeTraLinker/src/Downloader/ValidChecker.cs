@@ -207,7 +207,8 @@ namespace LorbeTraLinker.Downloader
             // The user and support IDs are not checked here. All validation is left to the
             // command.
             ValidCommand command = new ValidCommand();
-            return command.GetValidState( Userproxy, Host, Port, Username, Password, Checknetwork, IsDevmode, IsSilent, ref summary, ref reason );
+            // ValidCommand reads the native HttpProxyType codes, where manual is 2, so user (1) is passed on as 2.
+            return command.GetValidState( Userproxy == (int)UserproxyType.user ? 2 : Userproxy, Host, Port, Username, Password, Checknetwork, IsDevmode, IsSilent, out summary, out reason );
         }
 
 

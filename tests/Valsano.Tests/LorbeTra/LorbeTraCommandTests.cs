@@ -180,14 +180,7 @@ namespace Valsano.Tests.LorbeTra
         [Fact]
         public void UpdateInfoCommand_WritesMemberStateIntoXml()
         {
-            // UpdateInfo.XML の検索は汎用IDで行うので、スタンドインの利用者に加える（値はテスト用の一時フォルダにだけ置く）
-            string gu = null, gs = null;
-            AuthAndGetBuyApps.SwitchGeneralUSID(ref gu, ref gs);
-            var users = Newtonsoft.Json.Linq.JArray.Parse(File.ReadAllText(Path.Combine(fx.DataDir, "users.json")));
-            users.Add(new Newtonsoft.Json.Linq.JObject { ["UserId"] = gu, ["SupportId"] = gs, ["ExpirationDate"] = DateTime.Today.AddYears(1) });
-            File.WriteAllText(Path.Combine(fx.DataDir, "users.json"), users.ToString());
-            File.WriteAllText(Path.Combine(fx.DataDir, "blob", "updinfo", "UpdateInfo.XML"), TextUtility.GetEncText("<UpdateInfo><Soft code=\"0462\" /></UpdateInfo>"));
-
+            fx.PrepareUpdateInfo();
             var xml = System.Xml.Linq.XElement.Parse(new UpdateInfoCommand().DownloadFile(null, U, S, true, false));
             Assert.Equal("0462", (string)xml.Element("Soft").Attribute("code"));
             Assert.Equal("MEMBER", (string)xml.Element("MemberInfo").Attribute("State"));

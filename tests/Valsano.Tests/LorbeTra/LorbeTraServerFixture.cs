@@ -62,6 +62,24 @@ namespace Valsano.Tests.LorbeTra
             finally { Server.WriteClientConfig(ExeDir); }
         }
 
+        /// <summary>
+        /// UpdateInfo.XML（暗号化テキスト）を置き、その検索に使う汎用IDをスタンドインの利用者に加える（値は一時フォルダにだけ置く）
+        /// </summary>
+        public void PrepareUpdateInfo()
+        {
+            var file = Path.Combine(DataDir, "blob", "updinfo", "UpdateInfo.XML");
+            if (File.Exists(file))
+            {
+                return;
+            }
+            string gu = null, gs = null;
+            global::LorbeTra.Utils.AuthAndGetBuyApps.SwitchGeneralUSID(ref gu, ref gs);
+            var users = Newtonsoft.Json.Linq.JArray.Parse(File.ReadAllText(Path.Combine(DataDir, "users.json")));
+            users.Add(new Newtonsoft.Json.Linq.JObject { ["UserId"] = gu, ["SupportId"] = gs, ["ExpirationDate"] = DateTime.Today.AddYears(1) });
+            File.WriteAllText(Path.Combine(DataDir, "users.json"), users.ToString());
+            File.WriteAllText(file, global::Valsano.Install.Common.Utils.TextUtility.GetEncText("<UpdateInfo><Soft code=\"0462\" /></UpdateInfo>"));
+        }
+
         public void Dispose()
         {
             Server.Stop();

@@ -43,7 +43,7 @@ namespace LorbeTra.Command
                 // Update info returns a string rather than a bool, so success here is tested by
                 // comparing that string with empty.
                 var downloader = new LorbeTraLinker.Downloader.UpdateinfoDownloader(manager);
-                if (downloader.Execute(pfunc, out errormessage) == string.Empty) { return true; }
+                if (downloader.Execute(pfunc, out errormessage) != string.Empty) { return true; }
             }
             if (manager.HasSwitch(LorbeTraLinker.Downloader.InstallerDownloader.ARGS_PARAM_INSTALLER) ||
                 manager.HasSwitch(LorbeTraLinker.Downloader.InstallerDownloader.ARGS_PARAM_INSTALLER_S))
