@@ -10,8 +10,6 @@ using global::LorbeTra.Common;
 using global::LorbeTra.Common.Library;
 using global::LorbeTra.Common.Process;
 using global::LorbeTra.Common.Proxy;
-using global::LorbeTra.Utils;
-using Valsano.Install.Common.Utils;
 using Xunit;
 
 namespace Valsano.Tests.LorbeTra
