@@ -707,7 +707,7 @@ namespace Valsano.Utils.CKD
 				}
 			}
 
-			if (item.Group == ResourceGroup.Labor)
+			if (item.Group == ResourceGroup.Person)
 			{
 				return Valsano.Utils.KSDX.KSDXResourceType.労務;
 			}

@@ -1,4 +1,4 @@
-using Valsano.Win32.GDI32DLL;
+using static Valsano.Win32.GDI32DLL;
 
 namespace Valsano.Utils.Drawing
 {

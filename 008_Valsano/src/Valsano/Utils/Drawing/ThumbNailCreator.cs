@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
+using System.Runtime.InteropServices.ComTypes;
 using System.Drawing;
 using System.Windows.Forms;
 using Valsano.Win32;

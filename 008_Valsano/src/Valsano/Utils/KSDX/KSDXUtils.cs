@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Xml;
-using Ks.Data;
+using Valsano.Data;
 
 namespace Valsano.Utils.KSDX
 {

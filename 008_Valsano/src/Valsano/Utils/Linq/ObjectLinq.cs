@@ -41,6 +41,28 @@ namespace Valsano.Utils.Linq
             }
         }
 
+        /// <summary>文字列を指定した型の値に変換する（変換できない場合は null）
+        /// </summary>
+        /// <typeparam name="T"></typeparam>
+        /// <param name="value"></param>
+        /// <returns></returns>
+        [DebuggerStepThrough]
+        public static T? ConvetType<T>(this string value) where T : struct
+        {
+            if (string.IsNullOrEmpty(value))
+            {
+                return null;
+            }
+            try
+            {
+                return (T)System.ComponentModel.TypeDescriptor.GetConverter(typeof(T)).ConvertFromString(value);
+            }
+            catch (Exception)
+            {
+                return null;
+            }
+        }
+
         /// <summary>byte配列を数値に変換する
         /// </summary>
         /// <param name="bytes"></param>
