@@ -557,7 +557,7 @@ namespace Valsano.Utils.KPD
 
         #region ファイル保存
         /// <summary>
-        /// The file is written regardless of what this returns: the result is always false.
+        /// Returns true once the file is written; a write failure throws.
         /// </summary>
         public bool SaveToFile(string filename)
         {
@@ -584,7 +584,7 @@ namespace Valsano.Utils.KPD
                 kshrootnode.AppendChild(enkateisetsulist_node);
             }
             doc.Save(mFilename);
-            return false;
+            return true;
         }
 
         /// <summary>
