@@ -34,7 +34,7 @@ namespace Valsano.Tests.Utils
         [Fact]
         public void ExtRegistry_TypedValuesSubKeysAndXmlExportImport()
         {
-            string section = "Test" + Guid.NewGuid().ToString("N");
+            string section = "test" + Guid.NewGuid().ToString("N");
             var reg = new ExtRegistry(section);
             var copy = new ExtRegistry(section + "Copy");
             try
@@ -65,8 +65,12 @@ namespace Valsano.Tests.Utils
             }
             finally
             {
-                reg.DeleteChildAll();
-                copy.DeleteChildAll();
+                string app = ExtRegistry.KS_REGISTRY_KEY_ROOTSECTION + "\\" + Path.GetFileNameWithoutExtension(System.Windows.Forms.Application.ExecutablePath);
+                using (RegistryKey key = Registry.CurrentUser.OpenSubKey(app, true))
+                {
+                    key.DeleteSubKeyTree(section, false);
+                    key.DeleteSubKeyTree(section + "Copy", false);
+                }
             }
         }
 
