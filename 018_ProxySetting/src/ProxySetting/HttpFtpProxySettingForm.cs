@@ -187,8 +187,8 @@ namespace ProxySetting
                     false,
                     false,
                     true,
-                    ref error,
-                    ref errorMessage
+                    out error,
+                    out errorMessage
                     ) == 1;
             }
             catch
