@@ -76,7 +76,7 @@ namespace DnsSendInternal
                                     string ptype = GetItem(buufer);
                                     // A non-integer value skips just this line; continue moves on
                                     // to the next line.
-                                    if (StringUtility.StringToInt(ptype, ref iBuf) == false)
+                                    if (StringUtility.StringToInt(ptype, out iBuf) == false)
                                     {
                                         continue;
                                     }
@@ -89,7 +89,7 @@ namespace DnsSendInternal
                                     }
                                     throw new Exception("未知の型");
                                 case "FolderNumber":
-                                    if (StringUtility.StringToInt(GetItem(buufer), ref iBuf) == false)
+                                    if (StringUtility.StringToInt(GetItem(buufer), out iBuf) == false)
                                     {
                                         continue;
                                     }

@@ -60,7 +60,7 @@ namespace PctCut
             {
                 PathString pathS = new PathString();
                 pathS = (PathString)SystemEnvironmentUtility.GetAssemblyPathName(System.Reflection.Assembly.GetExecutingAssembly());
-                pathS.SetFileName("");
+                pathS.SetFileName("", true);
                 pathS.CutDir();
                 pathS.FolderString();
 

@@ -96,19 +96,19 @@ namespace Valsano.DekiSpart
 
             switch (state)
             {
-                case LormedorExcelAddInManager.AddInLoadState.DisabledItem:
+                case LormedorExcelAddInManager.AddInLoadState.CannotUseItem:
                     message = "「 " + _addInMenuName + " 」メニューが正常に読み込めませんでした。" + "\n" +
                               "ヘルプの手順に従い、復旧してください。" + "\n\n" +
                               "Excelを起動します。";
                     _excelAddInHelpID = _errorHelpIDOfDisabledItem;
                     break;
-                case LormedorExcelAddInManager.AddInLoadState.Security:
+                case LormedorExcelAddInManager.AddInLoadState.BlockSecuritySetting:
                     message = "「 " + _addInMenuName + " 」メニューが正常に読み込めませんでした。" + "\n"
                         + "ヘルプの手順に従いExcelの設定を変更した後に、Excelを再起動してください。" + "\n\n"
                         + "Excelを起動します。";
                     _excelAddInHelpID = _errorHelpIDOfSecurity;
                     break;
-                case LormedorExcelAddInManager.AddInLoadState.Loading:
+                case LormedorExcelAddInManager.AddInLoadState.LoadingError:
                     // ロード失敗の警告を非表示にしていない時だけ
                     if (addInState != AddInLoadMessageState.NoDisplay_LoadingError)
                     {

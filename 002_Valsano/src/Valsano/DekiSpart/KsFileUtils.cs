@@ -2,7 +2,7 @@ using System;
 using System.Runtime.InteropServices;
 using System.Security.Cryptography;
 using System.Text;
-using Valsano.DekiSpart.x86.x86Wrapper;
+using static Valsano.DekiSpart.x86.x86Wrapper;
 using Valsano.Utils;
 using Valsano.Win32;
 using System.Windows.Forms;

@@ -8,7 +8,11 @@ namespace Valsano.DekiSpart.DNS
         /// <summary>
         /// 土木出来形管理図に使われます
         /// </summary>
-        土木 = 0
+        土木 = 0,
+        /// <summary>
+        /// キーチェッカー（添付書類の種類 DocType を持つ）
+        /// </summary>
+        KeyChecker = 1
     }
 
     /// <summary>

@@ -1,8 +1,10 @@
 using Valsano.DekiSpart;
-using Valsano.DekiSpart.x86.x86Wrapper;
 
 namespace Valsano.DekiSpart.Drawing
 {
+    // 名前空間 PctView/PctLoad より先に x86Wrapper のプロパティを見つけるため、名前空間内に置く
+    using static Valsano.DekiSpart.x86.x86Wrapper;
+
     /// <summary>
     /// 図面選択ダイアログを呼び出す
     /// </summary>

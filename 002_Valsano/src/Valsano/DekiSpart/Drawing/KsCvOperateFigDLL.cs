@@ -44,7 +44,7 @@ namespace Valsano.DekiSpart.Drawing
                 // The search starts from a folder derived from the executing assembly's path, then
                 // looks in its KsCvCad subfolder.
                 pathS = (PathString)SystemEnvironmentUtility.GetAssemblyPathName(Assembly.GetExecutingAssembly());
-                pathS.SetFileName("");
+                pathS.SetFileName("", true);
                 pathS.CutDir();
                 pathS.FolderString();
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using Valsano.DekiSpart;
-using Valsano.DekiSpart.x86.x86Wrapper;
 using Valsano.Win32;
 using Valsano.Utils;
 using System.Drawing;
@@ -10,6 +9,9 @@ using System.Runtime.InteropServices;
 
 namespace Valsano.DekiSpart.Drawing
 {
+    // 名前空間 PctView/PctLoad より先に x86Wrapper のプロパティを見つけるため、名前空間内に置く
+    using static Valsano.DekiSpart.x86.x86Wrapper;
+
     /// <summary>
     /// 図面表示クラス
     /// </summary>

@@ -67,7 +67,7 @@ namespace Valsano.DekiSpart.KSSafetyReport
         /// <returns></returns>
         public static bool Execute(string arguments)
         {
-            return (SystemEnvironmentUtility.ExecuteApplication(KSSRExeName, arguments) != null);
+            return (SystemEnvironmentUtility.ExecuteApplication(KSSRExeName, arguments, false) != null);
         }
 
         /// <summary>

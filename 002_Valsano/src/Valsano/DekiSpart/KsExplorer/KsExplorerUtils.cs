@@ -1,6 +1,6 @@
 using System;
 using System.Text;
-using Valsano.DekiSpart.x86.x86Wrapper;
+using static Valsano.DekiSpart.x86.x86Wrapper;
 using Valsano.Utils.TreeIni;
 using System.IO;
 

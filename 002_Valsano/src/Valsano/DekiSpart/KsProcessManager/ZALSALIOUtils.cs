@@ -122,7 +122,7 @@ namespace Valsano.DekiSpart.KsProcessManager
         /// <returns></returns>
         public static bool Execute()
         {
-            return (SystemEnvironmentUtility.ExecuteApplication(ZALSALIOExeName) != null);
+            return (SystemEnvironmentUtility.ExecuteApplication(ZALSALIOExeName, false) != null);
         }
 
         /// <summary>

@@ -1,5 +1,5 @@
 using System.IO;
-using Valsano.DekiSpart.x86.x86Wrapper;
+using static Valsano.DekiSpart.x86.x86Wrapper;
 using Valsano.Utils;
 
 namespace Valsano.DekiSpart.Protect

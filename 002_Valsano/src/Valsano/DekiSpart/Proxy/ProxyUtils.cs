@@ -1,6 +1,6 @@
 using System;
 using System.Net;
-using Valsano.DekiSpart.x86.x86Wrapper;
+using static Valsano.DekiSpart.x86.x86Wrapper;
 
 namespace Valsano.DekiSpart.Proxy
 {

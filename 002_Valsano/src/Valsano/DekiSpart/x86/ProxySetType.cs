@@ -19,5 +19,9 @@ namespace Valsano.DekiSpart.x86 {
         NoSet = 0,
         System = 1,
         Manual = 2,
+        /// <summary>
+        /// システム(IE)の設定を使う。ネイティブの保存値 1 (System) と同じ
+        /// </summary>
+        FromIE = System,
     }
 }

@@ -121,7 +121,7 @@ namespace Valsano.DekiSpart.x86
                 return true;
             }
 
-            OfficeVersion.VER version = OfficeVersion.GetApplicationVersion(OfficeVersion.APP.EXCEL);
+            OfficeVersion.VER version = OfficeVersion.GetApplicationVersion(OfficeVersion.APP.APP_EXCEL);
             // Inside Excel itself, only the installed Excel version decides; useExcel is ignored.
             bool isExcel = (Process.GetCurrentProcess().ProcessName.ToUpper() == "EXCEL");
             if (isExcel)
