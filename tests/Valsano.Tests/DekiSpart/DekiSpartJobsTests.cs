@@ -1,0 +1,159 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Xml;
+using Microsoft.Win32;
+using Valsano.DekiSpart;
+using Valsano.DekiSpart.DEG;
+using Valsano.DekiSpart.DNS;
+using Valsano.DekiSpart.DNS.SendData;
+using Valsano.DekiSpart.KSDX;
+using Xunit;
+
+namespace Valsano.Tests.DekiSpart
+{
+    [Collection("DekiSpart")]
+    public class DekiSpartJobsTests
+    {
+        readonly DekiSpartFixture f;
+        public DekiSpartJobsTests(DekiSpartFixture fixture) { f = fixture; }
+
+        static string Unix(string p) { return p.Replace('\\', '/'); }
+
+        // 1. 企異人フォルダと共通 Bin をレジストリから
+        [Fact]
+        public void Job1_PathsComeFromRegistry()
+        {
+            KsEnvironment.SetLormedorPath("");
+            Assert.Equal(f.Root + "\\", KsEnvironment.GetLormedorPath());
+            Assert.Equal(Unix(f.InRoot("Common Files", "Bin")) + "/", Unix(KsEnvironment.GetCommonFilesBinPath()));
+        }
+
+        [Theory]
+        [InlineData(1234, "00001234")]
+        [InlineData(0, "")]
+        public void Job1_UserIdIsZeroPaddedAndZeroMeansNone(int id, string expected)
+        {
+            using (var k = Registry.CurrentUser.CreateSubKey(@"SoftWare\LormeDorKeep"))
+            {
+                object old = k.GetValue("UserID");
+                k.SetValue("UserID", id);
+                try
+                {
+                    using (var m = Registry.LocalMachine.OpenSubKey(@"SoftWare\LormeDorKeep"))
+                        if (id == 0 && m != null && m.GetValue("UserID") != null) return;   // 機械側の値があれば 0 の分岐は見られない
+                    Assert.Equal(expected, KsEnvironment.ReadUserIDFromRegistory());
+                }
+                finally
+                {
+                    if (old == null) k.DeleteValue("UserID", false); else k.SetValue("UserID", old);
+                }
+            }
+        }
+
+        // 2. 日付書式（和暦の変換はパイプ経由でここでは動かない。0 始まりの数字の空白化は動く）
+        [Fact]
+        public void Job2_LeadingZeroBecomesSpace()
+        {
+            Assert.Equal("10月 5日", KsDateTimeFormatter.GetStr(new DateTime(2019, 10, 5), "MM月dd日"));
+        }
+
+        static void WriteBinderInfo(string dir, string text)
+        {
+            Directory.CreateDirectory(dir);
+            File.WriteAllText(Path.Combine(dir, "BinderInfo.dat"), text, Encoding.Default);
+        }
+
+        // 3. 納品フォルダモデル：読み込み、並び順、書類の追加、写真 ID、削除
+        [Fact]
+        public void Job3_DnsSendDataLoadAddAndRemove()
+        {
+            string root = f.InRoot("dns1");
+            WriteBinderInfo(root, "BinderName=工事\r\nIconType=0\r\n");
+            WriteBinderInfo(Path.Combine(root, "B2"), "BinderName=写真\r\nFolderNumber=2\r\nCanRegist=FALSE\r\n");
+            WriteBinderInfo(Path.Combine(root, "B1"), "BinderName=図面\r\nFolderNumber=1\r\n");
+            Directory.CreateDirectory(Path.Combine(root, "NoBinder"));
+            File.WriteAllText(Path.Combine(root, "B1", "plan.pdf"), "x");
+            string src = f.InRoot("plan.pdf");
+            File.WriteAllText(src, "y");
+
+            var data = new DNSSendData(DNSOptionType.土木);
+            data.Load(root);
+            Assert.Equal("工事", data.RootFolder.FolderName);
+            Assert.Equal(DNSSENDFolderIconType.工事フォルダ, data.RootFolder.IconType);
+            var binders = data.RootFolder.Cast<DNSSendFolder>().ToArray();
+            Assert.Equal(new[] { "図面", "写真" }, binders.Select(b => b.FolderName).ToArray());
+            var b1 = (DNSSendBinder)binders[0];
+            Assert.False(binders[1].CanHasDocument);
+            Assert.Equal("plan", Assert.Single(b1.Documents).DocumentName);
+
+            var added = b1.AddNewDocument(src);
+            Assert.Equal(2, b1.Documents.Length);
+            Assert.True(File.Exists(added.FileName));
+            Assert.NotEqual(Unix(b1.Documents[0].FileName), Unix(added.FileName));
+
+            added.AddPctID(new[] { "P1", "P2", "P1" });
+            var doc = new XmlDocument();
+            doc.Load(added.FileName + ".docinfo");
+            Assert.Equal(2, doc.GetElementsByTagName("Link").Count);
+
+            data.Load(root);   // 読み直しても木は重ならない
+            Assert.Equal(2, data.RootFolder.Count());
+            added = ((DNSSendBinder)data.RootFolder.Child).Documents.Single(d => d.FileName.EndsWith(").pdf"));
+            added.Remove();
+            Assert.False(File.Exists(added.FileName));
+            Assert.False(File.Exists(added.FileName + ".docinfo"));
+            Assert.Single(((DNSSendBinder)data.RootFolder.Child).Documents);
+        }
+
+        // DocType 行はキーチェッカーの時だけ読める。他の出力型では読み込みを止める
+        [Theory]
+        [InlineData(DNSOptionType.KeyChecker, true)]
+        [InlineData(DNSOptionType.土木, false)]
+        public void Job3_DocTypeOnlyForKeyChecker(DNSOptionType type, bool ok)
+        {
+            string root = f.InRoot("dns-" + type);
+            WriteBinderInfo(root, "BinderName=R\r\n");
+            WriteBinderInfo(Path.Combine(root, "B"), "BinderName=B\r\nDocType=2\r\n");
+            var data = new DNSSendData(type);
+            if (!ok)
+            {
+                Assert.Equal("未知の型", Assert.Throws<Exception>(() => data.Load(root)).Message);
+                return;
+            }
+            data.Load(root);
+            Assert.Equal((DNSDocumentType)2, ((DNSSendFolder)data.RootFolder.Child).DocType);
+        }
+
+        // 4. DEG：DegUtils.dll の有無（ネイティブ DLL を使う部分はここでは動かない）
+        [Fact]
+        public void Job4_DegUtilsInstalledWhenDllInCommonBin()
+        {
+            string dll = f.InRoot("Common Files", "Bin", "DegUtils.dll");
+            Assert.False(DegUtils.IsInstalled());
+            File.WriteAllText(dll, "");
+            try { Assert.True(DegUtils.IsInstalled()); }
+            finally { File.Delete(dll); }
+        }
+
+        // 5. KSDX データを工事フォルダの KSDX へ、Settings.XML に最後のファイル名。前のデータは消す
+        [Fact]
+        public void Job5_KsdxCopyReplacesPreviousData()
+        {
+            KojiData.Initialize();
+            string a = f.InRoot("a.ksdx"), b = f.InRoot("b.ksdx");
+            File.WriteAllText(a, "A");
+            File.WriteAllText(b, "B");
+            string folder = Path.Combine(f.DataDir, "koji", "KSDX");
+
+            Assert.Equal("", KSDXUtils.GetKSDXFileName());
+            KSDXUtils.CopyToDataFolder(a);
+            Assert.Equal(Unix(Path.Combine(folder, "a.ksdx")), Unix(KSDXUtils.GetKSDXFileName()));
+            KSDXUtils.CopyToDataFolder(b);
+            Assert.False(File.Exists(Path.Combine(folder, "a.ksdx")));
+            Assert.Equal("B", File.ReadAllText(Unix(KSDXUtils.GetKSDXFileName())));
+            Directory.Delete(Path.Combine(f.DataDir, "koji"), true);
+        }
+    }
+}
