@@ -128,12 +128,12 @@ namespace Valsano.DekiSpart.Drawing.DrawElement
                     }
                 }
                 // The millimetre rectangle plus the transform offset is converted to device
-                // pixels: left and top go through fnup, right and bottom through fnCut2, and all
+                // pixels: left and top are rounded up, right and bottom truncated, and all
                 // four are then rounded.
-                int left = MathEx.RoundOff( MathEx.fnup((double)GraphicUtility.MillimeterToPixelF(rect.Left + g.Transform.OffsetX, g)));
-                int top =  MathEx.RoundOff(MathEx.fnup((double)GraphicUtility.MillimeterToPixelF(rect.Top + g.Transform.OffsetY, g)));
-                int right = MathEx.RoundOff(MathEx.fnCut2((double)GraphicUtility.MillimeterToPixelF(rect.Right + g.Transform.OffsetX, g)));
-                int bottom = MathEx.RoundOff(MathEx.fnCut2((double)GraphicUtility.MillimeterToPixelF(rect.Bottom + g.Transform.OffsetY, g)));
+                int left = MathEx.RoundOff( MathEx.RoundUpDecimals((double)GraphicUtility.MillimeterToPixelF(rect.Left + g.Transform.OffsetX, g), 0));
+                int top =  MathEx.RoundOff(MathEx.RoundUpDecimals((double)GraphicUtility.MillimeterToPixelF(rect.Top + g.Transform.OffsetY, g), 0));
+                int right = MathEx.RoundOff(MathEx.TruncateDecimalsApprox((double)GraphicUtility.MillimeterToPixelF(rect.Right + g.Transform.OffsetX, g), 0));
+                int bottom = MathEx.RoundOff(MathEx.TruncateDecimalsApprox((double)GraphicUtility.MillimeterToPixelF(rect.Bottom + g.Transform.OffsetY, g), 0));
                 // The HDC must be released before the Graphics object is used again.
                 IntPtr hd = g.GetHdc();
                 pctFigViewer.Draw(hd, DrawStyle.Color, true, left , top, right, bottom);
