@@ -58,9 +58,9 @@ namespace Valsano.Utils.Office.Excel
         {
             // A 64-bit Excel reads add-in keys from the 64-bit registry view, so a 32-bit process
             // must open that view explicitly.
-            OfficeVersion.VER ver = OfficeVersion.GetApplicationVersion(OfficeVersion.APP.EXCEL);
+            OfficeVersion.VER ver = OfficeVersion.GetApplicationVersion(OfficeVersion.APP.APP_EXCEL);
             if (OfficeVersion.Is64BitApplication(ver) == true) {
-                RegistryKeyEx key = RegistryEx.CurrentUser.OpenSubKey(EXCEL_ADDINS + @"\" + programId, true, RegistryKeyEx.Mode.REG_64);
+                RegistryKeyEx key = RegistryEx.CurrentUser.OpenSubKey(EXCEL_ADDINS + @"\" + programId, true, RegistryKeyEx.Mode.X64);
                 if (key != null) {
                     // A missing value yields -1, which casts to a negative LoadBehaviors and is
                     // reported as false.
@@ -93,11 +93,11 @@ namespace Valsano.Utils.Office.Excel
         /// </summary>
         public static void SetLoadBehavior(string programId, LoadBehaviors vlaue)
         {
-            OfficeVersion.VER ver = OfficeVersion.GetApplicationVersion(OfficeVersion.APP.EXCEL);
+            OfficeVersion.VER ver = OfficeVersion.GetApplicationVersion(OfficeVersion.APP.APP_EXCEL);
             if (OfficeVersion.Is64BitApplication(ver) == true) {
                 // Opens without creating, so on 64-bit Excel nothing is written when the key does
                 // not exist yet.
-                RegistryKeyEx key = RegistryEx.CurrentUser.OpenSubKey(EXCEL_ADDINS + @"\" + programId, true, RegistryKeyEx.Mode.REG_64);
+                RegistryKeyEx key = RegistryEx.CurrentUser.OpenSubKey(EXCEL_ADDINS + @"\" + programId, true, RegistryKeyEx.Mode.X64);
                 if (key != null) {
                     key.SetValue(REG_KEY_LOAD_BEHAVIOR, (int)vlaue);
                 }
@@ -116,11 +116,11 @@ namespace Valsano.Utils.Office.Excel
         /// <param name="clsId"></param>
         public static void CreateRegistryEntry(string progId, string clsId)
         {
-            OfficeVersion.VER ver = OfficeVersion.GetApplicationVersion(OfficeVersion.APP.EXCEL);
+            OfficeVersion.VER ver = OfficeVersion.GetApplicationVersion(OfficeVersion.APP.APP_EXCEL);
 
             //Office2010以降か
             if (OfficeVersion.IsOver2010(ver) == true) {
-                RegistryKeyEx.Mode mode = (OfficeVersion.Is64BitApplication(ver) == true ? RegistryKeyEx.Mode.REG_64 : RegistryKeyEx.Mode.REG_32);
+                RegistryKeyEx.Mode mode = (OfficeVersion.Is64BitApplication(ver) == true ? RegistryKeyEx.Mode.X64 : RegistryKeyEx.Mode.X86);
                 RegistryKeyEx keyTemp = RegistryEx.LocalMachine.OpenSubKey(EXCEL_ADDINS_TEMP + @"\" + progId, mode);
                 RegistryKeyEx keyTempInc = RegistryEx.LocalMachine.OpenSubKey(VSTO_INCLUSION_TEMP, mode);
                 // The user keys are created before the template check, so a missing template still
@@ -173,8 +173,8 @@ namespace Valsano.Utils.Office.Excel
             foreach (string subName in subKeys) {
                 // Subkeys are always opened in the 64-bit view, whatever view the parent keys were
                 // opened with.
-                RegistryKeyEx sSubKey = skey.OpenSubKey(subName, RegistryKeyEx.Mode.REG_64);
-                RegistryKeyEx dSubKey = dkey.CreateSubKey(subName, RegistryKeyEx.Mode.REG_64);
+                RegistryKeyEx sSubKey = skey.OpenSubKey(subName, RegistryKeyEx.Mode.X64);
+                RegistryKeyEx dSubKey = dkey.CreateSubKey(subName, RegistryKeyEx.Mode.X64);
                 AddKeys(sSubKey, dSubKey);
             }
         }
@@ -188,7 +188,7 @@ namespace Valsano.Utils.Office.Excel
             // unknown or the key is absent.
             bool res = true;
 
-            OfficeVersion.VER ver = OfficeVersion.GetApplicationVersion(OfficeVersion.APP.EXCEL);
+            OfficeVersion.VER ver = OfficeVersion.GetApplicationVersion(OfficeVersion.APP.APP_EXCEL);
 
             //Office2007以降
             string key = GetOffice2007_RegRootPath(ver);
@@ -229,7 +229,7 @@ namespace Valsano.Utils.Office.Excel
         {
             bool res = false;
 
-            OfficeVersion.VER ver = OfficeVersion.GetApplicationVersion(OfficeVersion.APP.EXCEL);
+            OfficeVersion.VER ver = OfficeVersion.GetApplicationVersion(OfficeVersion.APP.APP_EXCEL);
 
             //Office2010以降
             if (OfficeVersion.IsOver2010(ver) == true) {
@@ -257,34 +257,32 @@ namespace Valsano.Utils.Office.Excel
         {
             string res = "";
 
-            // The enum names do not match the Office version numbers; the mapping here is the one
-            // the registry paths rely on.
             switch (ver) {
-                case OfficeVersion.VER.Excel2003:
+                case OfficeVersion.VER.VER_XP:
                     res = @"\10.0";
                     break;
-                case OfficeVersion.VER.Excel2005:
+                case OfficeVersion.VER.VER_2003:
                     res = @"\11.0";
                     break;
-                case OfficeVersion.VER.Excel2006:
+                case OfficeVersion.VER.VER_2007:
                     res = @"\12.0";
                     break;
-                case OfficeVersion.VER.Excel2007:
-                case OfficeVersion.VER.Excel2008:
+                case OfficeVersion.VER.VER_2010_x86:
+                case OfficeVersion.VER.VER_2010_x64:
                     res = @"\14.0";
                     break;
-                case OfficeVersion.VER.Excel2010:
-                case OfficeVersion.VER.Excel2011:
+                case OfficeVersion.VER.VER_2013_x86:
+                case OfficeVersion.VER.VER_2013_x64:
                     res = @"\15.0";
                     break;
-                case OfficeVersion.VER.Excel2013:
-                case OfficeVersion.VER.Excel2016:
+                case OfficeVersion.VER.VER_2016_x86:
+                case OfficeVersion.VER.VER_2016_x64:
                     res = @"\16.0";
                     break;
                 default:
                     return "";
             }
-            // Example: Excel2013 gives Software\Microsoft\Office\16.0\Excel\ with a trailing
+            // Example: VER_2016_x86 gives Software\Microsoft\Office\16.0\Excel\ with a trailing
             // backslash.
             return MS + res + @"\Excel\";
         }

@@ -107,7 +107,7 @@ namespace Valsano.Utils.Office.Excel
             else if (ExcelUseXLSXFileState.CanUseByConverter != useXLSXState)
             {
                 // XLS形式に対して、XLSX形式を入れ込む場合はエラーとする
-                if (ExcelUseXLSXFileState.CanUse == useXLSXState && firstBook.IsXLSFileFormat() && !book.IsXLSFileFormat())
+                if (ExcelUseXLSXFileState.CanUseAll == useXLSXState && firstBook.IsXLSFileFormat() && !book.IsXLSFileFormat())
                 {
                     return false;
                 }

@@ -15,9 +15,6 @@ using Microsoft.Win32;
 
 using Valsano.Utils.Office.Excel.Interface;
 using Valsano.Drawing;
-using Valsano.Drawing.Graphic;
-using Valsano.Drawing.Paper;
-using Valsano.Drawing.Printer;
 using Valsano.Win32;
 using Valsano.Utils.Office;
 
@@ -866,8 +863,8 @@ namespace Valsano.Utils.Office.Excel
         #region Workbookを結合する
         public static bool IsExcel2010Installed()
         {
-            OfficeVersion.VER ver = OfficeVersion.GetApplicationVersion(OfficeVersion.APP.EXCEL);
-            return ver == OfficeVersion.VER.Excel2010 || ver == OfficeVersion.VER.Excel2013;
+            OfficeVersion.VER ver = OfficeVersion.GetApplicationVersion(OfficeVersion.APP.APP_EXCEL);
+            return ver == OfficeVersion.VER.VER_2013_x86 || ver == OfficeVersion.VER.VER_2016_x86;
         }
         /// <summary>
         /// Excel2010のみに発生する問題によりExceptionが発生するかどうかを確認する。(http://support.microsoft.com/kb/2278013/ja)
@@ -945,10 +942,10 @@ namespace Valsano.Utils.Office.Excel
             bool isXLSXBackFormat = targetBook.IsXLSXFileFormat();
 
             #region Excel2010かつXLSXの場合は、ブック結合時の描画を行わない。（Excel2010の不具合対策）
-            OfficeVersion.VER tmpVer = OfficeVersion.GetApplicationVersion(OfficeVersion.APP.EXCEL);
+            OfficeVersion.VER tmpVer = OfficeVersion.GetApplicationVersion(OfficeVersion.APP.APP_EXCEL);
             // Screen updating is switched off unless the book is XLSX on Excel 2010, 2013 or 2016.
             // Those versions keep drawing during the merge.
-            if (!isXLSXBackFormat || (tmpVer != OfficeVersion.VER.Excel2010 && tmpVer != OfficeVersion.VER.Excel2013 && tmpVer != OfficeVersion.VER.Excel2016))
+            if (!isXLSXBackFormat || (tmpVer != OfficeVersion.VER.VER_2013_x86 && tmpVer != OfficeVersion.VER.VER_2016_x86 && tmpVer != OfficeVersion.VER.VER_2016_x64))
             {
                 targetApplication.ScreenUpdating = false;
             }
@@ -985,7 +982,7 @@ namespace Valsano.Utils.Office.Excel
                         if (isTarNoBook)
                         {
                             #region 新しいBookを作る。
-                            if (isXLSXBackFormat && targetApplication.UseXLSXFileState == ExcelUseXLSXState.OPERATE_XLSX)
+                            if (isXLSXBackFormat && targetApplication.UseXLSXFileState == ExcelUseXLSXFileState.CanUseAll)
                                 targetBook = workNewBooks.AddXLSXBook();
                             else
                                 targetBook = workNewBooks.AddXLSBook();
@@ -1005,7 +1002,7 @@ namespace Valsano.Utils.Office.Excel
                         // <Excel2010対策＞
                         // ファイルから読み込んだ時のシート状態のままにすると、クラッシュする可能性があるため、
                         // 一度一連のシートをActiveにしてから情報をコピーするようにする。(Excel2010のみ)
-                        if (isXLSXBackFormat && (tmpVer == OfficeVersion.VER.Excel2010 || tmpVer == OfficeVersion.VER.Excel2013 || tmpVer == OfficeVersion.VER.Excel2016))
+                        if (isXLSXBackFormat && (tmpVer == OfficeVersion.VER.VER_2013_x86 || tmpVer == OfficeVersion.VER.VER_2016_x86 || tmpVer == OfficeVersion.VER.VER_2016_x64))
                         {
                             foreach (IExcelSheet s in workCombineBook.Sheets)
                             {
@@ -1108,7 +1105,7 @@ namespace Valsano.Utils.Office.Excel
             {
                 // 新しいBookを作る
                 IExcelBook targetBook = null;
-                if (isXLSXTarget == true && excelApp.UseXLSXFileState == ExcelUseXLSXState.OPERATE_XLSX)
+                if (isXLSXTarget == true && excelApp.UseXLSXFileState == ExcelUseXLSXFileState.CanUseAll)
                 {
                     targetBook = excelApp.Books.AddXLSXBook();
                 }
@@ -1152,7 +1149,7 @@ namespace Valsano.Utils.Office.Excel
                             workBook = excelApp.Books.OpenWithPassword(sourceFiles[i], true, false, readPassword, writePassword);
 
                         List<string> conflictNames;
-                        if (ExcelConditionCheck.CheckBeforeCombineExcelSheets(targetBook, workBook, out conflictNames))
+                        if (ExcelConditionCheck.CheckInputExternalBook(targetBook, workBook, out conflictNames))
                         {
                             AddSheets(targetBook, workBook.Sheets, conflictNames);
                             errorFiles.Remove(sourceFiles[i]);
@@ -1286,7 +1283,7 @@ namespace Valsano.Utils.Office.Excel
 
             if (visibles != null && visibles.Count > 0)
             {
-                OfficeVersion.VER ver = OfficeVersion.GetApplicationVersion(OfficeVersion.APP.EXCEL);
+                OfficeVersion.VER ver = OfficeVersion.GetApplicationVersion(OfficeVersion.APP.APP_EXCEL);
                 //Excel2013はコンバート時とかに操作が出来なくなるため、明示的に設定する。
                 if (OfficeVersion.IsOver2013(ver))
                 {
@@ -1862,21 +1859,21 @@ namespace Valsano.Utils.Office.Excel
         /// <returns></returns>
         public static bool CheckEnableExcelVersion()
         {
-            return OfficeVersion.GetApplicationVersion(OfficeVersion.APP.EXCEL) > OfficeVersion.VER.Excel2003;
+            return OfficeVersion.GetApplicationVersion(OfficeVersion.APP.APP_EXCEL) > OfficeVersion.VER.VER_XP;
         }
         #endregion
 
         #region Excelが起動時にフルスクリーンで起動するかどうかを判定する
         static private void SetMaximizedIfUseAvailableArea(IExcelApplication app)
         {
-            OfficeVersion.VER tmpVer = OfficeVersion.GetApplicationVersion(OfficeVersion.APP.EXCEL);
+            OfficeVersion.VER tmpVer = OfficeVersion.GetApplicationVersion(OfficeVersion.APP.APP_EXCEL);
 
             if (!OfficeVersion.IsOver2013(tmpVer))
             {
                 return;
             }
 
-            string REGKEY_OPTIONSDIR = ExcelAddInManager.GetExcelRegistryKey(tmpVer) + ExcelAddInManager.OPTIONS;
+            string REGKEY_OPTIONSDIR = ExcelAddInManager.GetOffice2007_RegRootPath(tmpVer) + ExcelAddInManager.OPTIONS;
             string excelKey = ExcelAddInManager.OPTIONS_MAXIMIZED;
 
             // 値が無い場合、または「3 使用可能な領域を使用する」状態になっている場合は、Excelのウインドウサイズを最大化に変更する。
@@ -1917,11 +1914,11 @@ namespace Valsano.Utils.Office.Excel
                 case StringAlignmentEx.Far:
                     excelRange.HorizontalAlignment = EXCEL_HORIZONTAL_ALIGNMENT.EHA_RIGHT;
                     break;
-                case StringAlignmentEx.DistributedIndent:
+                case StringAlignmentEx.JustifyAndSpaceEqually:
                     excelRange.HorizontalAlignment = EXCEL_HORIZONTAL_ALIGNMENT.EHA_DISTRIBUTED;
                     excelRange.AddIndent = true;
                     break;
-                case StringAlignmentEx.Distributed:
+                case StringAlignmentEx.Justify:
                     excelRange.HorizontalAlignment = EXCEL_HORIZONTAL_ALIGNMENT.EHA_DISTRIBUTED;
                     excelRange.AddIndent = false;
                     break;

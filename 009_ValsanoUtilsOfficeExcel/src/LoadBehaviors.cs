@@ -18,6 +18,10 @@ namespace Valsano.Utils.Office.Excel
         /// </summary>
         Bootload = 2,
         /// <summary>
+        /// 起動時に読み込む (Connected | Bootload)
+        /// </summary>
+        Always = 3,
+        /// <summary>
         /// 要求負荷
         /// </summary>
         DemandLoad = 8,

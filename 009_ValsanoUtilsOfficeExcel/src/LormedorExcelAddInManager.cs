@@ -88,22 +88,22 @@ namespace Valsano.Utils.Office.Excel
         private static string GetConnectProgId()
         {
             //Officeバージョン取得
-            OfficeVersion.VER ver = OfficeVersion.GetApplicationVersion(OfficeVersion.APP.EXCEL);
+            OfficeVersion.VER ver = OfficeVersion.GetApplicationVersion(OfficeVersion.APP.APP_EXCEL);
             // Unknown versions throw, so Boot and Disconnect fail when no supported Excel is
             // found.
             switch (ver) {
-                case OfficeVersion.VER.Excel2000:
-                case OfficeVersion.VER.Excel2003:
-                case OfficeVersion.VER.Excel2005:
+                case OfficeVersion.VER.VER_2000:
+                case OfficeVersion.VER.VER_XP:
+                case OfficeVersion.VER.VER_2003:
                     return KENTEMADON_PROGID_2003;
 
-                case OfficeVersion.VER.Excel2006:
-                case OfficeVersion.VER.Excel2007:
-                case OfficeVersion.VER.Excel2008:
-                case OfficeVersion.VER.Excel2010:
-                case OfficeVersion.VER.Excel2011:
-                case OfficeVersion.VER.Excel2013:
-                case OfficeVersion.VER.Excel2016:
+                case OfficeVersion.VER.VER_2007:
+                case OfficeVersion.VER.VER_2010_x86:
+                case OfficeVersion.VER.VER_2010_x64:
+                case OfficeVersion.VER.VER_2013_x86:
+                case OfficeVersion.VER.VER_2013_x64:
+                case OfficeVersion.VER.VER_2016_x86:
+                case OfficeVersion.VER.VER_2016_x64:
                     return KENTEMADON_PROGID_2007;
                 default:
                     throw new FileNotFoundException("対応しているExcelのバージョンが見つかりません。");
@@ -264,19 +264,19 @@ namespace Valsano.Utils.Office.Excel
                 if (retstate != AddInLoadState.Loaded) {
                     //あらためてノンブロックかをチェック
                     string appName = "";
-                    OfficeVersion.VER ver = OfficeVersion.GetApplicationVersion(OfficeVersion.APP.EXCEL);
+                    OfficeVersion.VER ver = OfficeVersion.GetApplicationVersion(OfficeVersion.APP.APP_EXCEL);
                     switch (ver) {
-                        case OfficeVersion.VER.Excel2003:
-                        case OfficeVersion.VER.Excel2005:
+                        case OfficeVersion.VER.VER_XP:
+                        case OfficeVersion.VER.VER_2003:
                             appName = "Lormedor　Excel2003　アドイン";
                             break;
-                        case OfficeVersion.VER.Excel2006:
-                        case OfficeVersion.VER.Excel2007:
-                        case OfficeVersion.VER.Excel2008:
-                        case OfficeVersion.VER.Excel2010:
-                        case OfficeVersion.VER.Excel2011:
-                        case OfficeVersion.VER.Excel2013:
-                        case OfficeVersion.VER.Excel2016:
+                        case OfficeVersion.VER.VER_2007:
+                        case OfficeVersion.VER.VER_2010_x86:
+                        case OfficeVersion.VER.VER_2010_x64:
+                        case OfficeVersion.VER.VER_2013_x86:
+                        case OfficeVersion.VER.VER_2013_x64:
+                        case OfficeVersion.VER.VER_2016_x86:
+                        case OfficeVersion.VER.VER_2016_x64:
                             appName = "LormedorExcelAddIn2007";
                             break;
                     }
@@ -392,21 +392,21 @@ namespace Valsano.Utils.Office.Excel
             string clsId = "";
             string progId = "";
             #region アドイン情報設定
-            OfficeVersion.VER ver = OfficeVersion.GetApplicationVersion(OfficeVersion.APP.EXCEL);
+            OfficeVersion.VER ver = OfficeVersion.GetApplicationVersion(OfficeVersion.APP.APP_EXCEL);
             switch (ver) {
-                case OfficeVersion.VER.Excel2000:
-                case OfficeVersion.VER.Excel2003:
-                case OfficeVersion.VER.Excel2005:
+                case OfficeVersion.VER.VER_2000:
+                case OfficeVersion.VER.VER_XP:
+                case OfficeVersion.VER.VER_2003:
                     clsId = KENTEMADON_CLSID_2003;
                     progId = KENTEMADON_PROGID_2003;
                     break;
-                case OfficeVersion.VER.Excel2006:
-                case OfficeVersion.VER.Excel2007:
-                case OfficeVersion.VER.Excel2008:
-                case OfficeVersion.VER.Excel2010:
-                case OfficeVersion.VER.Excel2011:
-                case OfficeVersion.VER.Excel2013:
-                case OfficeVersion.VER.Excel2016:
+                case OfficeVersion.VER.VER_2007:
+                case OfficeVersion.VER.VER_2010_x86:
+                case OfficeVersion.VER.VER_2010_x64:
+                case OfficeVersion.VER.VER_2013_x86:
+                case OfficeVersion.VER.VER_2013_x64:
+                case OfficeVersion.VER.VER_2016_x86:
+                case OfficeVersion.VER.VER_2016_x64:
                     progId = KENTEMADON_PROGID_2007;
                     break;
                 default:
