@@ -34,8 +34,14 @@ namespace Valsano.Tests.DekiSpart
                 k.SetValue("DataDir", DataDir);
                 k.SetValue("DataFile", "koji.kj");   // 工事ファイルは作らない（未選択のまま工事フォルダだけ決まる）
             }
-            KsEnvironment.SetLormedorPath("");
+            // GetLormedorPath は DssWin.exe の有無を kernel32 の FindFirstFile で見るため Mono では動かない。
+            // 見つけたフォルダをキャッシュする内部の口で企異人フォルダを与える
+            KsEnvironment.SetLormedorPath(Root + "\\");
             KojiData.Initialize();
+            // BinderInfoLoader の作業フォルダ（アセンブリの場所 + Work）。Mono では file:/// を外したパスが
+            // 相対になり、IOMAP は相対パスの \ を変換しないため、コピー先が解決する場所に実フォルダを置く
+            Directory.CreateDirectory(Path.Combine(Path.GetDirectoryName(Path.GetFullPath(
+                Valsano.Utils.SystemEnvironmentUtility.GetAssemblyPathName(typeof(KsEnvironment).Assembly))), "Work"));
         }
 
         /// <summary>企異人フォルダ下のパス（実際の区切り文字）</summary>

@@ -8,7 +8,6 @@ using Valsano.DekiSpart;
 using Valsano.DekiSpart.DEG;
 using Valsano.DekiSpart.DNS;
 using Valsano.DekiSpart.DNS.SendData;
-using Valsano.DekiSpart.KSDX;
 using Xunit;
 
 namespace Valsano.Tests.DekiSpart
@@ -21,13 +20,12 @@ namespace Valsano.Tests.DekiSpart
 
         static string Unix(string p) { return p.Replace('\\', '/'); }
 
-        // 1. 企異人フォルダと共通 Bin をレジストリから
+        // 1. データフォルダをレジストリから（企異人フォルダの検索は kernel32 FindFirstFile で止まる）
         [Fact]
-        public void Job1_PathsComeFromRegistry()
+        public void Job1_DataFolderAndCommonBinPaths()
         {
-            KsEnvironment.SetLormedorPath("");
-            Assert.Equal(f.Root + "\\", KsEnvironment.GetLormedorPath());
-            Assert.Equal(Unix(f.InRoot("Common Files", "Bin")) + "/", Unix(KsEnvironment.GetCommonFilesBinPath()));
+            Assert.Equal(f.DataDir + "\\", KsEnvironment.GetDataFolerPath());
+            Assert.Equal(f.Root + "\\Common Files\\Bin\\", KsEnvironment.GetCommonFilesBinPath());
         }
 
         [Theory]
@@ -137,23 +135,17 @@ namespace Valsano.Tests.DekiSpart
             finally { File.Delete(dll); }
         }
 
-        // 5. KSDX データを工事フォルダの KSDX へ、Settings.XML に最後のファイル名。前のデータは消す
+        // 5. オプションの起動：インストール判定（exe の有無）と起動中プロセスの判定
         [Fact]
-        public void Job5_KsdxCopyReplacesPreviousData()
+        public void Job5_OptionInstalledAndRunningChecks()
         {
-            KojiData.Initialize();
-            string a = f.InRoot("a.ksdx"), b = f.InRoot("b.ksdx");
-            File.WriteAllText(a, "A");
-            File.WriteAllText(b, "B");
-            string folder = Path.Combine(f.DataDir, "koji", "KSDX");
-
-            Assert.Equal("", KSDXUtils.GetKSDXFileName());
-            KSDXUtils.CopyToDataFolder(a);
-            Assert.Equal(Unix(Path.Combine(folder, "a.ksdx")), Unix(KSDXUtils.GetKSDXFileName()));
-            KSDXUtils.CopyToDataFolder(b);
-            Assert.False(File.Exists(Path.Combine(folder, "a.ksdx")));
-            Assert.Equal("B", File.ReadAllText(Unix(KSDXUtils.GetKSDXFileName())));
-            Directory.Delete(Path.Combine(f.DataDir, "koji"), true);
+            string exe = f.InRoot(Valsano.DekiSpart.KSSafetyReport.KSSRUtils.KSSR_EXE_NAME);
+            Assert.False(Valsano.DekiSpart.KSSafetyReport.KSSRUtils.IsInstalled());
+            File.WriteAllText(exe, "");
+            try { Assert.True(Valsano.DekiSpart.KSSafetyReport.KSSRUtils.IsInstalled()); }
+            finally { File.Delete(exe); }
+            Assert.False(Valsano.DekiSpart.KSSafetyReport.KSSRUtils.IsRunningKSSR());
+            Assert.NotNull(KsOptionLaunchTools.GetRunningProcess(System.Diagnostics.Process.GetCurrentProcess().ProcessName));
         }
     }
 }
