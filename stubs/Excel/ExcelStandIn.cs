@@ -112,7 +112,7 @@ namespace Valsano.Utils.Office.ExcelApplicationStandIn
         public void Dispose() { }
 
         public IExcelRange ActiveCell { get { throw StandIn.NS(); } }
-        public IExcelRange ActiveRange { get { throw StandIn.NS(); } }
+        public IExcelRange ActiveRange { get { IExcelSheet sheet = ActiveSheet; return sheet == null ? null : sheet.GetRange(1, 1); } }   // 選択は持たないので A1
         public IExcelCommandBars CommandBars { get { throw StandIn.NS(); } }
         public IExcelWorkSheetFunction WorkSheetFunction { get { throw StandIn.NS(); } }
         public bool UseWaitCursor { get { throw StandIn.NS(); } set { throw StandIn.NS(); } }

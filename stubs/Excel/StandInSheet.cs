@@ -153,7 +153,7 @@ namespace Valsano.Utils.Office.ExcelApplicationStandIn
         public void MergeCell(int startColIndex, int startRowIndex, int endColIndex, int endRowIndex) { GetRange(startColIndex, startRowIndex, endColIndex, endRowIndex).Merge(); }
         public IExcelShape WritePicture(string fileName, int colIndex, int rowIndex) { throw StandIn.NS(); }
         public IExcelShape WritePicture(string fileName, int colIndex, int rowIndex, double width, double height) { throw StandIn.NS(); }
-        public IExcelShape WritePicture(string fileName, int colIndex, int rowIndex, double width, double height, double top, double left) { throw StandIn.NS(); }
+        public IExcelShape WritePicture(string fileName, int colIndex, int rowIndex, double width, double height, double top, double left) { IExcelRange cell = GetRange(colIndex, rowIndex); return Shapes.AddPicture(fileName, (float)(cell.Left + left), (float)(cell.Top + top), (float)width, (float)height); }
         public IExcelShape WritePicture(string fileName, IExcelRange range) { throw StandIn.NS(); }
         public void WriteSheetNameRange(string key, string data, IExcelRange cellRange) { throw StandIn.NS(); }
         public void InsertColumun(int colIndex) { throw StandIn.NS(); }

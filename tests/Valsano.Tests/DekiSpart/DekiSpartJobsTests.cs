@@ -147,5 +147,33 @@ namespace Valsano.Tests.DekiSpart
             Assert.False(Valsano.DekiSpart.KSSafetyReport.KSSRUtils.IsRunningKSSR());
             Assert.NotNull(KsOptionLaunchTools.GetRunningProcess(System.Diagnostics.Process.GetCurrentProcess().ProcessName));
         }
+
+        // 6. Excel ヘルパー：画像をアクティブセルに貼る（8cm 角に収め、縦横比を保つ）。スタンドイン上
+        [Fact]
+        public void Job6_PictureFitsInto8cmSquareAtActiveCell()
+        {
+            Valsano.Utils.Office.Excel.ExcelUtils.SetPluginPath(AppDomain.CurrentDomain.BaseDirectory);
+            var app = Valsano.Utils.Office.Excel.ExcelUtils.CreateExcelApplication(null);
+            app.Books.AddXLSXBook();
+            string png = f.InRoot("fig.png");
+            using (var bmp = new System.Drawing.Bitmap(600, 300))
+            {
+                bmp.SetResolution(96, 96);
+                bmp.Save(png, System.Drawing.Imaging.ImageFormat.Png);
+            }
+            ExcelUtilsEx.WritePictureActiveCell(app, png, true);
+            var shape = app.ActiveSheet.Shapes.Item(1);
+            Assert.Equal(8 * 72 / 2.54, shape.Width, 1);
+            Assert.Equal(4 * 72 / 2.54, shape.Height, 1);
+            app.Quit();
+        }
+
+        // 7. MEF プラグインが無いときは作れない
+        [Fact]
+        public void Job7_MissingPlugInThrowsFileNotFound()
+        {
+            Assert.Throws<FileNotFoundException>(() => Valsano.DekiSpart.KSSafetyReport.KSSRDataUtils.Instance);
+            Assert.Throws<FileNotFoundException>(() => Valsano.DekiSpart.SpecificationManager.API.SpecificationModelApiFacade.Instance());
+        }
     }
 }
