@@ -4,6 +4,10 @@ using Microsoft.Win32;
 using Valsano.DekiSpart;
 using Xunit;
 
+// 企異人環境 (LormedorEnvironmentWrapper) はプロセスで一つの静的な状態で、Utils のテストも差し替える。
+// 並行に走ると互いの値を見てしまうため、テストは一つずつ走らせる
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Valsano.Tests.DekiSpart
 {
     [CollectionDefinition("DekiSpart")]
@@ -42,6 +46,15 @@ namespace Valsano.Tests.DekiSpart
             // 相対になり、IOMAP は相対パスの \ を変換しないため、コピー先が解決する場所に実フォルダを置く
             Directory.CreateDirectory(Path.Combine(Path.GetDirectoryName(Path.GetFullPath(
                 Valsano.Utils.SystemEnvironmentUtility.GetAssemblyPathName(typeof(KsEnvironment).Assembly))), "Work"));
+        }
+
+        /// <summary>
+        /// 各テストの前に：デキスパートの環境と企異人フォルダを入れ直す（他のテストが差し替えていることがある）
+        /// </summary>
+        public void Use()
+        {
+            Valsano.Utils.LormedorEnvironmentWrapper.SetEnvironment(new DekispartEnvironment());
+            KsEnvironment.SetLormedorPath(Root + "\\");
         }
 
         /// <summary>企異人フォルダ下のパス（実際の区切り文字）</summary>

@@ -16,7 +16,7 @@ namespace Valsano.Tests.DekiSpart
     public class DekiSpartJobsTests
     {
         readonly DekiSpartFixture f;
-        public DekiSpartJobsTests(DekiSpartFixture fixture) { f = fixture; }
+        public DekiSpartJobsTests(DekiSpartFixture fixture) { f = fixture; f.Use(); }
 
         static string Unix(string p) { return p.Replace('\\', '/'); }
 
