@@ -338,7 +338,7 @@ namespace Valsano.Utils.Office.ExcelApplicationStandIn
 
         public IExcelApplication Application { get { return sheet.Application; } }
         public string Name { get { return "Picture " + (sheet.Pictures.IndexOf(picture) + 1); } set { throw StandIn.NS(); } }
-        public bool LockAspectRatio { get; set; }
+        public bool LockAspectRatio { get { return picture.LockAspectRatio; } set { picture.LockAspectRatio = value; } }
         public float Left { get { return picture.Left; } set { picture.Left = value; } }
         public float Top { get { return picture.Top; } set { picture.Top = value; } }
         public float Width { get { return picture.Width; } set { picture.Width = value; } }

@@ -26,6 +26,7 @@ namespace Valsano.Utils.Office.ExcelApplicationStandIn
     {
         internal byte[] Data;
         internal float Left, Top, Width, Height;
+        internal bool LockAspectRatio;
     }
 
     /// <summary>
