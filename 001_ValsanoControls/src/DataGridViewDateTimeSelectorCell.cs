@@ -4,7 +4,7 @@ using System.Windows.Forms;
 using Valsano.DekiSpart;
 using Valsano.Utils;
 using Valsano.Data;
-using Valsano.Controls.Grids.DataGridViewEx;
+using static Valsano.Controls.Grids.DataGridViewEx;
 
 namespace Valsano.Controls
 {

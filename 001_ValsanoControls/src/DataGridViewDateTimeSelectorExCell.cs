@@ -2,7 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Windows.Forms;
 using Valsano.Controls;
-using Valsano.Controls.Grids.DataGridViewEx;
+using static Valsano.Controls.Grids.DataGridViewEx;
 using Valsano.Data;
 using Valsano.Utils;
 

@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Forms;
 using System.Drawing;
-using Valsano.Controls.Grids.DataGridViewEx;
+using static Valsano.Controls.Grids.DataGridViewEx;
 using System.ComponentModel;
 using DevComponents.DotNetBar;
 

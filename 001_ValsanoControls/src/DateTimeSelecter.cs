@@ -4,7 +4,6 @@ using System.Drawing.Drawing2D;
 using Valsano.Utils;
 
 namespace Valsano.Controls {
-    public delegate void DateTimeSelecterValueChangedEventHandler(EventArgs e);
     /// <summary>
     /// 最新 is 0, so an unset field of this type means 最新.
     /// </summary>

@@ -175,7 +175,7 @@ namespace Valsano.Controls {
                 return;
             }
             DateTime[] 有効範囲 = new DateTime[2];
-            if (!KsWarekiManager.Instance.GetStartEnd(元号, ref 有効範囲[0], ref 有効範囲[1])) {
+            if (!KsWarekiManager.Instance.GetStartEnd(元号, out 有効範囲[0], out 有効範囲[1])) {
                 return;
             }
 

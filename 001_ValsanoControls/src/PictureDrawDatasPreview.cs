@@ -987,12 +987,12 @@ namespace Valsano.Controls
             if (MathEx.CompareDbl(unitSize, 1) >= 0)
             {
                 double 刻み = (mFlUserMagnificationMax - 1) / 中央;
-                unitSizeLimit = (int)MathEx.fnd45((unitSize + 刻み / 2 - 1) / 刻み, 1) + 中央;
+                unitSizeLimit = (int)MathEx.RoundHalfAway((unitSize + 刻み / 2 - 1) / 刻み, 1) + 中央;
             }
             else
             {
                 double 刻み = (1 - mFlUserMagnificationMin) / 中央;
-                unitSizeLimit = (int)MathEx.fnd45((unitSize - mFlUserMagnificationMin) / 刻み, 1);
+                unitSizeLimit = (int)MathEx.RoundHalfAway((unitSize - mFlUserMagnificationMin) / 刻み, 1);
             }
             // OnZoom fires only when the level actually changed. The argument tells whether it
             // went up.

@@ -120,7 +120,7 @@ namespace SelectHeaders
                 var image = value as Bitmap;
                 if (image != null)
                 {
-                    image.KsMakeTransparent();
+                    BitmapUtility.KsMakeTransparent(image);
                     _selectImage = image;
                     return;
                 }

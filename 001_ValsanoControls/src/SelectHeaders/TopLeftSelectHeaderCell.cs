@@ -127,7 +127,7 @@ namespace SelectHeaders
                 var image = value as Bitmap;
                 if (image != null)
                 {
-                    image.KsMakeTransparent();
+                    BitmapUtility.KsMakeTransparent(image);
                     _allselectImg = image;
                     return;
                 }
@@ -147,7 +147,7 @@ namespace SelectHeaders
                 var image = value as Bitmap;
                 if (image != null)
                 {
-                    image.KsMakeTransparent();
+                    BitmapUtility.KsMakeTransparent(image);
                     _allnonselectImg = image;
                     return;
                 }
