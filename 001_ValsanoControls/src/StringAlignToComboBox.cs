@@ -2,7 +2,7 @@ using System;
 using System.Windows.Forms;
 using System.Drawing;
 using DevComponents.DotNetBar.Controls;
-using Valsano.Drawing.Paper;
+using Valsano.Drawing;
 using System.ComponentModel;
 
 namespace Valsano.Controls
