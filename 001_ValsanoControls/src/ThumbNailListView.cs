@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using Valsano.Utils;
-using Valsano.Win32.GDI;
 using System.Drawing.Drawing2D;
 using Valsano.Drawing;
 using Valsano.Drawing.GDI;
