@@ -1,0 +1,12 @@
+#!/bin/bash
+# Builds the native stand-ins (one lib<Name>.so per <Name>.c in this folder) with the machine's gcc,
+# into the folder given (default: stubs/native/out). Plain portable C: the same on x86-64 and arm64.
+set -e
+here="$(cd "$(dirname "$0")" && pwd)"
+out="${1:-$here/out}"
+mkdir -p "$out"
+for src in "$here"/*.c; do
+	name="$(basename "$src" .c)"
+	gcc -shared -fPIC -fvisibility=hidden -O2 -Wall -o "$out/lib$name.so" "$src"
+done
+echo "native stand-ins built into $out"
