@@ -7,6 +7,8 @@ out="${1:-$here/out}"
 mkdir -p "$out"
 for src in "$here"/*.c; do
 	name="$(basename "$src" .c)"
-	gcc -shared -fPIC -fvisibility=hidden -O2 -Wall -o "$out/lib$name.so" "$src"
+	# built beside the target and renamed, so parallel builds never see a half-written library
+	gcc -shared -fPIC -fvisibility=hidden -O2 -Wall -o "$out/lib$name.so.$$" "$src"
+	mv -f "$out/lib$name.so.$$" "$out/lib$name.so"
 done
 echo "native stand-ins built into $out"
