@@ -6,6 +6,7 @@
  * a NULL buffer returns the size, a buffer of that size is filled.
  * IsValidHTTPProxy / GetValidFTPProxyType can only check that the proxy accepts a connection. */
 #include "standin.h"
+#include <pthread.h>
 
 enum { PROTECT_ID, SUPPORT_ID, HTTP_TYPE, HTTP_HOST, HTTP_PORT, HTTP_USER, HTTP_PASS,
 	FTP_USED, FTP_PROXY_USED, FTP_TYPE, FTP_HOST, FTP_PORT, FTP_USER, FTP_PASS, KEY_COUNT };
@@ -15,6 +16,7 @@ static const char *keys[KEY_COUNT] = { "ProtectID", "SupportID", "HttpProxyType"
 static char *values[KEY_COUNT];
 static char folder[4096];
 static int loaded;
+static pthread_mutex_t mutex = PTHREAD_MUTEX_INITIALIZER;
 
 static void file_name(char *out, size_t n)
 {
@@ -49,14 +51,33 @@ static void load(void)
 	loaded = 1;
 }
 
-static const char *get(int key) { load(); return values[key] ? values[key] : ""; }
-static int get_int(int key) { return atoi(get(key)); }
+/* Getters and setters hold the lock: the store is shared by every caller in the process. */
+static int get_str(int key, char *buf)
+{
+	int n;
+	pthread_mutex_lock(&mutex);
+	load();
+	n = out_str(values[key], buf);
+	pthread_mutex_unlock(&mutex);
+	return n;
+}
+
+static int get_int(int key)
+{
+	int n;
+	pthread_mutex_lock(&mutex);
+	load();
+	n = values[key] ? atoi(values[key]) : 0;
+	pthread_mutex_unlock(&mutex);
+	return n;
+}
 
 static void set(int key, const char *value)
 {
 	char path[4200];
 	FILE *f;
 	int i;
+	pthread_mutex_lock(&mutex);
 	load();
 	free(values[key]);
 	values[key] = strdup(value ? value : "");
@@ -64,10 +85,12 @@ static void set(int key, const char *value)
 		if (values[key][i] == '\r' || values[key][i] == '\n') values[key][i] = ' ';
 	file_name(path, sizeof path);
 	make_dirs(path);
-	if (!(f = fopen(path, "w"))) return;
-	for (i = 0; i < KEY_COUNT; i++)
-		if (values[i]) fprintf(f, "%s=%s\n", keys[i], values[i]);
-	fclose(f);
+	if ((f = fopen(path, "w"))) {
+		for (i = 0; i < KEY_COUNT; i++)
+			if (values[i]) fprintf(f, "%s=%s\n", keys[i], values[i]);
+		fclose(f);
+	}
+	pthread_mutex_unlock(&mutex);
 }
 
 static void set_int(int key, int value)
@@ -80,20 +103,22 @@ static void set_int(int key, int value)
 EXPORT void SetPath(const char *common, const char *user)
 {
 	(void)user;
+	pthread_mutex_lock(&mutex);
 	fix_path(common, folder, sizeof folder);
 	loaded = 0;
+	pthread_mutex_unlock(&mutex);
 }
 
-EXPORT int GetProtectID(char *data) { return out_str(get(PROTECT_ID), data); }
+EXPORT int GetProtectID(char *data) { return get_str(PROTECT_ID, data); }
 EXPORT void SetProtectID(const char *data) { set(PROTECT_ID, data); }
-EXPORT int GetSupportID(char *data) { return out_str(get(SUPPORT_ID), data); }
+EXPORT int GetSupportID(char *data) { return get_str(SUPPORT_ID, data); }
 EXPORT void SetSupportID(const char *data) { set(SUPPORT_ID, data); }
 
 EXPORT int GetHttpProxyType(void) { return get_int(HTTP_TYPE); }
-EXPORT int GetHttpProxyHost(char *data) { return out_str(get(HTTP_HOST), data); }
+EXPORT int GetHttpProxyHost(char *data) { return get_str(HTTP_HOST, data); }
 EXPORT int GetHttpProxyPort(void) { return get_int(HTTP_PORT); }
-EXPORT int GetHttpProxyUsername(char *data) { return out_str(get(HTTP_USER), data); }
-EXPORT int GetHttpProxyPassword(char *data) { return out_str(get(HTTP_PASS), data); }
+EXPORT int GetHttpProxyUsername(char *data) { return get_str(HTTP_USER, data); }
+EXPORT int GetHttpProxyPassword(char *data) { return get_str(HTTP_PASS, data); }
 EXPORT void SetHttpProxyType(int value) { set_int(HTTP_TYPE, value); }
 EXPORT void SetHttpProxyHost(const char *data) { set(HTTP_HOST, data); }
 EXPORT void SetHttpProxyPort(int value) { set_int(HTTP_PORT, value); }
@@ -103,10 +128,10 @@ EXPORT void SetHttpProxyPassword(const char *data) { set(HTTP_PASS, data); }
 EXPORT int GetFtpUsed(void) { return get_int(FTP_USED) != 0; }
 EXPORT int GetFtpProxyUsed(void) { return get_int(FTP_PROXY_USED) != 0; }
 EXPORT int GetFtpProxyType(void) { return get_int(FTP_TYPE); }
-EXPORT int GetFtpProxyHost(char *data) { return out_str(get(FTP_HOST), data); }
+EXPORT int GetFtpProxyHost(char *data) { return get_str(FTP_HOST, data); }
 EXPORT int GetFtpProxyPort(void) { return get_int(FTP_PORT); }
-EXPORT int GetFtpProxyUsername(char *data) { return out_str(get(FTP_USER), data); }
-EXPORT int GetFtpProxyPassword(char *data) { return out_str(get(FTP_PASS), data); }
+EXPORT int GetFtpProxyUsername(char *data) { return get_str(FTP_USER, data); }
+EXPORT int GetFtpProxyPassword(char *data) { return get_str(FTP_PASS, data); }
 EXPORT void SetFtpUsed(int value) { set_int(FTP_USED, value != 0); }
 EXPORT void SetFtpProxyUsed(int value) { set_int(FTP_PROXY_USED, value != 0); }
 EXPORT void SetFtpProxyType(int value) { set_int(FTP_TYPE, value); }
@@ -140,4 +165,4 @@ EXPORT int GetValidFTPProxyType(int useproxy, const char *host, int port, const 
 }
 
 /* Drops the values read so far; the next getter reads the file again. */
-EXPORT void ReleaseProxy(void) { loaded = 0; }
+EXPORT void ReleaseProxy(void) { pthread_mutex_lock(&mutex); loaded = 0; pthread_mutex_unlock(&mutex); }

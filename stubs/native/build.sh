@@ -8,7 +8,7 @@ mkdir -p "$out"
 for src in "$here"/*.c; do
 	name="$(basename "$src" .c)"
 	# built beside the target and renamed, so parallel builds never see a half-written library
-	gcc -shared -fPIC -fvisibility=hidden -O2 -Wall -o "$out/lib$name.so.$$" "$src"
+	gcc -shared -fPIC -pthread -fvisibility=hidden -O2 -Wall -o "$out/lib$name.so.$$" "$src"
 	mv -f "$out/lib$name.so.$$" "$out/lib$name.so"
 done
 echo "native stand-ins built into $out"
