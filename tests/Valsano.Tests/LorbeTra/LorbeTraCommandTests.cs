@@ -221,8 +221,8 @@ namespace Valsano.Tests.LorbeTra
         [Fact]
         public void ProxyManager_DownloadSettingIni_And_UserSetting_EndInDirectConnection()
         {
-            // DownloadSetting.ini は GetPrivateProfileString（kernel32）で読むが Mono には無い。UserSetting.dll も無い。
-            // どちらも例外は握りつぶされ、既定のプロキシは null（直接接続）になる。
+            // DownloadSetting.ini は GetPrivateProfileString（kernel32）で読むが Mono には無い: 例外は握りつぶされ null（直接接続）。
+            // どちらのファイルも無い初回は UserSetting.dll（スタンドイン）で UserSetting.dat を書く（システム・ホスト無し＝直接接続）。
             var ini = DllStatic.Path_AD_Common_Au + "DownloadSetting.ini";
             Directory.CreateDirectory(Path.GetDirectoryName(ini.Replace('\\', '/')));
             File.WriteAllText(ini, "[HTTP]\r\nProxyUsed=1\r\nProxyServer=127.0.0.1\r\nProxyPort=1\r\n");
@@ -235,8 +235,13 @@ namespace Valsano.Tests.LorbeTra
             {
                 File.Delete(ini);
             }
+            var dat = DllStatic.Path_AD_Common + "UserSetting.dat";
+            File.Delete(dat);
+            UserSetting.ReleaseProxy();
             new ProxyManager().ProxySetting().SetDefaultWebProxy();
             Assert.Null(WebRequest.DefaultWebProxy);
+            Assert.True(File.Exists(dat));
+            Assert.Equal(1, UserSetting.HttpProxyType);
             Assert.True(new UserSupportInfoCommand().IsValid(U, S, true, false));
         }
 

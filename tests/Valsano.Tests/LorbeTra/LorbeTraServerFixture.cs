@@ -16,6 +16,9 @@ namespace Valsano.Tests.LorbeTra
         public LorbeTraServerFixture()
         {
             DataDir = Path.Combine(Path.GetTempPath(), "lorbetra-" + Guid.NewGuid().ToString("N"));
+            // LocalApplicationData（UserSetting.dat・DownloadSetting.ini・ログ）も一時フォルダに置く
+            previousDataHome = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(DataDir, "appdata"));
             Directory.CreateDirectory(Path.Combine(DataDir, "blob", "installer"));
             Directory.CreateDirectory(Path.Combine(DataDir, "blob", "setting"));
             Directory.CreateDirectory(Path.Combine(DataDir, "blob", "updinfo"));
@@ -39,6 +42,7 @@ namespace Valsano.Tests.LorbeTra
             Server.WriteClientConfig(ExeDir);
         }
 
+        private readonly string previousDataHome;
         public string DataDir { get; }
         public string ExeDir { get; }
         public global::LorbeTraServer.Server Server { get; }
@@ -85,6 +89,7 @@ namespace Valsano.Tests.LorbeTra
             Server.Stop();
             File.Delete(Path.Combine(ExeDir, "LorbeTraConfig.TestSetting.xml"));
             Directory.Delete(DataDir, true);
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", previousDataHome);
         }
     }
 
