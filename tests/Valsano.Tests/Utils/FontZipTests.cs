@@ -53,7 +53,8 @@ namespace Valsano.Tests.Utils
                 else
                 {
                     Assert.True(ZipFileUtils.CompressZip(src, zip, password));
-                    Assert.Equal(ZipFileUtils.ErrorCode.IncorrectPassword, ZipFileUtils.DeCompressZip(zip, dst, "違う"));
+                    // ZipCrypto の見出し検査は 1 バイトなので、誤ったパスワードが 1/256 で通り、展開で失敗する
+                    Assert.Contains(ZipFileUtils.DeCompressZip(zip, dst, "違う"), new[] { ZipFileUtils.ErrorCode.IncorrectPassword, ZipFileUtils.ErrorCode.Failed });
                     Assert.Equal(ZipFileUtils.ErrorCode.None, ZipFileUtils.DeCompressZip(zip, dst, password));
                 }
                 Assert.Equal("内容", File.ReadAllText(Path.Combine(dst, "サブ", "日本語.txt")));
