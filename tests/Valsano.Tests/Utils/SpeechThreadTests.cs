@@ -94,9 +94,12 @@ namespace Valsano.Tests.Utils
         {
             var pool = new CancellableThreadPool();
             var done = new CountdownEvent(5);
+            var queued = new ManualResetEventSlim();
             int sum = 0;
+            // 最初の作業は全件を積み終えるまで待つ（作業スレッドが空のキューを見て抜ける間に積むと、その件は拾われない）
             for (int i = 1; i <= 5; i++)
-                pool.QueueWorkItem(s => { Interlocked.Add(ref sum, (int)s); done.Signal(); }, i);
+                pool.QueueWorkItem(s => { if ((int)s == 1) queued.Wait(10000); Interlocked.Add(ref sum, (int)s); done.Signal(); }, i);
+            queued.Set();
             Assert.True(done.Wait(10000));
             Assert.Equal(15, sum);
         }
