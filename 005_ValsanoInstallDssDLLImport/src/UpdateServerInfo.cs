@@ -157,7 +157,7 @@ namespace Valsano.Install.Dss.DLLImport {
             // The maintenance check goes to the cloud service, not the native GetServerState. The
             // two out values are discarded.
             bool isMaintenance = new LorbeTra.Command.MaintenanceCommand().IsMaintenance(userId, supportId,
-                  LorbeTra.Utils.ModeUtils.IsDevMode(), out _, out _);
+                  LorbeTra.Utils.ModeUtils.IsDevMode(), out _, out _, true);
             // Maintenance is reported as SLEEP, not as OVER. This method only ever returns SLEEP
             // or NORMAL, never OVER or NONE.
             if (isMaintenance) {

@@ -13,6 +13,7 @@ using LorbeTra.Common.Library;
 using LorbeTra.Command;
 using LorbeTra.Common.Utils;
 using System.Windows.Forms;
+using KsInstallEnvironment = LorbeTra.Common.Library.DllStatic;
 
 namespace Valsano.Install.Core
 {
@@ -189,7 +190,7 @@ namespace Valsano.Install.Core
                 // Setting this flag also switches GENE usage in the authentication helper, so
                 // assigning it has a side effect beyond the stored value.
                 _isFreeInstall = value;
-                AuthAndGetBuyApps.SetGeneUsage(_isFreeInstall ? AuthAndGetBuyApps.UseGENE.Unuse : AuthAndGetBuyApps.UseGENE.Use);
+                AuthAndGetBuyApps.SetGeneUsage(_isFreeInstall ? AuthAndGetBuyApps.UseGENE.Any : AuthAndGetBuyApps.UseGENE.Force);
             }
         }
 
@@ -376,7 +377,7 @@ namespace Valsano.Install.Core
 
                     string urlPath = null;
                     string acp = null;
-                    AuthAndGetBuyApps.GetGENE(ref urlPath, ref acp);
+                    AuthAndGetBuyApps.GetGENE(out urlPath, out acp);
 
                     // インストーラの作業用ディレクトリ(サーバからファイル取得)
                     string savePath = Path.Combine(KsInstallEnvironment.Path_AD_Lormedor, KsInstallEnvironment.Dir_DssWebIns, KsInstallEnvironment.Dir_Installer);
@@ -529,7 +530,7 @@ namespace Valsano.Install.Core
                 {
                     var _rc = UpdateInfoManager.Download(true, false, file);
 
-                    if (_rc != UpdateInfoManager.DownloadState.Complete)
+                    if (_rc != UpdateInfoManager.DownloadState.SUCCESS)
                     {
                         return false;
                     }

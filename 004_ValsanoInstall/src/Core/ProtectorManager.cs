@@ -58,7 +58,7 @@ namespace Valsano.Install.Core
         {
             get
             {
-                return AuthState == Valsano.Install.Utils.DssUtils.AuthAndGetBuyApps.AuthState.AUTH_SUCCEESS;
+                return AuthState == Valsano.Install.Utils.DssUtils.AuthAndGetBuyApps.AuthState.Success;
             }
         }
 
@@ -69,17 +69,17 @@ namespace Valsano.Install.Core
             {
                 return true;
             }
-            AuthState = Valsano.Install.Utils.DssUtils.AuthAndGetBuyApps.AuthState.None;
+            AuthState = Valsano.Install.Utils.DssUtils.AuthAndGetBuyApps.AuthState.Fail;
 
             // When a key is connected, its user ID must match the configured one before any online
-            // check. Otherwise the result is false with AuthState None.
+            // check. Otherwise the result is false with AuthState Fail.
             if (IsProtectorConnected && !UserSetting.UserID.Equals(ProtectorUserId))
             {
                 return false;
             }
 
             AuthState = Utils.DssUtils.AuthAndGetBuyApps.ValidateAndSetUserSupportID(Valsano.Install.Model.ApplicationConsts.ApplicationName, UserSetting.UserID, UserSetting.SupportID, false);
-            bool rsl = (AuthState == Utils.DssUtils.AuthAndGetBuyApps.AuthState.AUTH_SUCCEESS);
+            bool rsl = (AuthState == Utils.DssUtils.AuthAndGetBuyApps.AuthState.Success);
             if (rsl)
             {
                 // Recognition replaces Connected. From then on, IsProtectorConnected returns

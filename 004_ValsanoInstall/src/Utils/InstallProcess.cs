@@ -4,7 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Valsano.Install.Core;
-using Valsano.Install.Core.Properties;
+using Valsano.Install.Utils.Properties;
 using Valsano.Install.Dss.DLLImport;
 using Valsano.Install.Model;
 using Valsano.Install.Utils;
@@ -12,6 +12,8 @@ using Valsano.Install.Utils.Common;
 using Valsano.Install.Utils.DssUtils;
 using LorbeTra.Common.Library;
 using LorbeTra.Command;
+using KsInstallEnvironment = LorbeTra.Common.Library.DllStatic;
+using IniFileUtil = LorbeTra.Common.IniFIle;
 
 namespace Valsano.Install.Utils
 {
@@ -158,7 +160,7 @@ namespace Valsano.Install.Utils
                 // GetGENE.
                 if (InstallManager.IsFreeInstall || InstallManager.IsTopMenyItem || InstallManager.IsUsedGENE)
                 {
-                    AuthAndGetBuyApps.GetGENE(ref userid, ref supportID);
+                    AuthAndGetBuyApps.GetGENE(out userid, out supportID);
                 }
                 if (!subItem.DownloadAzure(
                      new LorbeTra.Common.Utils.DownloadCallbackDelegate(downloadCallback),

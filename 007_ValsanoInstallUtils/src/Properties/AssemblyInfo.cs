@@ -1,0 +1,4 @@
+using System.Runtime.CompilerServices;
+
+// InstallProcess（Valsano.Install）が本プロジェクトの Resources を使う
+[assembly: InternalsVisibleTo("Valsano.Install")]
