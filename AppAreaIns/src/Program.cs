@@ -29,7 +29,7 @@ namespace Valsano.Install
         public static int Main(string[] args)
         {
             InstallManager.Arguments = args;
-            var confPath = args.FirstOrDefault(a => !a.StartsWith("/")) ?? Path.Combine(Application.StartupPath, "AutoInstall.xml");
+            var confPath = args.FirstOrDefault(a => !a.StartsWith("/") || File.Exists(a)) ?? Path.Combine(Application.StartupPath, "AutoInstall.xml");
             var conf = AutoInstallConfigs.Read(confPath);
             if (conf == null)
             {
