@@ -43,7 +43,7 @@ namespace Valsano.Install.Utils
         public static string WorkDirectory
         {
             get { return _workDirectory; }
-            set { _workDirectory = (string.IsNullOrEmpty(value) || value.EndsWith("\\")) ? value : value + "\\"; }
+            set { _workDirectory = (string.IsNullOrEmpty(value) || value.EndsWith("\\") || value.EndsWith("/")) ? value : value + "\\"; }
         }
 
         #endregion
