@@ -144,6 +144,9 @@ namespace Valsano.Tests.Install
                 Assert.Single(File.ReadAllLines(script + ".log"));
                 Assert.False(list.Items.Single().Check);
                 Assert.Equal(UpdateInfoManager.WorkDirectory + "setup.exe", InstallProcess.Instance.LastInstallFile);
+                // 再起動後の再開（/restartApp=）は引数なしで同じインストーラを実行する
+                Assert.Equal(InstallProcess.InstallState.Default, InstallProcess.Instance.RestartInstall(script));
+                Assert.Equal(2, File.ReadAllLines(script + ".log").Length);
                 // 再起動後の続行を RunOnce に登録したインストーラは再起動が必要
                 using (var key = Registry.CurrentUser.CreateSubKey(runOnce)) key.SetValue("InstallTest", "\"" + UpdateInfoManager.WorkDirectory + "setup.exe\" /resume");
                 list.Items.Single().Check = true;
