@@ -39,6 +39,8 @@ namespace Valsano.Controls
                         f.Message = displaymessage;
                         // 待機画面の処理は、閉じる指示を待つことだけ
                         f.OnDoWork += (s, e) => ev.WaitOne();
+                        // 処理の完了 (画面を閉じる) は必ずこの画面のスレッドで受ける
+                        f.Load += (s, e) => SynchronizationContext.SetSynchronizationContext(new FormContext(f));
                         form = f;
                         created.Set();
                         f.ShowDialog();
@@ -50,6 +52,34 @@ namespace Valsano.Controls
                 thread.Start();
                 created.WaitOne();
                 created.Close();
+            }
+        }
+
+        /// <summary>
+        /// 投げられた処理を、画面を持つスレッドで実行する同期コンテキスト
+        /// </summary>
+        private class FormContext : SynchronizationContext
+        {
+            private readonly Control owner;
+
+            public FormContext(Control owner)
+            {
+                this.owner = owner;
+            }
+
+            public override void Post(SendOrPostCallback d, object state)
+            {
+                owner.BeginInvoke(d, state);
+            }
+
+            public override void Send(SendOrPostCallback d, object state)
+            {
+                owner.Invoke(d, state);
+            }
+
+            public override SynchronizationContext CreateCopy()
+            {
+                return new FormContext(owner);
             }
         }
 

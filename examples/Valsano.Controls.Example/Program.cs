@@ -103,6 +103,7 @@ namespace Valsano.Controls.Example
 
         static void Job4(FlowLayoutPanel p)
         {
+            p.ControlAdded += (s, e) => { ComboBox c = e.Control as ComboBox; if (c != null && c.Items.Count > 0) c.SelectedIndex = 0; };
             Add(p, new DashStyleComboBox());
             Add(p, new HatchStyleComboBox());
             Add(p, new LineWidthComboBox());
@@ -207,9 +208,11 @@ namespace Valsano.Controls.Example
             Add(p, new PictureScrollablePanel { Image = Sample(), Size = new Size(160, 120) });
             PictureDrawDatasPreview pv = Add(p, new PictureDrawDatasPreview { Size = new Size(240, 180) });
             pv.DrawDatas = new[] { SampleDrawDatas() };
+            pv.UseOnPaintAdjust = true;
             PrintDocument doc = new PrintDocument();
             doc.PrintPage += (s, e) => { e.Graphics.DrawString("Valsano", new Font("IPAGothic", 40), Brushes.Black, 100, 100); e.HasMorePages = false; };
-            Add(p, new PrintPreviewControlEx { Document = doc, Size = new Size(200, 180) });
+            // 印刷プレビューはプリンタが要る (無ければ Mono が「No printers are installed」を出す)
+            Btn(p, "PrintPreviewControlEx", () => Add(p, new PrintPreviewControlEx { Document = doc, Size = new Size(200, 180) }));
             Add(p, new PaperSpaceControl());
         }
 
