@@ -26,6 +26,8 @@ namespace Valsano.Tests.Install
         {
             lock (typeof(InstallTestData))
             {
+                // 製品一覧（UpdateInfo.XML）は実行順に依らず置く
+                fx.PrepareUpdateInfo();
                 var config = Path.Combine(fx.DataDir, "blob", "setting", "INSTALLER_CONFIG.XML");
                 if (File.Exists(config)) return;
                 File.WriteAllText(config, TextUtility.GetEncText(File.ReadAllText(Path.Combine(SampleDir, "INSTALLER_CONFIG.xml"))));

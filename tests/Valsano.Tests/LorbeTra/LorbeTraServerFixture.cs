@@ -88,6 +88,9 @@ namespace Valsano.Tests.LorbeTra
         {
             Server.Stop();
             File.Delete(Path.Combine(ExeDir, "LorbeTraConfig.TestSetting.xml"));
+            // WebSetting のファイナライザーが WebSetting.dat を書くので、消す前に済ませる
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
             Directory.Delete(DataDir, true);
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", previousDataHome);
         }
