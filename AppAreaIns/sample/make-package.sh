@@ -7,16 +7,35 @@ here="$(cd "$(dirname "$0")" && pwd)"
 bin="$here/../bin/Debug"
 pkg="$(mkdir -p "$1" && cd "$1" && pwd)"
 data="$pkg/server"
-mkdir -p "$data/blob/installer" "$data/blob/setting" "$data/blob/updinfo" "$pkg/install" "$pkg/work"
+mkdir -p "$data/blob/installer" "$data/blob/setting" "$data/blob/updinfo" "$data/blob/News/setting" "$pkg/install" "$pkg/work"
 
-# インストーラ本体: 引数を記録し、/D= のフォルダーに印を作る
-cat > "$data/blob/installer/setup.exe" <<'SH'
-#!/bin/sh
-for a in "$@"; do case "$a" in /D=*) d="${a#/D=}"; mkdir -p "$d"; echo "installed: $*" > "$d/installed.txt";; esac; done
-exit 0
-SH
-chmod +x "$data/blob/installer/setup.exe"
+# インストーラ本体（小さな .NET の exe: ダウンロードしたファイルに実行属性は無く、Mono は .NET の exe を mono で起動する）:
+# 引数を記録し、/D= のフォルダーに印を作る
+cat > "$pkg/setup.cs" <<'CS'
+public static class Setup
+{
+    public static int Main(string[] args)
+    {
+        foreach (var a in args)
+        {
+            if (!a.StartsWith("/D=")) continue;
+            var dir = a.Substring(3).Replace('\\', '/');
+            System.IO.Directory.CreateDirectory(dir);
+            System.IO.File.WriteAllText(System.IO.Path.Combine(dir, "installed.txt"), "installed: " + string.Join(" ", args) + "\n");
+        }
+        return 0;
+    }
+}
+CS
+mcs -nologo -out:"$data/blob/installer/setup.exe" "$pkg/setup.cs"
+rm "$pkg/setup.cs"
 echo '<AreaSetting />' > "$data/blob/setting/AreaSetting.xml"
+
+# ニュースの索引（KsNews.dll のスタンドインが取る）: 案内ファイル setting.dat は地域の一覧と既定の地域の圧縮ファイル
+# （ExtractAreaInfo が News/Area/setting/ に展開し、地域選択がそこから読む）
+printf 'Navigate=setting.dat\r\n' > "$data/blob/News/NewsIndex.txt"
+echo "<Tree><orderer name='北海道' id='A01'/><orderer name='東北' id='A02'/></Tree>" > "$data/blob/News/setting/TreeIndex.xml"
+echo "<ArrayOfString><string>東北</string></ArrayOfString>" > "$data/blob/News/setting/DefaultSetting.xml"
 size=$(stat -c %s "$data/blob/installer/setup.exe")
 hash=$(md5sum "$data/blob/installer/setup.exe" | cut -d' ' -f1)
 sed -e "s/SIZE/$size/" -e "s/HASH/$hash/" "$here/UpdateInfo.xml" > "$pkg/UpdateInfo.plain.xml"
@@ -39,9 +58,10 @@ string gu, gs;
 Valsano.Install.Utils.DssUtils.AuthAndGetBuyApps.GetGENE(out gu, out gs);
 System.IO.File.WriteAllText("$data/blob/setting/INSTALLER_CONFIG.XML", TextUtility.GetEncText(System.IO.File.ReadAllText("$here/INSTALLER_CONFIG.xml")));
 System.IO.File.WriteAllText("$data/blob/updinfo/UpdateInfo.XML", TextUtility.GetEncText(System.IO.File.ReadAllText("$pkg/UpdateInfo.plain.xml")));
+System.IO.Compression.ZipFile.CreateFromDirectory("$data/blob/News/setting", "$data/blob/News/setting.dat");
 System.IO.File.WriteAllText("$data/users.json", "[{\"UserId\":\"" + gu + "\",\"SupportId\":\"" + gs + "\",\"ExpirationDate\":\"2099-12-31T00:00:00\",\"ProductCodes\":\"0462\"},"
   + "{\"UserId\":\"12345678\",\"SupportId\":\"54321\",\"ExpirationDate\":\"2099-12-31T00:00:00\",\"ProductCodes\":\"0462\"}]");
 CS
-(cd "$bin" && csharp -r:Valsano.Install.Common.dll -r:Valsano.Install.Utils.dll "$pkg/encode.cs")
-rm "$pkg/encode.cs" "$pkg/UpdateInfo.plain.xml"
+(cd "$bin" && csharp -r:Valsano.Install.Common.dll -r:Valsano.Install.Utils.dll -r:System.IO.Compression -r:System.IO.Compression.FileSystem "$pkg/encode.cs")
+rm -r "$pkg/encode.cs" "$pkg/UpdateInfo.plain.xml" "$data/blob/News/setting"
 echo "package: $pkg (server data: $data, unattended file: $pkg/AutoInstall.xml)"

@@ -68,7 +68,7 @@ namespace Valsano.Tests.Install
             Assert.Equal(new[] { "0601", "0602" }, c.GetAreaSoftCodes());
             Assert.Equal("AreaSetting.xml", c.DssWebIns_Info[0]["value"]);
             Assert.Equal(fx.Server.BaseUrl + "/ksdatabank/html/ins/ksdatabank_get_dlurl.php", c.KsDataBankDownload_Uri);
-            Assert.Equal("/S /D=%InstallFolder%", u.CustomInstallInfo.GetInstallParams("0462", 0));
+            Assert.Equal("/S /D=%InstallFolder%\\", u.CustomInstallInfo.GetInstallParams("0462", 0));
             Assert.Null(u.CustomInstallInfo.GetInstallParams("0462", 1));
             Assert.Equal("false", u.CustomInstallInfo.GetCdmu("0462", 0));
             Assert.Equal(new[] { "0462" }, u.SubInstallerCheckInfo.GetMains("0463"));
