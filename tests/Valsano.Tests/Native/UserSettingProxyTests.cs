@@ -73,6 +73,11 @@ namespace Valsano.Tests.Native
                             lock (seen) seen.Append(head.ToString().Split('\r')[0]).Append('\n');
                             var req = Encoding.ASCII.GetBytes(string.Format("GET {0} HTTP/1.0\r\nHost: {1}:{2}\r\n\r\n", target.PathAndQuery, server.Host, server.Port));
                             up.GetStream().Write(req, 0, req.Length);
+                            // 1 件ごとに切るので、応答の 1 行目のあとに Proxy-Connection: close を足して伝える
+                            // （プロキシ経由では Mono は Connection ではなくこの見出しで再利用を決め、切った接続に次の要求を送ってしまう）
+                            while ((b = up.GetStream().ReadByte()) >= 0 && b != '\n') s.WriteByte((byte)b);
+                            var close = Encoding.ASCII.GetBytes("\nProxy-Connection: close\r\n");
+                            s.Write(close, 0, close.Length);
                             up.GetStream().CopyTo(s);
                         }
                     }

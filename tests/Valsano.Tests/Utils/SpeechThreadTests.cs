@@ -1,5 +1,7 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
+using System.Reflection;
 using System.Threading;
 using Microsoft.Speech.Synthesis;
 using Valsano.Utils;
@@ -93,12 +95,15 @@ namespace Valsano.Tests.Utils
         public void CancellableThreadPool_RunsEveryQueuedItem()
         {
             var pool = new CancellableThreadPool();
+            var threads = (Hashtable)typeof(CancellableThreadPool).GetField("threads", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(pool);
             var done = new CountdownEvent(5);
             var queued = new ManualResetEventSlim();
             int sum = 0;
-            // 最初の作業は全件を積み終えるまで待つ（作業スレッドが空のキューを見て抜ける間に積むと、その件は拾われない）
+            // 最初の作業は全件を積み、ほかの作業スレッドが抜けるまで待つ（作業を終えたスレッドは、抜けかけの別スレッドを数に入れて
+            // 残りがあっても抜けることがある）。そのあと残りはすべて最初の作業のスレッドが拾う
             for (int i = 1; i <= 5; i++)
                 pool.QueueWorkItem(s => { if ((int)s == 1) queued.Wait(10000); Interlocked.Add(ref sum, (int)s); done.Signal(); }, i);
+            Assert.True(SpinWait.SpinUntil(() => { lock (threads) return threads.Count == 1; }, 10000));
             queued.Set();
             Assert.True(done.Wait(10000));
             Assert.Equal(15, sum);
