@@ -88,7 +88,14 @@ namespace Valsano.Tests.LorbeTra
         {
             Server.Stop();
             File.Delete(Path.Combine(ExeDir, "LorbeTraConfig.TestSetting.xml"));
-            Directory.Delete(DataDir, true);
+            // WebSetting はファイナライザで LocalApplicationData（この一時フォルダ）に保存する: 済ませてから消し、消す間に書かれたらやり直す
+            for (int i = 0; ; i++)
+            {
+                GC.Collect();
+                GC.WaitForPendingFinalizers();
+                try { Directory.Delete(DataDir, true); break; }
+                catch (IOException) when (i < 5) { System.Threading.Thread.Sleep(100); }
+            }
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", previousDataHome);
         }
     }
