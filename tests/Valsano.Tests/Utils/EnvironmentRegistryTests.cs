@@ -77,12 +77,13 @@ namespace Valsano.Tests.Utils
         [Fact]
         public void NetUtils_Set100ContinueFlag_TurnsOffExpect100ContinueOn417FromRegistryUrl()
         {
-            object oldUrl = GetNetUtilsValue("Url");
+            object oldUrl = GetNetUtilsValue("Url"), oldTimeOut = GetNetUtilsValue("TimeOut");
             bool oldExpect = ServicePointManager.Expect100Continue;
             var listener = new HttpListener();
             try
             {
                 SetNetUtilsValue("Url", StartListener(listener));
+                SetNetUtilsValue("TimeOut", null);
                 var server = new Thread(() =>
                 {
                     HttpListenerContext ctx = listener.GetContext();
@@ -104,6 +105,7 @@ namespace Valsano.Tests.Utils
                 listener.Close();
                 ServicePointManager.Expect100Continue = oldExpect;
                 SetNetUtilsValue("Url", oldUrl);
+                SetNetUtilsValue("TimeOut", oldTimeOut);
             }
         }
 
