@@ -88,12 +88,6 @@ namespace Valsano.Tests.LorbeTra
         {
             Server.Stop();
             File.Delete(Path.Combine(ExeDir, "LorbeTraConfig.TestSetting.xml"));
-<<<<<<< HEAD
-            // WebSetting のファイナライザーが WebSetting.dat を書くので、消す前に済ませる
-            GC.Collect();
-            GC.WaitForPendingFinalizers();
-            Directory.Delete(DataDir, true);
-=======
             // WebSetting はファイナライザで LocalApplicationData（この一時フォルダ）に保存する: 済ませてから消し、消す間に書かれたらやり直す
             for (int i = 0; ; i++)
             {
@@ -102,7 +96,6 @@ namespace Valsano.Tests.LorbeTra
                 try { Directory.Delete(DataDir, true); break; }
                 catch (IOException) when (i < 5) { System.Threading.Thread.Sleep(100); }
             }
->>>>>>> flaky
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", previousDataHome);
         }
     }
