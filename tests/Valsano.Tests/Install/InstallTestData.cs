@@ -1,5 +1,8 @@
 using System;
 using System.IO;
+using System.IO.Compression;
+using System.Security.Cryptography;
+using System.Text;
 using Newtonsoft.Json.Linq;
 using Valsano.Install.Common.Utils;
 using Valsano.Install.Utils.DssUtils;
@@ -8,10 +11,18 @@ using Valsano.Tests.LorbeTra;
 namespace Valsano.Tests.Install
 {
     /// <summary>
-    /// インストーラのテスト用に、スタンドインサーバーのデータへ見本の設定（AppAreaIns/sample）と汎用IDの利用者を加える
+    /// インストーラのテスト用に、スタンドインサーバーのデータへ見本の設定（AppAreaIns/sample）・製品一覧・インストーラ・
+    /// ニュースの索引と汎用IDの利用者を加える
     /// </summary>
     internal static class InstallTestData
     {
+        /// <summary>製品一覧のインストーラ（0462, 0463, 0601, 0602）。中身は同じ、名前と引数を隣の install.log に書くスクリプト</summary>
+        public static readonly string[] Setups = { "InsSetup.exe", "InsSetupW.exe", "InsArea1.exe", "InsArea2.exe" };
+
+        public const string Setup = "InsSetup.exe";
+
+        public static readonly byte[] SetupBytes = Encoding.ASCII.GetBytes("#!/bin/sh\necho \"${0##*/} $*\" >> \"${0%/*}/install.log\"\n");
+
         public static string SampleDir
         {
             get
@@ -22,15 +33,34 @@ namespace Valsano.Tests.Install
             }
         }
 
+        public static string Md5(byte[] data)
+        {
+            using (var md5 = MD5.Create()) return BitConverter.ToString(md5.ComputeHash(data)).ToLower().Replace("-", "");
+        }
+
         public static void Prepare(LorbeTraServerFixture fx)
         {
             lock (typeof(InstallTestData))
             {
-                // 製品一覧（UpdateInfo.XML）は実行順に依らず置く
-                fx.PrepareUpdateInfo();
                 var config = Path.Combine(fx.DataDir, "blob", "setting", "INSTALLER_CONFIG.XML");
                 if (File.Exists(config)) return;
+                fx.PrepareUpdateInfo();
                 File.WriteAllText(config, TextUtility.GetEncText(File.ReadAllText(Path.Combine(SampleDir, "INSTALLER_CONFIG.xml"))));
+                // 製品一覧（UpdateServerInfo.dll のスタンドインが読む形）: 0470 はサーバーの持つハッシュと合わないファイル
+                string item = "<UpdateItem SoftCode='{0}' Name='{1}' Version='1.2.0'><DownloadItem Name='' FileName='{2}' Size='{3}' Hash='{4}'/></UpdateItem>";
+                Func<string, string, int, string> setup = (code, name, i) => string.Format(item, code, name, Setups[i], SetupBytes.Length, Md5(SetupBytes));
+                File.WriteAllText(Path.Combine(fx.DataDir, "blob", "updinfo", "UpdateInfo.XML"), TextUtility.GetEncText("<UpdateInfo InstallCheck='0'>"
+                    + setup("0462", "施工計画", 0) + setup("0463", "施工計画W", 1) + string.Format(item, "0470", "壊れた製品", "Broken.exe", 70000, "00")
+                    + setup("0601", "地域（北海道）", 2) + setup("0602", "地域（東北）", 3) + "</UpdateInfo>"));
+                File.WriteAllBytes(Path.Combine(fx.DataDir, "blob", "installer", Setup), SetupBytes);
+                // ニュースの索引と、地域の一覧・既定の地域を収めた案内ファイル
+                Directory.CreateDirectory(Path.Combine(fx.DataDir, "blob", "News"));
+                File.WriteAllText(Path.Combine(fx.DataDir, "blob", "News", "NewsIndex.txt"), "Navigate=setting.dat\r\n");
+                using (var zip = ZipFile.Open(Path.Combine(fx.DataDir, "blob", "News", "setting.dat"), ZipArchiveMode.Create))
+                {
+                    using (var w = new StreamWriter(zip.CreateEntry("TreeIndex.xml").Open())) w.Write("<Tree><orderer name='北海道' id='A01'/><orderer name='東北' id='A02'/></Tree>");
+                    using (var w = new StreamWriter(zip.CreateEntry("DefaultSetting.xml").Open())) w.Write("<ArrayOfString><string>東北</string></ArrayOfString>");
+                }
                 // 汎用IDはコードから実行時に取り、一時データフォルダーにだけ置く
                 string gu, gs;
                 AuthAndGetBuyApps.GetGENE(out gu, out gs);
@@ -39,6 +69,7 @@ namespace Valsano.Tests.Install
                 File.WriteAllText(Path.Combine(fx.DataDir, "users.json"), users.ToString());
                 var files = JArray.Parse(File.ReadAllText(Path.Combine(fx.DataDir, "files.json")));
                 files.Add(JObject.Parse("{'Kind':'Setting','FileName':'INSTALLER_CONFIG.XML','SoftCode':'0000','Version':'1.0.0','Release':2,'BlobContainsPath':'setting'}"));
+                files.Add(JObject.Parse("{'Kind':'Installer','FileName':'" + Setup + "','SoftCode':'0462','Version':'1.2.0','Release':2,'BlobContainsPath':'installer'}"));
                 File.WriteAllText(Path.Combine(fx.DataDir, "files.json"), files.ToString());
             }
         }

@@ -2,9 +2,9 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Security.Cryptography;
 using System.Text;
 using System.Xml.Linq;
+using LorbeTra.Common.Library;
 using Microsoft.Win32;
 using Valsano.Install.Common.Utils;
 using Valsano.Install.Core;
@@ -33,9 +33,16 @@ namespace Valsano.Tests.Install
             InstallManager.IsOffline_Install = false;
         }
 
-        private static string Md5(byte[] data)
+        private static string Md5(byte[] data) => InstallTestData.Md5(data);
+
+        /// <summary>保存された利用者ID・保守サポートIDを一時的に置き換えて実行する</summary>
+        private static void WithIds(string userId, string supportId, Action action)
         {
-            using (var md5 = MD5.Create()) return BitConverter.ToString(md5.ComputeHash(data)).ToLower().Replace("-", "");
+            var before = (UserSetting.UserID, UserSetting.SupportID);
+            UserSetting.UserID = userId;
+            UserSetting.SupportID = supportId;
+            try { action(); }
+            finally { UserSetting.UserID = before.Item1; UserSetting.SupportID = before.Item2; }
         }
 
         private static IInstallItem Item(string code, bool check = false)
@@ -122,6 +129,58 @@ namespace Valsano.Tests.Install
             Assert.True(list.GetItem("0463").Check);
             Assert.Empty(list.GetCheckedPreconditionID());
             list.Clear();
+        }
+
+        [Fact]
+        public void LoadApplicationList_ReadsProductsFromUpdateList()
+        {
+            var list = InstallManager.AppList;
+            try
+            {
+                Assert.True(InstallManager.LoadApplicationList(true));
+                var apps = list.Items.OfType<AppItem>().ToList();
+                Assert.Equal(new[] { "0462", "0463", "0470", "0601", "0602" }, apps.Select(a => a.SoftCode));
+                Assert.Equal(("施工計画", "1.2.0", "0 MB", ""), (apps[0].DisplayName, apps[0].Version, apps[0].SizeMB, apps[0].PreconditionID));
+                Assert.Equal((InstallTestData.Setup, InstallTestData.SetupBytes.Length), (apps[0][0].FileName, apps[0][0].Size));
+                Assert.Single(list.Items.OfType<KsDataBankItem>());
+            }
+            finally
+            {
+                list.Clear();
+            }
+        }
+
+        [Fact]
+        public void DownloadCheckedApps_FetchesAgainOnHashMismatch_AndFailsOnServerHashMismatch()
+        {
+            var oldWork = UpdateInfoManager.WorkDirectory;
+            var list = (InstallList)InstallManager.AppList;
+            UpdateInfoManager.WorkDirectory = InstallTestData.TempDir();
+            var file = Path.Combine(UpdateInfoManager.WorkDirectory, InstallTestData.Setup);
+            try
+            {
+                WithIds(U, S, () =>
+                {
+                    Assert.True(InstallManager.LoadApplicationList(true));
+                    list.GetItem("0462").Check = true;
+                    Assert.True(InstallProcess.Instance.DownloadCheckedApps());
+                    Assert.Equal(InstallTestData.SetupBytes, File.ReadAllBytes(file));
+                    // 一覧のハッシュと合わないファイルは取り直す
+                    File.WriteAllText(file, "broken");
+                    Assert.True(InstallProcess.Instance.DownloadCheckedApps());
+                    Assert.Equal(InstallTestData.SetupBytes, File.ReadAllBytes(file));
+                    // サーバーのハッシュと合わないファイル
+                    list.GetItem("0470").Check = true;
+                    Assert.False(InstallProcess.Instance.DownloadCheckedApps());
+                    Assert.Equal(InstallProcess.DownloadState.ERR_DOWNLOAD_FAILED, InstallProcess.Instance.DownloadResult);
+                    Assert.EndsWith("(3)", InstallProcess.Instance.GetDownloadErrorMessage());
+                });
+            }
+            finally
+            {
+                UpdateInfoManager.WorkDirectory = oldWork;
+                list.Clear();
+            }
         }
 
         [Fact]
@@ -300,15 +359,29 @@ namespace Valsano.Tests.Install
             Assert.Null(RegUtil.OpenCUSwSubKey("Lormedor Continuation", false));
         }
 
+        /// <summary>
+        /// 起動（AppAreaIns）: 無償インストール・プロテクター無しで ID 無し（拒否）・ID 認証後のキーコード（拒否）・オフラインのファイル不足。
+        /// 完了まで進むときは、ニュースの索引から地域（東北）を選び、選んだ製品を順にインストールする
+        /// </summary>
         [Theory]
-        [InlineData("/freeinstall", "保守サポートIDの認証をスキップしました。", "UpdateServerInfo.dll")]
-        [InlineData("/package=", "オフラインでインストールを行うためのファイルが不足しています。", null)]
-        public void Start_RunsFlowFromUnattendedFile(string option, string expected, string stopsAt)
+        [InlineData("/freeinstall", "", "保守サポートIDの認証をスキップしました。", 0, "InsSetup.exe,InsArea2.exe")]
+        [InlineData("", "", "「キャンセル」ボタンをクリックしてください。", 2, "")]
+        [InlineData("", U, "キーコード ダウンロードに失敗しました。 (KCD_AUTHENTICATION)", 0, "InsSetup.exe,InsSetupW.exe,InsArea2.exe")]
+        [InlineData("/package=", "", "オフラインでインストールを行うためのファイルが不足しています。", 1, "")]
+        public void Start_RunsFlowFromUnattendedFile(string option, string userId, string expected, int exitCode, string installed)
         {
             var dir = InstallTestData.TempDir();
             var auto = Path.Combine(dir, "AutoInstall.xml");
-            AutoInstallConfigs.Write(auto, Path.Combine(dir, "install"), "0462", "", "", Path.Combine(dir, "work"), "", "", false);
+            var work = Path.Combine(dir, "work");
+            AutoInstallConfigs.Write(auto, Path.Combine(dir, "install"), "0462", "", "", work, "", "", false);
             File.WriteAllText(Path.Combine(dir, CommandLineConsts.OFFLINE_APPINS), "");
+            // ダウンロード済みのインストーラ（一覧のハッシュと合うのでそのまま実行する。ダウンロードしたファイルには実行属性が無い）
+            Directory.CreateDirectory(work);
+            foreach (var setup in InstallTestData.Setups)
+            {
+                File.WriteAllBytes(Path.Combine(work, setup), InstallTestData.SetupBytes);
+            }
+            Process.Start("chmod", "+x " + string.Join(" ", InstallTestData.Setups.Select(f => "\"" + Path.Combine(work, f) + "\""))).WaitForExit();
             var psi = new ProcessStartInfo("mono", "\"" + Path.Combine(fx.ExeDir, "AppAreaIns.exe") + "\" \"" + auto + "\" " + (option == "/package=" ? option + dir : option))
             {
                 UseShellExecute = false,
@@ -316,14 +389,19 @@ namespace Valsano.Tests.Install
                 StandardOutputEncoding = Encoding.UTF8,
             };
             psi.EnvironmentVariables["MONO_IOMAP"] = "all";
-            using (var p = Process.Start(psi))
+            WithIds(userId, userId == "" ? "" : S, () =>
             {
-                var output = p.StandardOutput.ReadToEnd();
-                Assert.True(p.WaitForExit(60000));
-                Assert.Equal(1, p.ExitCode);
-                Assert.Contains(expected, output);
-                if (stopsAt != null) Assert.Contains(stopsAt, output);
-            }
+                using (var p = Process.Start(psi))
+                {
+                    var output = p.StandardOutput.ReadToEnd();
+                    Assert.True(p.WaitForExit(60000));
+                    Assert.Equal(exitCode, p.ExitCode);
+                    Assert.Contains(expected, output);
+                    Assert.Equal(installed != "", output.Contains("0602 地域（東北）"));
+                }
+            });
+            var log = Path.Combine(work, "install.log");
+            Assert.Equal(installed, File.Exists(log) ? string.Join(",", File.ReadAllLines(log).Select(l => l.Split(' ')[0])) : "");
         }
     }
 }

@@ -180,7 +180,7 @@ namespace Valsano.Tests.LorbeTra
         {
             fx.PrepareUpdateInfo();
             var xml = System.Xml.Linq.XElement.Parse(new UpdateInfoCommand().DownloadFile(null, U, S, true, false));
-            Assert.Equal("0462", (string)xml.Element("Soft").Attribute("code"));
+            Assert.Equal("0462", (string)xml.Element("UpdateItem").Attribute("SoftCode"));
             Assert.Equal("MEMBER", (string)xml.Element("MemberInfo").Attribute("State"));
             xml = System.Xml.Linq.XElement.Parse(new UpdateInfoCommand().DownloadFile(null, LorbeTraServerFixture.OldUserId, LorbeTraServerFixture.OldSupportId, true, false));
             Assert.Equal("NOTMEMBER", (string)xml.Element("MemberInfo").Attribute("State"));

@@ -81,7 +81,7 @@ namespace Valsano.Tests.LorbeTra
             var users = Newtonsoft.Json.Linq.JArray.Parse(File.ReadAllText(Path.Combine(DataDir, "users.json")));
             users.Add(new Newtonsoft.Json.Linq.JObject { ["UserId"] = gu, ["SupportId"] = gs, ["ExpirationDate"] = DateTime.Today.AddYears(1) });
             File.WriteAllText(Path.Combine(DataDir, "users.json"), users.ToString());
-            File.WriteAllText(file, global::Valsano.Install.Common.Utils.TextUtility.GetEncText("<UpdateInfo><Soft code=\"0462\" /></UpdateInfo>"));
+            File.WriteAllText(file, global::Valsano.Install.Common.Utils.TextUtility.GetEncText("<UpdateInfo><UpdateItem SoftCode=\"0462\" /></UpdateInfo>"));
         }
 
         public void Dispose()

@@ -60,20 +60,27 @@ namespace Valsano.Tests.Native
                     while (true)
                     {
                         using (var c = listener.AcceptTcpClient())
-                        using (var up = new TcpClient(server.Host, server.Port))
                         {
-                            var head = new StringBuilder();
                             var s = c.GetStream();
-                            int b;
-                            while (!head.ToString().EndsWith("\r\n\r\n") && (b = s.ReadByte()) >= 0)
+                            // 接続を使い回す（keep-alive）次の要求も、要求ごとに中継する
+                            while (true)
                             {
-                                head.Append((char)b);
+                                var head = new StringBuilder();
+                                int b;
+                                while (!head.ToString().EndsWith("\r\n\r\n") && (b = s.ReadByte()) >= 0)
+                                {
+                                    head.Append((char)b);
+                                }
+                                if (!head.ToString().EndsWith("\r\n\r\n")) break;
+                                var target = new Uri(head.ToString().Split(' ')[1]);
+                                lock (seen) seen.Append(head.ToString().Split('\r')[0]).Append('\n');
+                                using (var up = new TcpClient(server.Host, server.Port))
+                                {
+                                    var req = Encoding.ASCII.GetBytes(string.Format("GET {0} HTTP/1.0\r\nHost: {1}:{2}\r\n\r\n", target.PathAndQuery, server.Host, server.Port));
+                                    up.GetStream().Write(req, 0, req.Length);
+                                    up.GetStream().CopyTo(s);
+                                }
                             }
-                            var target = new Uri(head.ToString().Split(' ')[1]);
-                            lock (seen) seen.Append(head.ToString().Split('\r')[0]).Append('\n');
-                            var req = Encoding.ASCII.GetBytes(string.Format("GET {0} HTTP/1.0\r\nHost: {1}:{2}\r\n\r\n", target.PathAndQuery, server.Host, server.Port));
-                            up.GetStream().Write(req, 0, req.Length);
-                            up.GetStream().CopyTo(s);
                         }
                     }
                 }
