@@ -10,12 +10,14 @@ data="$pkg/server"
 mkdir -p "$data/blob/installer" "$data/blob/setting" "$data/blob/updinfo" "$data/blob/News/setting" "$pkg/install" "$pkg/work"
 
 # インストーラ本体（小さな .NET の exe: ダウンロードしたファイルに実行属性は無く、Mono は .NET の exe を mono で起動する）:
-# 引数を記録し、/D= のフォルダーに印を作る
+# 自分の名前と引数を隣の install.log に書き、/D= のフォルダーに印を作る。製品ごとに同じ中身を別の名前で置く
 cat > "$pkg/setup.cs" <<'CS'
 public static class Setup
 {
     public static int Main(string[] args)
     {
+        var self = System.Reflection.Assembly.GetEntryAssembly().Location;
+        System.IO.File.AppendAllText(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(self), "install.log"), System.IO.Path.GetFileName(self) + " " + string.Join(" ", args) + "\n");
         foreach (var a in args)
         {
             if (!a.StartsWith("/D=")) continue;
@@ -29,6 +31,7 @@ public static class Setup
 CS
 mcs -nologo -out:"$data/blob/installer/setup.exe" "$pkg/setup.cs"
 rm "$pkg/setup.cs"
+for f in setupw.exe area1.exe area2.exe; do cp "$data/blob/installer/setup.exe" "$data/blob/installer/$f"; done
 echo '<AreaSetting />' > "$data/blob/setting/AreaSetting.xml"
 
 # ニュースの索引（KsNews.dll のスタンドインが取る）: 案内ファイル setting.dat は地域の一覧と既定の地域の圧縮ファイル
@@ -42,6 +45,9 @@ sed -e "s/SIZE/$size/" -e "s/HASH/$hash/" "$here/UpdateInfo.xml" > "$pkg/UpdateI
 
 cat > "$data/files.json" <<'JSON'
 [{"Kind":"Installer","FileName":"setup.exe","SoftCode":"0462","Version":"1.2.0","Release":2,"BlobContainsPath":"installer"},
+ {"Kind":"Installer","FileName":"setupw.exe","SoftCode":"0463","Version":"1.2.0","Release":2,"BlobContainsPath":"installer"},
+ {"Kind":"Installer","FileName":"area1.exe","SoftCode":"0601","Version":"1.0.0","Release":2,"BlobContainsPath":"installer"},
+ {"Kind":"Installer","FileName":"area2.exe","SoftCode":"0602","Version":"1.0.0","Release":2,"BlobContainsPath":"installer"},
  {"Kind":"Installer","FileName":"UpdateInfo.XML","SoftCode":"0000","Version":"1.0.0","Release":2,"BlobContainsPath":"updinfo"},
  {"Kind":"Setting","FileName":"INSTALLER_CONFIG.XML","SoftCode":"0000","Version":"1.0.0","Release":2,"BlobContainsPath":"setting"},
  {"Kind":"Setting","FileName":"AreaSetting.xml","SoftCode":"0000","Version":"1.0.0","Release":2,"BlobContainsPath":"setting"}]
