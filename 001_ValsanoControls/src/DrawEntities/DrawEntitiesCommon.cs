@@ -22,7 +22,8 @@ namespace Valsano.Controls.DrawEntities {
         Point = 0,
         X = 1,
         Y = 2,
-        None = 3
+        None = 3,
+        XandY = 4
     }
     public delegate void EntityClickEventHandler(object sender, IDrawElement item, DrawEnitiesMouseEventArgs args);
     public delegate void EntityDragDropEventHandler(object sender, MouseButtons buttons, IDrawElement[] items, IDrawElement target);

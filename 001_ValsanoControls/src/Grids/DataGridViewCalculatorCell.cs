@@ -110,16 +110,16 @@ namespace Valsano.Controls.Grids
                 switch (enpType)
                 {
                     case DataGridView桁設定CellStyle.丸め方Type.四捨五入:
-                        value = Utils.MathEx.fnd45(dValue, wEffectiveDigits);
+                        value = Utils.MathEx.RoundHalfAway(dValue, wEffectiveDigits);
                         break;
                     case DataGridView桁設定CellStyle.丸め方Type.五捨五入:
-                        value = Utils.MathEx.fnd55(dValue, wEffectiveDigits);
+                        value = Utils.MathEx.RoundHalfEven(dValue, wEffectiveDigits);
                         break;
                     case DataGridView桁設定CellStyle.丸め方Type.切り捨て:
-                        value = Utils.MathEx.fnCut(dValue, wEffectiveDigits);
+                        value = Utils.MathEx.TruncateDecimals(dValue, wEffectiveDigits);
                         break;
                     case DataGridView桁設定CellStyle.丸め方Type.切り上げ:
-                        value = Utils.MathEx.fnup(dValue, wEffectiveDigits);
+                        value = Utils.MathEx.RoundUpDecimals(dValue, wEffectiveDigits);
                         break;
                 }
             }

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Windows.Forms;
-using Valsano.DekiSpart.Grids;
 using System.Drawing;
 using System.Data;
 using System.Xml.Schema;

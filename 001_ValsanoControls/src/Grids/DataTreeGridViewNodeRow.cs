@@ -6,7 +6,6 @@ using System.Linq;
 using System.Windows.Forms;
 using Valsano.Utils.Drawing;
 
-using DataGridViewEx;
 
 namespace Valsano.Controls.Grids
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
-using Valsano.DevComponents.DotNetBar;
 using Valsano.Win32;
 using DockStyle = System.Windows.Forms.DockStyle;
 using Form = System.Windows.Forms.Form;

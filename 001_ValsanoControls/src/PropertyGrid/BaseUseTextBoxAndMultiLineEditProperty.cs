@@ -1,5 +1,6 @@
 using System;
 using Valsano.Controls.PropertyGrid.Interface;
+using TextInputDialogs;
 
 namespace Valsano.Controls.PropertyGrid
 {

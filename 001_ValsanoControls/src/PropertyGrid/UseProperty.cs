@@ -4,7 +4,6 @@ using DevComponents.DotNetBar.Controls;
 using Valsano.Utils;
 using Valsano.Controls.PropertyGrid.Interface;
 using Valsano.Data.UndoRedo;
-using Valsano.Drawing.Paper;
 using System.Drawing.Drawing2D;
 
 namespace Valsano.Controls.PropertyGrid
@@ -275,13 +274,13 @@ namespace Valsano.Controls.PropertyGrid
 						{
 							return true;
 						}
-						コントロール値 = MathEx.fnd45(v2, m_Numeric.DecimalPlaces);
+						コントロール値 = MathEx.RoundHalfAway(v2, m_Numeric.DecimalPlaces);
 					}
 
 					double? 元の値 = null;
 
 					if(m_TargetBackUpValue.HasValue){
-						元の値 = MathEx.fnd45(m_TargetBackUpValue.Value, m_Numeric.DecimalPlaces);
+						元の値 = MathEx.RoundHalfAway(m_TargetBackUpValue.Value, m_Numeric.DecimalPlaces);
 					}
 
 					if (元の値.HasValue == false && コントロール値.HasValue == false)
@@ -344,7 +343,7 @@ namespace Valsano.Controls.PropertyGrid
 				isComitting = true;
 				// Rounds to the shown digits before storing, so the saved value matches the
 				// display.
-				this.m_Numeric.Value = MathEx.fnd45(this.m_Numeric.Value, this.m_Numeric.DecimalPlaces);
+				this.m_Numeric.Value = MathEx.RoundHalfAway(this.m_Numeric.Value, this.m_Numeric.DecimalPlaces);
 				((BaseUseDoubleInputProperty)dataItem).SetDoubleValue(this.m_Numeric.Value, block);
 				isComitting = false;
 			}

@@ -4,7 +4,7 @@ using DevComponents.DotNetBar.Controls;
 using Valsano.Utils;
 using Valsano.Controls.PropertyGrid.Interface;
 using Valsano.Data.UndoRedo;
-using Valsano.Drawing.Paper;
+using Valsano.Drawing;
 using System.Drawing.Drawing2D;
 using System.Drawing;
 
@@ -119,7 +119,7 @@ namespace Valsano.Controls.PropertyGrid
 					// In vertical-text display these two values fall back to Center.
 					if (box.縦書き表示)
 					{
-						if (e == StringAlignmentEx.JisKan || e == StringAlignmentEx.Othu)
+						if (e == StringAlignmentEx.Justify || e == StringAlignmentEx.JustifyAndSpaceEqually)
 						{
 							e = StringAlignmentEx.Center;
 						}

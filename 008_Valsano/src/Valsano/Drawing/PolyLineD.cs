@@ -73,6 +73,39 @@ namespace Valsano.Drawing
 		}
 
 		/// <summary>
+		/// 頂点 (追加した順)
+		/// </summary>
+		public IList<PointD> Points
+		{
+			get { return points.AsReadOnly(); }
+		}
+
+		/// <summary>
+		/// 辺の一覧 (閉じていれば終点から始点への辺を含む)
+		/// </summary>
+		internal IEnumerable<LineD> GetSegments()
+		{
+			for (int i = 1; i < points.Count; i++) yield return new LineD(points[i - 1], points[i]);
+			if (IsClose && points.Count > 2) yield return new LineD(points[points.Count - 1], points[0]);
+		}
+
+		/// <summary>
+		/// 点が閉じた多角形の内側にあるか (交差数判定。閉じていなければ false)
+		/// </summary>
+		public bool Contains(PointD pt)
+		{
+			if (!IsClose || points.Count < 3) return false;
+			bool inside = false;
+			for (int i = 0, j = points.Count - 1; i < points.Count; j = i++)
+			{
+				PointD a = points[i], b = points[j];
+				if ((a.Y > pt.Y) != (b.Y > pt.Y) && pt.X < (b.X - a.X) * (pt.Y - a.Y) / (b.Y - a.Y) + a.X)
+					inside = !inside;
+			}
+			return inside;
+		}
+
+		/// <summary>
 		/// 描画用の単精度の頂点配列
 		/// </summary>
 		internal PointF[] ToPointFs()

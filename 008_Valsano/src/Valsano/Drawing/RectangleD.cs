@@ -82,6 +82,40 @@ namespace Valsano.Drawing
             return new RectangleD(l, t, System.Math.Max(a.Right, b.Right) - l, System.Math.Max(a.Bottom, b.Bottom) - t);
         }
 
+        /// <summary>
+        /// 点が矩形の内側（辺上を含む）にあるか
+        /// </summary>
+        public bool Contains(PointD pt)
+        {
+            return pt.X >= Left && pt.X <= Right && pt.Y >= Top && pt.Y <= Bottom;
+        }
+
+        /// <summary>
+        /// 矩形 r が丸ごとこの矩形の内側にあるか
+        /// </summary>
+        public bool Contains(RectangleD r)
+        {
+            return r.Left >= Left && r.Right <= Right && r.Top >= Top && r.Bottom <= Bottom;
+        }
+
+        /// <summary>
+        /// 2 つの矩形が重なるか（辺が接するだけのときも重なるとする。幅・高さ 0 の線分も扱える）
+        /// </summary>
+        public bool IntersectsWith(RectangleD r)
+        {
+            return r.Left <= Right && r.Right >= Left && r.Top <= Bottom && r.Bottom >= Top;
+        }
+
+        /// <summary>
+        /// 2 つの矩形の重なり（重ならなければ Empty）
+        /// </summary>
+        public static RectangleD Intersect(RectangleD a, RectangleD b)
+        {
+            if (!a.IntersectsWith(b)) return Empty;
+            double l = System.Math.Max(a.Left, b.Left), t = System.Math.Max(a.Top, b.Top);
+            return new RectangleD(l, t, System.Math.Min(a.Right, b.Right) - l, System.Math.Min(a.Bottom, b.Bottom) - t);
+        }
+
         public static explicit operator RectangleD(Rectangle r)
         {
             return new RectangleD(r.X, r.Y, r.Width, r.Height);

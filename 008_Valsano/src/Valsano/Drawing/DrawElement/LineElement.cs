@@ -31,5 +31,16 @@ namespace Valsano.Drawing.DrawElement
 		{
 			g.DrawLine(GetDrawPen(info), (PointF)Line.Start, (PointF)Line.End);
 		}
+
+		public override PointD? DistCheckPoint(PointD point, out double distance)
+		{
+			return Line.GetNearestPoint(point, out distance);
+		}
+
+		public override bool GetTipPoint(out PointD[] points)
+		{
+			points = new PointD[] { Line.Start, Line.End };
+			return true;
+		}
 	}
 }

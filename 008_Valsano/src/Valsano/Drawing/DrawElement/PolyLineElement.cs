@@ -44,5 +44,24 @@ namespace Valsano.Drawing.DrawElement
 				g.DrawLines(GetDrawPen(info), pts);
 			}
 		}
+
+		/// <summary>
+		/// 点が閉じた多角形の内側にあるか
+		/// </summary>
+		public override bool Contains(PointD point)
+		{
+			return PolyLine.Contains(point);
+		}
+
+		public override PointD? DistCheckPoint(PointD point, out double distance)
+		{
+			return NearestOnSegments(PolyLine.GetSegments(), point, out distance);
+		}
+
+		public override bool GetTipPoint(out PointD[] points)
+		{
+			points = new System.Collections.Generic.List<PointD>(PolyLine.Points).ToArray();
+			return points.Length > 0;
+		}
 	}
 }

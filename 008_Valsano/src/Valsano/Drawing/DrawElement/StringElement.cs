@@ -52,5 +52,13 @@ namespace Valsano.Drawing.DrawElement
 				g.DrawString(Text, Font, b, (PointF)Location, Format);
 			}
 		}
+
+		/// <summary>
+		/// 点が文字列を囲む矩形の内側にあるか
+		/// </summary>
+		public override bool Contains(PointD point)
+		{
+			return GetRectangle().Contains(point);
+		}
 	}
 }
