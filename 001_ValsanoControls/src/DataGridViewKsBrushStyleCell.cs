@@ -233,8 +233,11 @@ namespace Valsano.Controls
     {
         public override void InitializeEditingControl(int rowIndex, object initialFormattedValue, DataGridViewCellStyle dataGridViewCellStyle)
         {
-            base.InitializeEditingControl(rowIndex, initialFormattedValue, dataGridViewCellStyle);
+            // 基底の初期化の後では Mono の EditingControl が null になるので先に取る
             DataGridViewKsBrushStyleEditingControl editingControl = DataGridView.EditingControl as DataGridViewKsBrushStyleEditingControl;
+            base.InitializeEditingControl(rowIndex, initialFormattedValue, dataGridViewCellStyle);
+            // 選択の変更をグリッドへ知らせるので、グリッドを先に渡しておく
+            editingControl.EditingControlDataGridView = DataGridView;
             editingControl.SelectedItem = this.Value is KsBrushStyle ? this.Value : null;
         }
         public override Type EditType

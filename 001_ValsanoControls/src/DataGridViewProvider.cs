@@ -104,7 +104,7 @@ namespace Valsano.Controls
         private void BeginDesignMode(object sender)
         {
             DataGridView view = (DataGridView)sender;
-            view.Layout -= new LayoutEventHandler(this.DataGridView_ParentChanged);
+            view.Layout -= new LayoutEventHandler(this.DataGridView_Layout);
             // This flag is shared by the whole provider. Only the first grid to arrive here gets
             // the handle hooks, and its events then load and save every registered grid.
             if (!this.handleCreated)

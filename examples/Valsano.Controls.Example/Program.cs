@@ -1,5 +1,5 @@
-// 001 Valsano.Controls の例: 課題の 12 の仕事のコントロールを 1 つのウィンドウのタブに並べる。
-// 使い方: mono Valsano.Controls.Example.exe [最初に開くタブ番号 1-12]
+// 001 Valsano.Controls の例: 課題の仕事のコントロールを 1 つのウィンドウのタブに並べる (13-19 はグリッド・プロパティグリッド・図面編集)。
+// 使い方: mono Valsano.Controls.Example.exe [最初に開くタブ番号 1-19]
 using System;
 using System.Drawing;
 using System.Drawing.Printing;
@@ -13,7 +13,7 @@ using Valsano.Drawing.DrawElement;
 
 namespace Valsano.Controls.Example
 {
-    static class Program
+    static partial class Program
     {
         static TextBox log;
 
@@ -25,8 +25,8 @@ namespace Valsano.Controls.Example
             Form f = new Form { Text = "Valsano.Controls example", Size = new Size(900, 640) };
             log = new TextBox { Dock = DockStyle.Bottom, Multiline = true, Height = 110, ScrollBars = ScrollBars.Vertical };
             TabControl tabs = new TabControl { Dock = DockStyle.Fill };
-            string[] names = { "1 入力", "2 数値", "3 日付", "4 スタイル", "5 配置保存", "6 入力補助", "7 ボタン画像", "8 ダイアログ", "9 ツリー・リスト", "10 プレビュー", "11 DotNetBar", "12 待機" };
-            Action<FlowLayoutPanel>[] fills = { Job1, Job2, Job3, Job4, Job5, Job6, Job7, Job8, Job9, Job10, Job11, Job12 };
+            string[] names = { "1 入力", "2 数値", "3 日付", "4 スタイル", "5 配置保存", "6 入力補助", "7 ボタン画像", "8 ダイアログ", "9 ツリー・リスト", "10 プレビュー", "11 DotNetBar", "12 待機", "13 DataGridViewEx", "14 行選択", "15 ツリーグリッド", "16 セル", "17 プロパティ", "18 サイズ可変", "19 図面編集" };
+            Action<FlowLayoutPanel>[] fills = { Job1, Job2, Job3, Job4, Job5, Job6, Job7, Job8, Job9, Job10, Job11, Job12, Job13, Job14, Job15, Job16, Job17, Job18, Job19 };
             for (int i = 0; i < names.Length; i++)
             {
                 TabPage page = new TabPage(names[i]);

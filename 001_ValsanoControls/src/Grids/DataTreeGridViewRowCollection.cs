@@ -66,12 +66,9 @@ namespace Valsano.Controls.Grids {
         public override int Add(params object[] values) {
             int firstIndex = base.Add(values);
 
-            // This assumes one row per value, but the base Add(values) adds a single row, so it
-            // reads indexes past that row.
-            for (int i = 0;i < values.Length;i++) {
-                DataTreeGridViewNodeRow row = this[firstIndex + i] as DataTreeGridViewNodeRow;
-                nodeRowCollection.AttachNode(row);
-            }
+            // The base Add(values) adds a single row holding the values.
+            DataTreeGridViewNodeRow row = this[firstIndex] as DataTreeGridViewNodeRow;
+            nodeRowCollection.AttachNode(row);
 
             return firstIndex;
         }
@@ -197,14 +194,13 @@ namespace Valsano.Controls.Grids {
             int nodeIndex = originalRow.NodeIndex;
 
             base.Insert(rowIndex, values);
-            for (int i = 0; i < values.Length; i++) {
-                DataTreeGridViewNodeRow currentRow = this[rowIndex + i] as DataTreeGridViewNodeRow;
+            // The base Insert(rowIndex, values) inserts a single row holding the values.
+            DataTreeGridViewNodeRow currentRow = this[rowIndex] as DataTreeGridViewNodeRow;
 
-                if (nodeIndex >= 0) {
-                    nodeRowCollection.InsertNode(nodeIndex + i, currentRow);
-                } else {
-                    nodeRowCollection.AttachNode(currentRow);
-                }
+            if (nodeIndex >= 0) {
+                nodeRowCollection.InsertNode(nodeIndex, currentRow);
+            } else {
+                nodeRowCollection.AttachNode(currentRow);
             }
         }
 

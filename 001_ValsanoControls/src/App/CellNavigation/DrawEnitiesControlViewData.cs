@@ -47,8 +47,8 @@ namespace App.CellNavigation
     internal class LinkedDrawDatas : DrawDatas
     {
         /// <summary>
-        /// Set once per fill by SetDelegatedElements; Clear resets it so the next draw splits the
-        /// links again.
+        /// Set once per fill by SetDelegatedElements when links are present; Clear resets it so
+        /// the next draw splits the links again.
         /// </summary>
         private bool isLinkResolved;
 
@@ -77,8 +77,8 @@ namespace App.CellNavigation
 
         /// <summary>
         /// Splits the links into those whose source element is in the list, which are handed off
-        /// and keyed by that element, and those drawn here. It runs only once until Clear, so calls
-        /// after the first ignore their list.
+        /// and keyed by that element, and those drawn here. Once links are split it runs only once
+        /// until Clear, so calls after that ignore their list.
         /// </summary>
         internal void SetDelegatedElements(IEnumerable<IDrawElement> elements)
         {
@@ -86,7 +86,7 @@ namespace App.CellNavigation
             {
                 return;
             }
-            this.isLinkResolved = true;
+            this.isLinkResolved = base.IsWriteDatas;
             // A copy of the list, so the caller's enumeration runs only once and IndexOf can be
             // used.
             List<IDrawElement> list = new List<IDrawElement>(elements);
