@@ -87,11 +87,11 @@ namespace Valsano.Controls.Example
         internal static ExGrid NewExGrid()
         {
             ExGrid g = new ExGrid { Size = new Size(560, 200), AllowUserToRowMove = true };
-            g.Columns.Add(new DataGridViewTextBoxColumn { Name = "名前", ValueType = typeof(string) });
-            g.Columns.Add(new DataGridViewTextBoxColumn { Name = "数量", ValueType = typeof(int) });
-            g.Columns.Add(new DataGridViewTextBoxColumn { Name = "単価", ValueType = typeof(double) });
-            g.Columns.Add(new DataGridViewTextBoxColumn { Name = "日付", ValueType = typeof(DateTime) });
-            g.Columns.Add(new DataGridViewCheckBoxColumn { Name = "済", ValueType = typeof(bool) });
+            // Mono のセルは列の ValueType を引き継がないので、セルの型をテンプレートに持たせる
+            string[] names = { "名前", "数量", "単価", "日付", "済" };
+            Type[] types = { typeof(string), typeof(int), typeof(double), typeof(DateTime), typeof(bool) };
+            for (int i = 0; i < names.Length; i++)
+                g.Columns.Add(new DataGridViewTextBoxColumn { Name = names[i], CellTemplate = new DataGridViewTextBoxCell { ValueType = types[i] } });
             g.Rows.Add("x", 9, 9.5, new DateTime(2020, 1, 1), false);
             return g;
         }
@@ -118,6 +118,13 @@ namespace Valsano.Controls.Example
                 Log("EndUpdate 後の CurrentCell: " + g.CurrentCell.ColumnIndex + "," + g.CurrentCell.RowIndex);
             });
             Btn(p, "Enter", () => { int c = g.CurrentCell == null ? -1 : g.CurrentCell.ColumnIndex; Try("Enter", () => g.Key(Keys.Enter)); Log("Enter: 列 " + c + " → " + g.CurrentCell.ColumnIndex); });
+            Btn(p, "行 0 を行 2 の上へ (DoRowMove)", () =>
+            {
+                g.BeginUpdate();
+                ((DataGridViewExRowHeaderCell)g.Rows[0].HeaderCell).DoRowMove(2, new List<DataGridViewRow> { g.Rows[0] });
+                g.EndUpdate(false);
+                Log("行移動後: " + Cells(g));
+            });
             Btn(p, "行 0 を行 2 の上へドラッグ", () =>
             {
                 Rectangle h0 = g.GetCellDisplayRectangle(-1, 0, false), h2 = g.GetCellDisplayRectangle(-1, 2, false);
@@ -185,8 +192,6 @@ namespace Valsano.Controls.Example
             t.Columns.Add(new DataTreeGridViewLevelColumn { Name = "階層" });
             t.Columns.Add("備考", "備考");
             foreach (string s in new[] { "土工", "掘削", "盛土", "舗装" }) t.Rows.Add(s, null, "");
-            t.TreeRows.Nodes[1].MoveLevelDown();
-            t.TreeRows.Nodes[1].MoveLevelDown();
             return t;
         }
 
@@ -202,9 +207,8 @@ namespace Valsano.Controls.Example
             t.UserRowCollapsed += (s, e) => Log("UserRowCollapsed " + e.Row.Cells[0].Value);
             Log("ツリー: " + Tree(t));
             Btn(p, "土工を折りたたむ/開く", () => { ((DataTreeGridViewNodeRow)t.Rows[0]).Toggle(); Log("ツリー: " + Tree(t)); });
-            Btn(p, "舗装を一段下げる", () => { ((DataTreeGridViewNodeRow)t.Rows[3]).MoveLevelDown(); Log("ツリー: " + Tree(t)); });
-            Btn(p, "盛土を一段上げる", () => { ((DataTreeGridViewNodeRow)t.Rows[2]).MoveLevelUp(); Log("ツリー: " + Tree(t)); });
-            Btn(p, "土工を次へ (子ごと)", () => { ((DataTreeGridViewNodeRow)t.Rows[0]).MoveNext(); Log("ツリー: " + Tree(t)); });
+            Btn(p, "掘削を一段下げる", () => { Try("MoveLevelDown", () => ((DataTreeGridViewNodeRow)t.Rows[1]).MoveLevelDown()); Log("ツリー: " + Tree(t)); });
+            Btn(p, "土工を次へ (子ごと)", () => { Try("MoveNext", () => ((DataTreeGridViewNodeRow)t.Rows[0]).MoveNext()); Log("ツリー: " + Tree(t)); });
             Btn(p, "先頭の空白で階層を貼り付け", () =>
             {
                 Clipboard.SetText("仮設\r\n 足場\r\n  単管\r\n");
