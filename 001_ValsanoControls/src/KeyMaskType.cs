@@ -14,13 +14,5 @@ namespace Valsano.Controls
         mkExtInteger,
         mkReal,
         mkRealPlus,
-        /// <summary>
-        /// mkNumeric の別名
-        /// </summary>
-        Numeric = mkNumeric,
-        /// <summary>
-        /// mkDefault の別名 (制限なし)
-        /// </summary>
-        None = mkDefault,
     }
 }

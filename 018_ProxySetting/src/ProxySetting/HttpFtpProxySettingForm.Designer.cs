@@ -107,7 +107,7 @@ namespace ProxySetting
             this.tbxHttpProxyPort.ExitByRight = null;
             this.tbxHttpProxyPort.ExitByUp = null;
             this.tbxHttpProxyPort.Font = new System.Drawing.Font("MS UI Gothic", 10F);
-            this.tbxHttpProxyPort.InputKeyMask = Valsano.Controls.KeyMaskType.Numeric;
+            this.tbxHttpProxyPort.InputKeyMask = Valsano.Controls.KeyMaskType.mkNumeric;
             this.tbxHttpProxyPort.Location = new System.Drawing.Point(328, 73);
             this.tbxHttpProxyPort.MaxLength = 5;
             this.tbxHttpProxyPort.Name = "tbxHttpProxyPort";
@@ -122,7 +122,7 @@ namespace ProxySetting
             this.tbxHttpProxyHost.ExitByRight = null;
             this.tbxHttpProxyHost.ExitByUp = null;
             this.tbxHttpProxyHost.Font = new System.Drawing.Font("MS UI Gothic", 10F);
-            this.tbxHttpProxyHost.InputKeyMask = Valsano.Controls.KeyMaskType.None;
+            this.tbxHttpProxyHost.InputKeyMask = Valsano.Controls.KeyMaskType.mkDefault;
             this.tbxHttpProxyHost.Location = new System.Drawing.Point(121, 73);
             this.tbxHttpProxyHost.Name = "tbxHttpProxyHost";
             this.tbxHttpProxyHost.Size = new System.Drawing.Size(111, 21);
@@ -195,7 +195,7 @@ namespace ProxySetting
             this.tbxHttpProxyUsername.ExitByRight = null;
             this.tbxHttpProxyUsername.ExitByUp = null;
             this.tbxHttpProxyUsername.Font = new System.Drawing.Font("MS UI Gothic", 10F);
-            this.tbxHttpProxyUsername.InputKeyMask = Valsano.Controls.KeyMaskType.None;
+            this.tbxHttpProxyUsername.InputKeyMask = Valsano.Controls.KeyMaskType.mkDefault;
             this.tbxHttpProxyUsername.Location = new System.Drawing.Point(96, 15);
             this.tbxHttpProxyUsername.Name = "tbxHttpProxyUsername";
             this.tbxHttpProxyUsername.Size = new System.Drawing.Size(111, 21);
@@ -209,7 +209,7 @@ namespace ProxySetting
             this.tbxHttpProxyPassword.ExitByRight = null;
             this.tbxHttpProxyPassword.ExitByUp = null;
             this.tbxHttpProxyPassword.Font = new System.Drawing.Font("MS UI Gothic", 10F);
-            this.tbxHttpProxyPassword.InputKeyMask = Valsano.Controls.KeyMaskType.None;
+            this.tbxHttpProxyPassword.InputKeyMask = Valsano.Controls.KeyMaskType.mkDefault;
             this.tbxHttpProxyPassword.Location = new System.Drawing.Point(303, 15);
             this.tbxHttpProxyPassword.Name = "tbxHttpProxyPassword";
             this.tbxHttpProxyPassword.PasswordChar = '*';

@@ -84,8 +84,8 @@ namespace Valsano.Tests.Controls
         [InlineData('-', KeyMaskType.mkRealPlus, false)]
         [InlineData('/', KeyMaskType.mkDate, true)]
         [InlineData('あ', KeyMaskType.mkCharacter, false)]
-        [InlineData('あ', KeyMaskType.None, true)]
-        [InlineData('\b', KeyMaskType.Numeric, true)]
+        [InlineData('あ', KeyMaskType.mkDefault, true)]
+        [InlineData('\b', KeyMaskType.mkNumeric, true)]
         public void KeyMask_AcceptsOnlyTheMasksCharacters(char c, KeyMaskType mask, bool ok)
         {
             Assert.Equal(ok, KeyMask.CheckKeyMask(c, mask));
