@@ -7,6 +7,8 @@ out="${1:-$here/out}"
 mkdir -p "$out"
 for src in "$here"/*.c; do
 	name="$(basename "$src" .c)"
+	# up to date: newer than its source and the shared header (each project that maps stand-ins runs this)
+	[ "$out/lib$name.so" -nt "$src" ] && [ "$out/lib$name.so" -nt "$here/standin.h" ] && continue
 	# built beside the target and renamed, so parallel builds never see a half-written library
 	gcc -shared -fPIC -pthread -fvisibility=hidden -O2 -Wall -o "$out/lib$name.so.$$" "$src"
 	mv -f "$out/lib$name.so.$$" "$out/lib$name.so"
