@@ -54,8 +54,8 @@ namespace LorbeTra.Common.Proxy
 
 		public ProxyValidation( int userproxy, string host, int port, string username, string password )
 		{
-			// userproxy uses the native HttpProxyType codes (HTTPProxySetType): 2 means manual.
-			this.Type = ( userproxy == 2 ) ? ProxyType.Manual : ProxyType.System;
+			// Here 1 means manual, unlike the native HttpProxyType where 2 means manual.
+			this.Type = ( userproxy == 1 ) ? ProxyType.Manual : ProxyType.System;
 			this.Address = host;
 			this.Port = port.ToString();
 			this.UserName = username;

@@ -207,8 +207,7 @@ namespace LorbeTraLinker.Downloader
             // The user and support IDs are not checked here. All validation is left to the
             // command.
             ValidCommand command = new ValidCommand();
-            // ValidCommand reads the native HttpProxyType codes, where manual is 2, so user (1) is passed on as 2.
-            return command.GetValidState( Userproxy == (int)UserproxyType.user ? 2 : Userproxy, Host, Port, Username, Password, Checknetwork, IsDevmode, IsSilent, out summary, out reason );
+            return command.GetValidState( Userproxy, Host, Port, Username, Password, Checknetwork, IsDevmode, IsSilent, out summary, out reason );
         }
 
 

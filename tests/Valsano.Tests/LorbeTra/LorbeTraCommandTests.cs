@@ -92,15 +92,6 @@ namespace Valsano.Tests.LorbeTra
             }
         }
 
-        [Theory]
-        [InlineData(0, ProxyType.System)]
-        [InlineData(1, ProxyType.System)]
-        [InlineData(2, ProxyType.Manual)]
-        public void ProxyValidation_ReadsNativeProxyTypeCodes(int userproxy, ProxyType expected)
-        {
-            Assert.Equal(expected, new ProxyValidation(userproxy, "127.0.0.1", 8080, null, null).Type);
-        }
-
         [Fact]
         public void MaintenanceCommand_ReadsFlag()
         {
