@@ -10,11 +10,7 @@ namespace Valsano.Install.Utils
     {
         public enum TaskbarStates
         {
-            NoProgress = 0,
-            Indeterminate = 0x1,
-            Normal = 0x2,
-            Error = 0x4,
-            Paused = 0x8
+            NoProgress = 0
         }
 
         [ComImport, Guid("ea1afb91-9e28-4b86-90e9-9e9f8a5eefaf"), InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]

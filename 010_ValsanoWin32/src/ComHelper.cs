@@ -15,25 +15,6 @@ namespace Valsano.Win32 {
 		/// </summary>
 		public enum HRESULT : int {
 			S_OK = 0,
-			S_FALSE = 1,
-			E_NOTIMPL = unchecked((int)0x80004001),
-			E_NOINTERFACE = unchecked((int)0x80004002),
-			E_POINTER = unchecked((int)0x80004003),
-			E_ABORT = unchecked((int)0x80004004),
-			E_FAIL = unchecked((int)0x80004005),
-			E_UNEXPECTED = unchecked((int)0x8000FFFF),
-			E_ACCESSDENIED = unchecked((int)0x80070005),
-			E_HANDLE = unchecked((int)0x80070006),
-			E_OUTOFMEMORY = unchecked((int)0x8007000E),
-			E_INVALIDARG = unchecked((int)0x80070057),
-			OLE_E_BLANK = unchecked((int)0x80040007),
-			OLE_E_NOTRUNNING = unchecked((int)0x80040005),
-			DV_E_FORMATETC = unchecked((int)0x80040064),
-			DV_E_LINDEX = unchecked((int)0x80040068),
-			DV_E_DVASPECT = unchecked((int)0x8004006B),
-			VIEW_E_DRAW = unchecked((int)0x80040140),
-			STG_E_FILENOTFOUND = unchecked((int)0x80030002),
-			STG_E_ACCESSDENIED = unchecked((int)0x80030005),
 		}
 		#endregion
 

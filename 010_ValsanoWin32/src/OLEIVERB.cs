@@ -17,13 +17,6 @@ namespace Valsano.Win32 {
 	/// </summary>
 	[ComVisible(false)]
 	public enum OLEIVERB {
-		OLEIVERB_PRIMARY = 0,
-		OLEIVERB_SHOW = -1,
-		OLEIVERB_OPEN = -2,
-		OLEIVERB_HIDE = -3,
-		OLEIVERB_UIACTIVATE = -4,
-		OLEIVERB_INPLACEACTIVATE = -5,
-		OLEIVERB_DISCARDUNDOSTATE = -6,
 	}
 	#endregion
 }

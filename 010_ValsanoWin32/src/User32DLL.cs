@@ -23,29 +23,13 @@ namespace Valsano.Win32 {
 		/// ShowWindow の表示方法
 		/// </summary>
 		public enum SW : int {
-			SW_HIDE = 0,
-			SW_SHOWNORMAL = 1,
-			SW_SHOWMINIMIZED = 2,
-			SW_SHOWMAXIMIZED = 3,
-			SW_SHOWNOACTIVATE = 4,
 			SW_SHOW = 5,
-			SW_MINIMIZE = 6,
-			SW_SHOWMINNOACTIVE = 7,
-			SW_SHOWNA = 8,
-			SW_RESTORE = 9,
-			SW_SHOWDEFAULT = 10,
-			SW_FORCEMINIMIZE = 11,
 		}
 
 		/// <summary>
 		/// ShowWindow の表示方法（最小化・復元）
 		/// </summary>
 		public enum WindowHideSHOW : int {
-			SW_HIDE = 0,
-			SW_SHOWNORMAL = 1,
-			SW_SHOWMINIMIZED = 2,
-			SW_SHOWMAXIMIZED = 3,
-			SW_SHOW = 5,
 			SW_MINIMIZE = 6,
 			SW_RESTORE = 9,
 		}
@@ -56,12 +40,6 @@ namespace Valsano.Win32 {
 		public static class SWP {
 			public const uint NOSIZE = 0x0001;
 			public const uint NOMOVE = 0x0002;
-			public const uint NOZORDER = 0x0004;
-			public const uint NOREDRAW = 0x0008;
-			public const uint NOACTIVATE = 0x0010;
-			public const uint FRAMECHANGED = 0x0020;
-			public const uint SHOWWINDOW = 0x0040;
-			public const uint HIDEWINDOW = 0x0080;
 		}
 		#endregion
 

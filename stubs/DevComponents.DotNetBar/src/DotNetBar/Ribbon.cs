@@ -60,9 +60,6 @@ namespace DevComponents.DotNetBar
         [Browsable(false)]
         public SubItemsCollection QuickToolbarItems { get; }
 
-        /// <summary>選ばれているタブが変わったときに発生します</summary>
-        public event EventHandler SelectedRibbonTabChanged;
-
         /// <summary>
         /// 選ばれているタブ。設定するとそのタブのパネルだけを表示する
         /// </summary>
@@ -114,10 +111,9 @@ namespace DevComponents.DotNetBar
         {
         }
 
-        /// <summary>SelectedRibbonTabChanged を発生させる</summary>
+        /// <summary>選ばれているタブが変わったときの処理</summary>
         protected virtual void OnSelectedRibbonTabChanged(EventArgs e)
         {
-            SelectedRibbonTabChanged?.Invoke(this, e);
         }
 
         /// <summary>一行（クイックアクセス、タブ見出し）の高さ</summary>
