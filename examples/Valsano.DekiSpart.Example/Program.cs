@@ -140,10 +140,42 @@ namespace Valsano.DekiSpart.Example
             File.WriteAllText(Path.Combine(attrDir, "KojiBasalAttrSetting.xml"),
                 "<?xml version=\"1.0\" encoding=\"utf-8\"?><KojiBasalAttrSetting><category name=\"工事\">" +
                 "<item title=\"工事名\" nameRange=\"工事名\" constructionInfoKey=\"KojiName\" /><item title=\"請負者\" nameRange=\"請負者\" constructionInfoKey=\"Ukeoi\" />" +
-                "</category></KojiBasalAttrSetting>");
+                "<item title=\"路線名\" nameRange=\"路線名\" constructionInfoKey=\"Rosen\" /></category></KojiBasalAttrSetting>");
             var categories = new 工事情報Categories(KsEnvironment.GetCommonFilesPath() + "KojiBasalAttr\\");
             foreach (工事情報Category c in categories)
                 Console.WriteLine("工事情報 " + c.CategoryName + ": " + string.Join(", ", c.Get工事情報Items().Select(i => i.Title + "=" + i.NameRange)));
+
+            // 工事情報の名前をブックに反映（KojiBasalAttrManager.ForceReplaceNameData）: セルが "=名前" で参照する名前だけ置き換わる
+            categories.GetItemByNameRange("工事名").Data = "○○改良工事";
+            categories.GetItemByNameRange("請負者").Data = "山田建設";
+            categories.GetItemByNameRange("路線名").Data = "国道1号";
+            app = ExcelUtils.CreateExcelApplication(null);
+            book = app.Books.AddXLSXBook();
+            IExcelSheet sheet = book.ActiveSheet;
+            sheet.Names.Add("工事名", "旧工事");
+            sheet.Names.Add("請負者", "旧建設");
+            sheet.Names.Add("路線名", "旧路線");
+            sheet.WriteText(2, 2, "=請負者");
+            sheet.WriteText(3, 4, "=工事名");
+            sheet.WriteText(5, 6, "=工事名");
+            sheet.WriteText(2, 6, "路線名");
+            string names = Path.Combine(root, "names.xlsx");
+            book.SaveAsXLSX(names);
+            book.Close();
+            Console.WriteLine("ForceReplaceNameData -> " + new KojiBasalAttrManager(app).ForceReplaceNameData(names, categories));
+            book = app.Books.Open(names, true, false);
+            foreach (IExcelName n in book.Names)
+                Console.WriteLine("  " + n.Name + " = " + n.Value + "  参照するセル: " + Referring(book.ActiveSheet, n.Name.Substring(n.Name.IndexOf('!') + 1)));
+            app.Quit();
+        }
+
+        static string Referring(IExcelSheet sheet, string name)
+        {
+            IExcelRange used = sheet.UsedRange;
+            var cells = new System.Collections.Generic.List<string>();
+            for (IExcelRange r = used.Find("=" + name); r != null; r = used.FindNext(r)) cells.Add(r.Address);
+            used.FindClose();
+            return cells.Count == 0 ? "なし" : string.Join(" ", cells);
         }
 
         static void Job7(string data)

@@ -17,6 +17,8 @@ namespace Valsano.Utils.Office.ExcelApplicationStandIn
         readonly StandInSheet sheet;
         readonly int c1, r1, c2, r2;
         readonly char kind;
+        string findWhat;
+        long findFirst;
 
         internal StandInRange(StandInSheet sheet, int c1, int r1, int c2, int r2, char kind)
         {
@@ -149,6 +151,41 @@ namespace Valsano.Utils.Office.ExcelApplicationStandIn
             }
         }
 
+        /// <summary>
+        /// 検索 (セルの内容全体が一致、大文字小文字は区別しない)。左上のセルの次から行ごとに左から右へ、上から下へ探し、左上のセルは最後に見る。
+        /// </summary>
+        public IExcelRange Find(string what)
+        {
+            findWhat = what;
+            StandInRange found = Following(-1);
+            findFirst = found == null ? -1 : StandInSheet.Key(found.c1, found.r1);
+            return found;
+        }
+
+        /// <summary>
+        /// Find の続き: after の次に一致するセル。最初に見つけたセルに戻ると null
+        /// </summary>
+        public IExcelRange FindNext(IExcelRange after)
+        {
+            StandInRange found = Following(StandInSheet.Key(after.Column, after.Row));
+            return found == null || StandInSheet.Key(found.c1, found.r1) == findFirst ? null : found;
+        }
+
+        public void FindClose() { findWhat = null; }
+
+        /// <summary>
+        /// 検索の順 (左上のセルが最後) で key の次に一致するセル (最後まで行けば先頭に戻る)。key が -1 なら最初の一致
+        /// </summary>
+        StandInRange Following(long key)
+        {
+            long topLeft = StandInSheet.Key(c1, r1);
+            Func<long, long> order = k => k == topLeft ? long.MaxValue : k;
+            long[] hits = Existing.Where(e => string.Equals(e.Value.Text, findWhat, StringComparison.OrdinalIgnoreCase)).Select(e => e.Key).OrderBy(order).ToArray();
+            if (hits.Length == 0) return null;
+            long next = key == -1 ? hits[0] : hits.Where(k => order(k) > order(key)).DefaultIfEmpty(hits[0]).First();
+            return new StandInRange(sheet, (int)(next & 0xFFFF), (int)(next >> 16), (int)(next & 0xFFFF), (int)(next >> 16), ' ');
+        }
+
         public void ClearContents() { foreach (KeyValuePair<long, StandInCell> e in Existing) e.Value.Text = null; }
         public void Dispose() { }
 
@@ -161,7 +198,7 @@ namespace Valsano.Utils.Office.ExcelApplicationStandIn
         public string NumberFormat { get { throw StandIn.NS(); } set { throw StandIn.NS(); } }
         public string Name { get { throw StandIn.NS(); } set { throw StandIn.NS(); } }
         public string Formula { get { throw StandIn.NS(); } set { throw StandIn.NS(); } }
-        public string FormulaR1C1 { get { throw StandIn.NS(); } set { throw StandIn.NS(); } }
+        public string FormulaR1C1 { get { return Text; } set { throw StandIn.NS(); } }
         public bool HasFormula { get { return false; } }
         public EXCEL_RANGE_ORIENTATION Orientation { get { throw StandIn.NS(); } set { throw StandIn.NS(); } }
         public int OrientationAngle { get { throw StandIn.NS(); } set { throw StandIn.NS(); } }
@@ -173,11 +210,8 @@ namespace Valsano.Utils.Office.ExcelApplicationStandIn
         public IExcelRange[,] ArrayCells { get { throw StandIn.NS(); } }
         public string PrefixCharacter { get { throw StandIn.NS(); } }
         public void SetColumnWidthFromCentimeters(float centimeters) { throw StandIn.NS(); }
-        public IExcelRange Find(string what) { throw StandIn.NS(); }
         public IExcelRange Find(string what, bool lookAtPart) { throw StandIn.NS(); }
         public IExcelRange Find(string what, bool lookAtPart, bool matchCase, bool matchByte) { throw StandIn.NS(); }
-        public IExcelRange FindNext(IExcelRange after) { throw StandIn.NS(); }
-        public void FindClose() { throw StandIn.NS(); }
         public void WriteGridBorders() { throw StandIn.NS(); }
         public void WriteBoxBorders() { throw StandIn.NS(); }
         public void WriteDiagonalBorder(bool DiagonalDown) { throw StandIn.NS(); }

@@ -140,7 +140,20 @@ namespace Valsano.Utils.Office.ExcelApplicationStandIn
         public void Dispose() { }
 
         public bool FilterMode { get { return false; } }
-        public IExcelRange UsedRange { get { throw StandIn.NS(); } }
+
+        /// <summary>
+        /// 文字のあるセルを囲む範囲。空のシートでは A1
+        /// </summary>
+        public IExcelRange UsedRange
+        {
+            get
+            {
+                long[] used = CellMap.Where(c => !string.IsNullOrEmpty(c.Value.Text)).Select(c => c.Key).ToArray();
+                if (used.Length == 0) return GetRange(1, 1);
+                return GetRange(used.Min(k => (int)(k & 0xFFFF)), used.Min(k => (int)(k >> 16)), used.Max(k => (int)(k & 0xFFFF)), used.Max(k => (int)(k >> 16)));
+            }
+        }
+
         public IExcelHyperlinks Hyperlinks { get { throw StandIn.NS(); } }
         public IExcelRange GetColumunRange(int startColIndex, int endColIndex) { return new StandInRange(this, startColIndex, 1, endColIndex, MaxRow, 'C'); }
         public IExcelRange GetRowRange(int startRowIndex, int endRowIndex) { return new StandInRange(this, 1, startRowIndex, MaxCol, endRowIndex, 'R'); }

@@ -168,6 +168,33 @@ namespace Valsano.Tests.DekiSpart
             app.Quit();
         }
 
+        // 6. 工事情報の名前をブックに反映：セルが "=名前" で参照する名前だけを置き換えて保存する（スタンドイン上）
+        [Fact]
+        public void Job6_ForceReplaceNameDataReplacesReferencedNames()
+        {
+            string dir = f.InRoot("Common Files", "KojiBasalAttr");
+            Directory.CreateDirectory(dir);
+            File.WriteAllText(Path.Combine(dir, "KojiBasalAttrSetting.xml"), "<?xml version=\"1.0\" encoding=\"utf-8\"?><KojiBasalAttrSetting><category name=\"工事\">" +
+                "<item title=\"工事名\" nameRange=\"工事名\" /><item title=\"路線名\" nameRange=\"路線名\" /><item title=\"請負者\" nameRange=\"請負者\" /></category></KojiBasalAttrSetting>");
+            var categories = new Valsano.DekiSpart.KojiBasalAttr.工事情報Categories(dir + "/");
+            foreach (string name in new[] { "工事名", "路線名", "請負者" }) categories.GetItemByNameRange(name).Data = "新" + name;
+            Valsano.Utils.Office.Excel.ExcelUtils.SetPluginPath(AppDomain.CurrentDomain.BaseDirectory);
+            var app = Valsano.Utils.Office.Excel.ExcelUtils.CreateExcelApplication(null);
+            var sheet = app.Books.AddXLSXBook().ActiveSheet;
+            foreach (string name in new[] { "工事名", "路線名", "請負者" }) sheet.Names.Add(name, "旧" + name);
+            sheet.WriteText(2, 2, "=路線名");   // 使われている範囲の左上
+            sheet.WriteText(3, 3, "=工事名");
+            sheet.WriteText(5, 4, "=工事名");
+            string xlsx = f.InRoot("names.xlsx");
+            app.ActiveBook.SaveAsXLSX(xlsx);
+            app.ActiveBook.Close();
+
+            Assert.True(new Valsano.DekiSpart.KojiBasalAttr.KojiBasalAttrManager(app).ForceReplaceNameData(xlsx, categories));
+            var names = app.Books.Open(xlsx, true, false).Names;
+            Assert.Equal(new[] { "新工事名", "新路線名", "旧請負者" }, new[] { names[1].Value, names[2].Value, names[3].Value });
+            app.Quit();
+        }
+
         // 7. MEF プラグインが無いときは作れない
         [Fact]
         public void Job7_MissingPlugInThrowsFileNotFound()
