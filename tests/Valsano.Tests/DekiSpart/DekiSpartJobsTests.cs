@@ -33,19 +33,25 @@ namespace Valsano.Tests.DekiSpart
         [InlineData(0, "")]
         public void Job1_UserIdIsZeroPaddedAndZeroMeansNone(int id, string expected)
         {
+            // 0 なら機械側のキーを見に行くので、そこに値があればテストの間だけ外す
+            object machine = null;
+            using (var m = Registry.LocalMachine.OpenSubKey(@"SoftWare\LormeDorKeep"))
+                if (m != null) machine = m.GetValue("UserID");
             using (var k = Registry.CurrentUser.CreateSubKey(@"SoftWare\LormeDorKeep"))
             {
                 object old = k.GetValue("UserID");
                 k.SetValue("UserID", id);
                 try
                 {
-                    using (var m = Registry.LocalMachine.OpenSubKey(@"SoftWare\LormeDorKeep"))
-                        if (id == 0 && m != null && m.GetValue("UserID") != null) return;   // 機械側の値があれば 0 の分岐は見られない
+                    if (machine != null)
+                        using (var m = Registry.LocalMachine.OpenSubKey(@"SoftWare\LormeDorKeep", true)) m.DeleteValue("UserID");
                     Assert.Equal(expected, KsEnvironment.ReadUserIDFromRegistory());
                 }
                 finally
                 {
                     if (old == null) k.DeleteValue("UserID", false); else k.SetValue("UserID", old);
+                    if (machine != null)
+                        using (var m = Registry.LocalMachine.OpenSubKey(@"SoftWare\LormeDorKeep", true)) m.SetValue("UserID", machine);
                 }
             }
         }

@@ -203,8 +203,9 @@ namespace Valsano.Tests.LorbeTra
         [Fact]
         public void WriteCommands_AppendRecords()
         {
-            Assert.True(new WriteUpdateInfoCommand().Execute("3.0.0", "/work/UpdateInfo.XML", 1, "0000", true));
-            Assert.True(new WriteDsswebinsCommand().Execute("3.0.0", "/work/B.exe", 1, "1277", true));
+            var dir = TempDir();
+            Assert.True(new WriteUpdateInfoCommand().Execute("3.0.0", Path.Combine(dir, "UpdateInfo.XML"), 1, "0000", true));
+            Assert.True(new WriteDsswebinsCommand().Execute("3.0.0", Path.Combine(dir, "B.exe"), 1, "1277", true));
             Assert.Contains(File.ReadAllLines(Path.Combine(fx.DataDir, "updateinfo.jsonl")), l => l.Contains("\"FileName\":\"UpdateInfo.XML\"") && l.Contains("\"FileHash\":\"dummy_hash\""));
             Assert.Equal("3.0.0", new GetLatestVerDsswebinsListCommand().Execute(U, S, false, true).Single(i => i.FileName == "B.exe").Version);
         }

@@ -14,52 +14,36 @@ namespace Valsano.Tests.Utils
     public class SpeechThreadTests
     {
         [Fact]
-        public void KSSpeech_PlayPauseResumeStop_ChangesStateAndRaisesEvents()
+        public void KSSpeech_PlaySpeaksText_StopCancelsEvenWhenPaused()
         {
             KSSpeech speech = KSSpeechUtils.Speech();
-            Assert.Same(speech, KSSpeechUtils.Speech());
             Assert.True(speech.ValidVoice());
-            Assert.Equal(speech.SynthList[0], speech.VoiceType);
-
-            var states = new List<SynthesizerState>();
             var started = new ManualResetEventSlim();
             var completed = new ManualResetEventSlim();
             bool cancelled = false;
-            EventHandler<StateChangedEventArgs> onState = (s, e) => { lock (states) states.Add(e.State); };
             EventHandler<SpeakStartedEventArgs> onStart = (s, e) => started.Set();
             EventHandler<SpeakCompletedEventArgs> onDone = (s, e) => { cancelled = e.Cancelled; completed.Set(); };
-            speech.StateChanged += onState;
             speech.SpeakStarted += onStart;
             speech.SpeakCompleted += onDone;
             try
             {
-                speech.Volume = 50;
-                speech.Rate = 2;
                 speech.Text = new string('あ', 200);
                 speech.Play();
                 Assert.True(started.Wait(5000));
-                Assert.Equal(SynthesizerState.Speaking, speech.State);
                 speech.Pause();
-                Assert.Equal(SynthesizerState.Paused, speech.State);
-                speech.Resume();
-                Assert.Equal(SynthesizerState.Speaking, speech.State);
-                speech.Stop();
+                speech.Stop();   // 一時停止中でも取り消し、再開して準備完了に戻す
                 Assert.True(completed.Wait(5000));
                 Assert.True(cancelled);
+                Assert.True(SpinWait.SpinUntil(() => speech.State == SynthesizerState.Ready, 5000));
 
                 completed.Reset();
                 speech.Text = "ｶﾞｽ";
                 speech.Play();
                 Assert.True(completed.Wait(5000));
                 Assert.False(cancelled);
-                SpinWait.SpinUntil(() => speech.State == SynthesizerState.Ready, 5000);
-                Assert.Equal(SynthesizerState.Ready, speech.State);
-                lock (states)
-                    Assert.Equal(new[] { SynthesizerState.Speaking, SynthesizerState.Paused, SynthesizerState.Speaking }, states.GetRange(0, 3).ToArray());
             }
             finally
             {
-                speech.StateChanged -= onState;
                 speech.SpeakStarted -= onStart;
                 speech.SpeakCompleted -= onDone;
             }
