@@ -70,14 +70,6 @@ namespace Valsano.Controls
 		/// </summary>
 		public event EntityResizedEventHandler EntityResized;
 
-		/// <summary>
-		/// 選択中の要素
-		/// </summary>
-		public IDrawElement[] SelectedItems
-		{
-			get { return this.selectedItems; }
-		}
-
 		#region 公開メソッド
 		/// <summary>
 		/// アプリケーションの描画データを追加します (セル移動の対象も読み直します)
@@ -86,59 +78,6 @@ namespace Valsano.Controls
 		{
 			this.editor.AppDatas.Add(datas);
 			this.UpdateDrawDatas();
-		}
-
-		/// <summary>
-		/// 描画データの中身が変わったとき: セル移動の対象とスクロール範囲を更新して再描画します
-		/// </summary>
-		public void UpdateDrawDatas()
-		{
-			this.cellNavigator.LoadCells(this.editor.AppDatas);
-			RectangleD bounds = this.editor.AppDatas.GetUnionBounds();
-			Point br = this.MillimeterToPixel(bounds.BottomRight, false);
-			this.AutoScrollMinSize = new Size(br.X + 1, br.Y + 1);
-			this.SetSelection(this.selectedItems);
-			this.Invalidate();
-		}
-
-		/// <summary>
-		/// 要素を選択します。利用者が作ったグループは外枠で示します
-		/// </summary>
-		public void SetSelection(IEnumerable<IDrawElement> items)
-		{
-			IDrawElement[] all = items.ToArray();
-			IDrawElement[] elements = all.Where(q => !IsUserGroup(q)).ToArray();
-			GroupOutlineElement[] outlines = all.Where(IsUserGroup).Cast<GroupElement>().ToGroupItemInfoArray().ToArray();
-			this.editor.SetSelection(elements, outlines.Cast<IDrawElement>());
-			bool changed = !all.SequenceEqual(this.selectedItems);
-			this.selectedItems = all;
-			this.activeItem = all.LastOrDefault();
-			if (this.activeItem != null)
-			{
-				this.cellNavigator.SelectElement(this.activeItem);
-			}
-			if (changed && EntitySelectChanged != null)
-			{
-				EntitySelectChanged(this, this.activeItem, all);
-			}
-		}
-
-		/// <summary>
-		/// 点 [mm] にある一番上の選択できる要素 (無ければ null)
-		/// </summary>
-		public IDrawElement FindElementAt(PointD point)
-		{
-			return this.editor.AppDatas.FindElementAtPoint(point, q => q.CanSelect ? q : null);
-		}
-
-		/// <summary>
-		/// 画面上の点 [ピクセル] を図面の座標 [mm] にします
-		/// </summary>
-		public PointD PixelToMillimeter(Point pt)
-		{
-			PointD origin = this.GetScrollOriginMillimeter();
-			SizeF d = this.Dpi;
-			return new PointD(origin.X + pt.X * 25.4 / d.Width, origin.Y + pt.Y * 25.4 / d.Height);
 		}
 
 		/// <summary>
@@ -443,6 +382,59 @@ namespace Valsano.Controls
 		#endregion
 
 		#region 内部
+		/// <summary>
+		/// 描画データの中身が変わったとき: セル移動の対象とスクロール範囲を更新して再描画します
+		/// </summary>
+		private void UpdateDrawDatas()
+		{
+			this.cellNavigator.LoadCells(this.editor.AppDatas);
+			RectangleD bounds = this.editor.AppDatas.GetUnionBounds();
+			Point br = this.MillimeterToPixel(bounds.BottomRight, false);
+			this.AutoScrollMinSize = new Size(br.X + 1, br.Y + 1);
+			this.SetSelection(this.selectedItems);
+			this.Invalidate();
+		}
+
+		/// <summary>
+		/// 要素を選択します。利用者が作ったグループは外枠で示します
+		/// </summary>
+		private void SetSelection(IEnumerable<IDrawElement> items)
+		{
+			IDrawElement[] all = items.ToArray();
+			IDrawElement[] elements = all.Where(q => !IsUserGroup(q)).ToArray();
+			GroupOutlineElement[] outlines = all.Where(IsUserGroup).Cast<GroupElement>().ToGroupItemInfoArray().ToArray();
+			this.editor.SetSelection(elements, outlines.Cast<IDrawElement>());
+			bool changed = !all.SequenceEqual(this.selectedItems);
+			this.selectedItems = all;
+			this.activeItem = all.LastOrDefault();
+			if (this.activeItem != null)
+			{
+				this.cellNavigator.SelectElement(this.activeItem);
+			}
+			if (changed && EntitySelectChanged != null)
+			{
+				EntitySelectChanged(this, this.activeItem, all);
+			}
+		}
+
+		/// <summary>
+		/// 点 [mm] にある一番上の選択できる要素 (無ければ null)
+		/// </summary>
+		private IDrawElement FindElementAt(PointD point)
+		{
+			return this.editor.AppDatas.FindElementAtPoint(point, q => q.CanSelect ? q : null);
+		}
+
+		/// <summary>
+		/// 画面上の点 [ピクセル] を図面の座標 [mm] にします
+		/// </summary>
+		private PointD PixelToMillimeter(Point pt)
+		{
+			PointD origin = this.GetScrollOriginMillimeter();
+			SizeF d = this.Dpi;
+			return new PointD(origin.X + pt.X * 25.4 / d.Width, origin.Y + pt.Y * 25.4 / d.Height);
+		}
+
 		private static bool IsUserGroup(IDrawElement e)
 		{
 			return e.Tag is DrawEntitiesGroupingInfo && e is GroupElement;

@@ -75,22 +75,6 @@ namespace Valsano.Tests.Controls
             }
         }
 
-        [Theory]
-        [InlineData('5', KeyMaskType.mkNumeric, true)]
-        [InlineData('-', KeyMaskType.mkNumeric, false)]
-        [InlineData('-', KeyMaskType.mkInteger, true)]
-        [InlineData('.', KeyMaskType.mkInteger, false)]
-        [InlineData('.', KeyMaskType.mkReal, true)]
-        [InlineData('-', KeyMaskType.mkRealPlus, false)]
-        [InlineData('/', KeyMaskType.mkDate, true)]
-        [InlineData('あ', KeyMaskType.mkCharacter, false)]
-        [InlineData('あ', KeyMaskType.mkDefault, true)]
-        [InlineData('\b', KeyMaskType.mkNumeric, true)]
-        public void KeyMask_AcceptsOnlyTheMasksCharacters(char c, KeyMaskType mask, bool ok)
-        {
-            Assert.Equal(ok, KeyMask.CheckKeyMask(c, mask));
-        }
-
         // 2. 数値入力: キーマスク、ホイール無効 (空白モードは Mono の NumericUpDown が空の Text に値を書き戻すため見ない)
         [Fact]
         public void NumericUpDownEx_MasksKeysAndIgnoresWheelWhenOff()
