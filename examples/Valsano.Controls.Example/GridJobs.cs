@@ -271,7 +271,7 @@ namespace Valsano.Controls.Example
         static IPropertyItem[] SampleItems(object target)
         {
             BasePropertyCategoryItem cat = new BasePropertyCategoryItem("線", true);
-            cat.Childs.Add(new BoolComboProperty(new BoolComboPropertySetting { Name = "表示", PropertyName = "表示", Items = new[] { "しない", "する" } }, target));
+            cat.Childs.Add(new BoolComboProperty(new BoolComboPropertySetting { Name = "表示", PropertyName = "表示", Items = new[] { "する", "しない" } }, target));
             cat.Childs.Add(new EnumComboProperty(new EnumComboPropertySetting { Name = "線種", PropertyName = "線種", Items = Enum.GetNames(typeof(DashStyle)) }, target, typeof(DashStyle)));
             cat.Childs.Add(new ColorPickerProperty(new ColorPickerPropertySetting { Name = "色", PropertyName = "色" }, target));
             cat.Childs.Add(new Int32InputProperty(new Int32InputPropertySetting { Name = "幅", PropertyName = "幅", MinValue = 1, MaxValue = 10 }, target));
@@ -285,11 +285,19 @@ namespace Valsano.Controls.Example
             UndoBlock block = new UndoBlock();
             grid.PropertyChanging += (s, e) => e.Block = block;
             grid.PropertyChanged += (s, e) => Log("PropertyChanged " + e.DataItem.Name + " = " + e.DataItem.GetValue() + " (操作 " + block.Ops.Count + ")");
-            grid.LoadProperty(SampleItems(s1));
             KsPropertyGrid merged = Add(p, new KsPropertyGrid { Size = new Size(280, 240) });
-            IPropertyItem[] m = MergeTools.GetMergeProperty(SampleItems(s1));
-            Log("MergeTools.MargePropertys: " + MergeTools.MargePropertys(m, SampleItems(s2)));
-            merged.LoadProperty(m);
+            // 隠れたタブで読み込んだプロパティグリッドは Mono では空のまま描かれるので、タブが表示されたときに読み込む
+            EventHandler load = null;
+            load = (s, e) =>
+            {
+                if (!p.Visible) return;
+                p.VisibleChanged -= load;
+                grid.LoadProperty(SampleItems(s1));
+                IPropertyItem[] m = MergeTools.GetMergeProperty(SampleItems(s1));
+                Log("MergeTools.MargePropertys: " + MergeTools.MargePropertys(m, SampleItems(s2)));
+                merged.LoadProperty(m);
+            };
+            p.VisibleChanged += load;
             Btn(p, "色・幅・線種・表示を変える", () =>
             {
                 IPropertyCategoryItem cat = (IPropertyCategoryItem)SampleItems(s1)[0];

@@ -104,15 +104,18 @@ namespace Valsano.Controls.Example
         static void Job4(FlowLayoutPanel p)
         {
             p.ControlAdded += (s, e) => { ComboBox c = e.Control as ComboBox; if (c != null && c.Items.Count > 0) c.SelectedIndex = 0; };
+            // デザイナーと同じくコンテナに入れる (Site が付いたときだけ項目を読み込むコントロールがある)
+            System.ComponentModel.Container components = new System.ComponentModel.Container();
+            p.Disposed += (s, e) => components.Dispose();
             Add(p, new DashStyleComboBox());
             Add(p, new HatchStyleComboBox());
             Add(p, new LineWidthComboBox());
-            Add(p, new ArrowSizeComboBox(null));
-            Add(p, new SelectSizeComboBox(null));
+            Add(p, new ArrowSizeComboBox(components));
+            Add(p, new SelectSizeComboBox(components));
             Add(p, new SelectSizeComboBoxEx());
             Add(p, new VerticalStringAlignComboBox());
             Add(p, new HorizonalStringAlignComboBox());
-            Add(p, new KsBrushStyleComboBox(null));
+            Add(p, new KsBrushStyleComboBox(components));
             Add(p, new ColorPickerButtonEx { DisplayNoColor = true, Text = "色" });
             Add(p, new FontNameComboBox());
         }
@@ -162,32 +165,40 @@ namespace Valsano.Controls.Example
             Add(p, new ListViewEx { View = View.Details, CheckBoxes = true, Size = new Size(160, 120) }).Items.Add("項目");
             Add(p, new HistoryComboBox { Name = "history" });
             ThumbNailListView t = Add(p, new ThumbNailListView { Size = new Size(300, 150) });
-            t.AddThumbNail(new Thumb("a.bmp"));
-            t.AddThumbNail(new Thumb("b.bmp"));
+            t.AddThumbNail(new Thumb(SampleImage("a.png", Color.SteelBlue)));
+            t.AddThumbNail(new Thumb(SampleImage("b.png", Color.IndianRed)));
             TreeViewEx tv = Add(p, new TreeViewEx { Size = new Size(150, 120), AllowDrop = true });
             tv.Nodes.Add("親").Nodes.Add("子");
             tv.Nodes.Add("別");
             Add(p, new CheckTreeView(null) { Size = new Size(150, 120) }).Nodes.Add("チェック");
         }
 
-        class Thumb : IThumbNailData
+        /// <summary>
+        /// 一時フォルダに 64x48 の見本画像を書き、そのパスを返す
+        /// </summary>
+        static string SampleImage(string name, Color color)
         {
-            public Thumb(string name) { FileName = name; }
-            public string FileName { get; private set; }
-            public string Hint { get { return FileName; } }
-            public Stream GetImageStream()
+            string dir = Path.Combine(Path.GetTempPath(), "Valsano.Controls.Example");
+            Directory.CreateDirectory(dir);
+            string path = Path.Combine(dir, name);
+            using (Bitmap b = new Bitmap(64, 48))
             {
-                MemoryStream ms = new MemoryStream();
-                using (Bitmap b = new Bitmap(64, 48))
                 using (Graphics g = Graphics.FromImage(b))
                 {
-                    g.Clear(Color.SteelBlue);
-                    g.DrawString(FileName, SystemFonts.DefaultFont, Brushes.White, 4, 4);
-                    b.Save(ms, System.Drawing.Imaging.ImageFormat.Png);
+                    g.Clear(color);
+                    g.DrawString(name, SystemFonts.DefaultFont, Brushes.White, 4, 4);
                 }
-                ms.Position = 0;
-                return ms;
+                b.Save(path, System.Drawing.Imaging.ImageFormat.Png);
             }
+            return path;
+        }
+
+        class Thumb : IThumbNailData
+        {
+            public Thumb(string path) { FileName = path; }
+            public string FileName { get; private set; }
+            public string Hint { get { return Path.GetFileName(FileName); } }
+            public Stream GetImageStream() { return File.OpenRead(FileName); }
         }
 
         static Bitmap Sample()

@@ -256,7 +256,7 @@ namespace Valsano.Tests.Controls
         static IPropertyItem[] Items(object target)
         {
             BasePropertyCategoryItem cat = new BasePropertyCategoryItem("線", false);
-            cat.Childs.Add(new BoolComboProperty(new BoolComboPropertySetting { Name = "表示", PropertyName = "表示", Items = new[] { "しない", "する" } }, target));
+            cat.Childs.Add(new BoolComboProperty(new BoolComboPropertySetting { Name = "表示", PropertyName = "表示", Items = new[] { "する", "しない" } }, target));
             cat.Childs.Add(new EnumComboProperty(new EnumComboPropertySetting { Name = "線種", PropertyName = "線種", Items = Enum.GetNames(typeof(DashStyle)) }, target, typeof(DashStyle)));
             cat.Childs.Add(new Int32InputProperty(new Int32InputPropertySetting { Name = "幅", PropertyName = "幅", MinValue = 1, MaxValue = 10 }, target));
             return new IPropertyItem[] { cat };
