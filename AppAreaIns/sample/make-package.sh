@@ -57,17 +57,16 @@ cat > "$pkg/AutoInstall.xml" <<XML
 <InstallInfo><InstallPath>$pkg/install</InstallPath><SoftCodes>0462</SoftCodes><EnvSoftCodes></EnvSoftCodes><ReboootCommand></ReboootCommand><InstallerPath>$pkg/work</InstallerPath><PackagePath></PackagePath><MenuApplication></MenuApplication><SharedDekispartFolder>false</SharedDekispartFolder></InstallInfo>
 XML
 
-# 暗号化テキストと利用者（汎用IDはインストーラのコードから実行時に取り、このデータフォルダーにだけ置く）
+# 会員: 期限切れの会員だけ（保守契約の有効な会員はテストが自分の一時データフォルダーにだけ登録する）
+echo '[{"UserId":"87654321","SupportId":"11111","ExpirationDate":"2020-03-31T00:00:00","ProductCodes":""}]' > "$data/users.json"
+
+# 暗号化テキスト
 cat > "$pkg/encode.cs" <<CS
 using Valsano.Install.Common.Utils;
-string gu, gs;
-Valsano.Install.Utils.DssUtils.AuthAndGetBuyApps.GetGENE(out gu, out gs);
 System.IO.File.WriteAllText("$data/blob/setting/INSTALLER_CONFIG.XML", TextUtility.GetEncText(System.IO.File.ReadAllText("$here/INSTALLER_CONFIG.xml")));
 System.IO.File.WriteAllText("$data/blob/updinfo/UpdateInfo.XML", TextUtility.GetEncText(System.IO.File.ReadAllText("$pkg/UpdateInfo.plain.xml")));
 System.IO.Compression.ZipFile.CreateFromDirectory("$data/blob/News/setting", "$data/blob/News/setting.dat");
-System.IO.File.WriteAllText("$data/users.json", "[{\"UserId\":\"" + gu + "\",\"SupportId\":\"" + gs + "\",\"ExpirationDate\":\"2099-12-31T00:00:00\",\"ProductCodes\":\"0462\"},"
-  + "{\"UserId\":\"12345678\",\"SupportId\":\"54321\",\"ExpirationDate\":\"2099-12-31T00:00:00\",\"ProductCodes\":\"0462\"}]");
 CS
-(cd "$bin" && csharp -r:Valsano.Install.Common.dll -r:Valsano.Install.Utils.dll -r:System.IO.Compression -r:System.IO.Compression.FileSystem "$pkg/encode.cs")
+(cd "$bin" && csharp -r:Valsano.Install.Common.dll -r:System.IO.Compression -r:System.IO.Compression.FileSystem "$pkg/encode.cs")
 rm -r "$pkg/encode.cs" "$pkg/UpdateInfo.plain.xml" "$data/blob/News/setting"
 echo "package: $pkg (server data: $data, unattended file: $pkg/AutoInstall.xml)"

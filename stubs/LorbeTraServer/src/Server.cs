@@ -1,12 +1,16 @@
 // スタンドイン: LorbeTra Web API サーバー（製品のクラウド API・メンテナンスページ・Blob ダウンロードの代わり）。
 // HttpListener で 127.0.0.1:<port> を待ち受け、データフォルダの内容から答える。
-//   users.json        利用者 [{UserId, SupportId, ExpirationDate, Name, Address, SaleCode, TransferType, IsRemindUser, ProductCodes}]
+//   users.json        会員 [{UserId, SupportId, ExpirationDate, Name, Address, SaleCode, TransferType, IsRemindUser, ProductCodes}]
 //   maintenance.txt   あればメンテナンス中（1 行目: 概要、2 行目以降: 理由）
 //   files.json        配布ファイル [{Kind: "Installer"|"Setting", FileName, SoftCode, Version, Release, BlobContainsPath, FileHash(省略時は実ファイルの MD5)}]
 //   blob/<BlobContainsPath>/<FileName>  配布ファイル本体
 //   dsswebins.jsonl, updateinfo.jsonl   Write* で追記される登録記録（GetLatestVer* の元）
 //   log.jsonl         /api/Log で追記されるダウンロードログ
-// /api/Keydl（ライセンスサーバー）は常に拒否する。
+// 会員の確認（isvalid の会員形式・userinfo: 保守契約の有効期限と保有製品）だけが ID の組を users.json と有効期限で照合する。
+// 会員が登録されていなければ「会員でない」と答える（会員を登録するのはテスト自身の一時データフォルダーだけ）。
+// ダウンロードと記録（installerinfo, dsswebinssetting, *uri, getlatestver*, log, write*, /blob/）は ID の組を照合せず、
+// データフォルダーにあるものを渡し・記録する（製品はそこへ隠された組み込み ID も送る: 本物のサーバーはその ID を知っているが、
+// スタンドインはそれを解かない）。/api/Keydl（ライセンスサーバー）は常に拒否する。
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -131,7 +135,6 @@ namespace LorbeTraServer
         private void Api(HttpListenerContext ctx, string name)
         {
             var q = ctx.Request.QueryString;
-            // 認証不要の API
             switch (name)
             {
                 case "isvalid":
@@ -140,28 +143,10 @@ namespace LorbeTraServer
                         Reply(ctx, 200, true);
                         return;
                     }
-                    break;
-                case "writedsswebins":
-                case "writeupdateinfo":
-                    var record = JObject.Parse(ReadBody(ctx));
-                    Append(name.Substring(5) + ".jsonl", record.ToString(Formatting.None));
-                    Reply(ctx, 200, true);
-                    return;
-            }
-
-            var user = Authenticate(ctx.Request);
-            if (user == null)
-            {
-                Reply(ctx, 401, new { Message = "ユーザーIDまたは保守サポートIDが正しくありません。" });
-                return;
-            }
-            switch (name)
-            {
-                case "isvalid":
-                    Reply(ctx, 200, IsValid(user));
+                    Member(ctx, user => Reply(ctx, 200, IsValid(user)));
                     return;
                 case "userinfo":
-                    Reply(ctx, 200, new
+                    Member(ctx, user => Reply(ctx, 200, new
                     {
                         IsValid = IsValid(user),
                         ExpirationDate = (DateTime?)user["ExpirationDate"],
@@ -171,7 +156,13 @@ namespace LorbeTraServer
                         TransferType = (string)user["TransferType"] ?? "",
                         IsRemindUser = (bool?)user["IsRemindUser"] ?? false,
                         ProductCodes = (string)user["ProductCodes"] ?? "",
-                    });
+                    }));
+                    return;
+                case "writedsswebins":
+                case "writeupdateinfo":
+                    var record = JObject.Parse(ReadBody(ctx));
+                    Append(name.Substring(5) + ".jsonl", record.ToString(Formatting.None));
+                    Reply(ctx, 200, true);
                     return;
                 case "installerinfo":
                 case "dsswebinssetting":
@@ -208,6 +199,18 @@ namespace LorbeTraServer
                     return;
             }
             Reply(ctx, 404, new { Message = "unknown api" });
+        }
+
+        /// <summary>会員の確認: ID の組が users.json に無ければ 401（会員でない）</summary>
+        private void Member(HttpListenerContext ctx, Action<JObject> answer)
+        {
+            var user = Authenticate(ctx.Request);
+            if (user == null)
+            {
+                Reply(ctx, 401, new { Message = "ユーザーIDまたは保守サポートIDが正しくありません。" });
+                return;
+            }
+            answer(user);
         }
 
         /// <summary>Basic 認証の ID を users.json と照合する</summary>

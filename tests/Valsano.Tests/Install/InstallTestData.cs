@@ -5,14 +5,13 @@ using System.Security.Cryptography;
 using System.Text;
 using Newtonsoft.Json.Linq;
 using Valsano.Install.Common.Utils;
-using Valsano.Install.Utils.DssUtils;
 using Valsano.Tests.LorbeTra;
 
 namespace Valsano.Tests.Install
 {
     /// <summary>
     /// インストーラのテスト用に、スタンドインサーバーのデータへ見本の設定（AppAreaIns/sample）・製品一覧・インストーラ・
-    /// ニュースの索引と汎用IDの利用者を加える
+    /// ニュースの索引を加える
     /// </summary>
     internal static class InstallTestData
     {
@@ -61,12 +60,6 @@ namespace Valsano.Tests.Install
                     using (var w = new StreamWriter(zip.CreateEntry("TreeIndex.xml").Open())) w.Write("<Tree><orderer name='北海道' id='A01'/><orderer name='東北' id='A02'/></Tree>");
                     using (var w = new StreamWriter(zip.CreateEntry("DefaultSetting.xml").Open())) w.Write("<ArrayOfString><string>東北</string></ArrayOfString>");
                 }
-                // 汎用IDはコードから実行時に取り、一時データフォルダーにだけ置く
-                string gu, gs;
-                AuthAndGetBuyApps.GetGENE(out gu, out gs);
-                var users = JArray.Parse(File.ReadAllText(Path.Combine(fx.DataDir, "users.json")));
-                users.Add(new JObject { ["UserId"] = gu, ["SupportId"] = gs, ["ExpirationDate"] = DateTime.Today.AddYears(1) });
-                File.WriteAllText(Path.Combine(fx.DataDir, "users.json"), users.ToString());
                 var files = JArray.Parse(File.ReadAllText(Path.Combine(fx.DataDir, "files.json")));
                 files.Add(JObject.Parse("{'Kind':'Setting','FileName':'INSTALLER_CONFIG.XML','SoftCode':'0000','Version':'1.0.0','Release':2,'BlobContainsPath':'setting'}"));
                 files.Add(JObject.Parse("{'Kind':'Installer','FileName':'" + Setup + "','SoftCode':'0462','Version':'1.2.0','Release':2,'BlobContainsPath':'installer'}"));

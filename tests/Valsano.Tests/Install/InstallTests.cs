@@ -106,12 +106,14 @@ namespace Valsano.Tests.Install
             Assert.True(InstallManager.CanAccessServer(true));
         }
 
-        [Theory]
-        [InlineData(U, "99999")]
-        [InlineData(LorbeTraServerFixture.OldUserId, LorbeTraServerFixture.OldSupportId)]
-        public void ValidateUserSupportId_RefusesWrongOrExpired(string userId, string supportId)
+        [Fact]
+        public void ValidateUserSupportId_RefusesExpired_AndStoresNothing()
         {
-            Assert.Equal(AuthAndGetBuyApps.AuthState.Fail, AuthAndGetBuyApps.ValidateAndSetUserSupportID("test", userId, supportId, false));
+            WithIds("", "", () =>
+            {
+                Assert.Equal(AuthAndGetBuyApps.AuthState.Fail, AuthAndGetBuyApps.ValidateAndSetUserSupportID("test", LorbeTraServerFixture.OldUserId, LorbeTraServerFixture.OldSupportId, false));
+                Assert.Equal("", UserSetting.UserID);
+            });
         }
 
         [Fact]

@@ -170,9 +170,8 @@ namespace Valsano.Tests.LorbeTra
             Assert.False(File.Exists(Path.Combine(dir, "Setup.exe")));
             Assert.False(new DownloadCommand().DownloadFile(null, U, S, "Broken.exe", dir, true, false));
             Assert.Contains(File.ReadAllLines(Path.Combine(fx.DataDir, "log.jsonl")), l => l.Contains("\"FileName\":\"Broken.exe\"") && l.Contains("\"UpdateResults\":\"3\""));
-            // 登録の無いファイル・誤った ID
+            // 登録の無いファイル
             Assert.False(new DownloadCommand().DownloadFile(null, U, S, "None.exe", dir, true, false));
-            Assert.False(new DownloadCommand().DownloadFile(null, U, "99999", "Setup.exe", dir, true, false));
         }
 
         [Fact]
@@ -206,7 +205,6 @@ namespace Valsano.Tests.LorbeTra
             var list = new GetLatestVerDsswebinsListCommand().Execute(U, S, true, true);
             Assert.Equal("1.10.0", list.Single().Version);
             Assert.Empty(new GetLatestVerUpdateInfoListCommand().Execute(U, S, true, true));
-            Assert.Null(new GetLatestVerUpdateInfoListCommand().Execute(U, "99999", true, true));
         }
 
         [Fact]

@@ -22,6 +22,7 @@ namespace Valsano.Tests.LorbeTra
             Directory.CreateDirectory(Path.Combine(DataDir, "blob", "installer"));
             Directory.CreateDirectory(Path.Combine(DataDir, "blob", "setting"));
             Directory.CreateDirectory(Path.Combine(DataDir, "blob", "updinfo"));
+            // 会員（保守契約が有効・期限切れ）はテストのこの一時データフォルダーにだけ登録する
             File.WriteAllText(Path.Combine(DataDir, "users.json"), string.Format(
                 "[{{'UserId':'{0}','SupportId':'{1}','ExpirationDate':'{2:yyyy-MM-dd}T00:00:00','Address':'東京都','ProductCodes':'0462,1277'}},"
                 + "{{'UserId':'{3}','SupportId':'{4}','ExpirationDate':'{5:yyyy-MM-dd}T00:00:00','Address':'大阪府','IsRemindUser':true,'ProductCodes':'0462'}}]",
@@ -67,7 +68,7 @@ namespace Valsano.Tests.LorbeTra
         }
 
         /// <summary>
-        /// UpdateInfo.XML（暗号化テキスト）を置き、その検索に使う汎用IDをスタンドインの利用者に加える（値は一時フォルダにだけ置く）
+        /// UpdateInfo.XML（暗号化テキスト）を置く
         /// </summary>
         public void PrepareUpdateInfo()
         {
@@ -76,11 +77,6 @@ namespace Valsano.Tests.LorbeTra
             {
                 return;
             }
-            string gu = null, gs = null;
-            global::LorbeTra.Utils.AuthAndGetBuyApps.SwitchGeneralUSID(ref gu, ref gs);
-            var users = Newtonsoft.Json.Linq.JArray.Parse(File.ReadAllText(Path.Combine(DataDir, "users.json")));
-            users.Add(new Newtonsoft.Json.Linq.JObject { ["UserId"] = gu, ["SupportId"] = gs, ["ExpirationDate"] = DateTime.Today.AddYears(1) });
-            File.WriteAllText(Path.Combine(DataDir, "users.json"), users.ToString());
             File.WriteAllText(file, global::Valsano.Install.Common.Utils.TextUtility.GetEncText("<UpdateInfo><UpdateItem SoftCode=\"0462\" /></UpdateInfo>"));
         }
 
