@@ -57,7 +57,7 @@ namespace Valsano.Install.Model {
             get { return sizeMB ?? (sizeMB = Math.Round(Size / Math.Pow(1024, 2), 0).ToString() + " MB"); }
         }
         public string PreconditionID {
-            get { return preconditionID ?? (preconditionID = string.Empty); }
+            get { return preconditionID ?? (preconditionID = UpdateServerInfo.GetPreconditionID(_udIndex)); }
         }
 
         public bool CopyTo(string toDir, string fromDir, out string errorMessage) {

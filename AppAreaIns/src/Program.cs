@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -29,7 +30,7 @@ namespace Valsano.Install
         public static int Main(string[] args)
         {
             InstallManager.Arguments = args;
-            var confPath = args.FirstOrDefault(a => !a.StartsWith("/") || File.Exists(a)) ?? Path.Combine(Application.StartupPath, "AutoInstall.xml");
+            var confPath = args.FirstOrDefault(a => !IsSwitch(a)) ?? Path.Combine(Application.StartupPath, "AutoInstall.xml");
             var conf = AutoInstallConfigs.Read(confPath);
             if (conf == null)
             {
@@ -38,7 +39,7 @@ namespace Valsano.Install
             }
             try
             {
-                return Run(args, conf);
+                return Run(args, conf, confPath);
             }
             catch (Exception e)
             {
@@ -47,7 +48,7 @@ namespace Valsano.Install
             }
         }
 
-        private static int Run(string[] args, AutoInstallConfigs conf)
+        private static int Run(string[] args, AutoInstallConfigs conf, string confPath)
         {
             #region 0 起動パラメータ・起動確認
 
@@ -130,7 +131,6 @@ namespace Valsano.Install
                 Log(MessageConsts.DOWNLOAD_FAILED_MESSAGE);
                 return 1;
             }
-            InstallManager.IsLicenseAgreement = true;
 
             if (!InstallManager.LoadApplicationList())
             {
@@ -138,6 +138,11 @@ namespace Valsano.Install
                 return 1;
             }
             InstallManager.AddDssWebInsItem();
+            // 設定に載ったファイル（DssWebIns）は既定で選択する
+            foreach (var item in InstallManager.AppList.Items.OfType<DssWebInsItem>())
+            {
+                item.Check = item.DefaultCheck = true;
+            }
 
             if (!InstallManager.IsFreeInstall)
             {
@@ -160,13 +165,27 @@ namespace Valsano.Install
             {
                 area.CheckUpdateInfo();
             }
+            var restartFile = Option(args, CommandLineConsts.RESTART_APP);
+            foreach (var item in InstallManager.AppList.Items)
+            {
+                if (!string.IsNullOrEmpty(restartFile))
+                {
+                    // 再起動後の再開: 無人インストール設定に残した製品だけ
+                    item.Check = softCodes.Contains(item.SoftCode);
+                }
+                else if (InstallManager.IsFreeInstall && item.Check && !(item is DssWebInsItem) && !InstallManager.IsFreeInstallItem(item))
+                {
+                    item.Check = false;
+                    Log("無償オプションではないため選択しません: " + item.SoftCode + " " + item.DisplayName);
+                }
+            }
             InstallManager.CheckConstPlanTemplate(conf.InstallPath);
             InstallManager.CheckConstPlanWSpec(conf.InstallPath);
 
             InstallProcess.Instance.SetInstallFolder(conf.InstallPath);
             if (conf.SharedDekispartFolder)
             {
-                InstallProcess.Instance.SetFolderShared(conf.InstallPath);
+                Log("フォルダー共有の確認: " + InstallProcess.Instance.SetFolderShared(conf.InstallPath));
             }
 
             #endregion
@@ -176,10 +195,16 @@ namespace Valsano.Install
             var checkedItems = InstallManager.AppList.Items.Where(c => c.Check).ToList();
             Log("選択: " + string.Join(", ", checkedItems.Select(c => c.SoftCode + " " + c.DisplayName)));
 
-            var restartFile = Option(args, CommandLineConsts.RESTART_APP);
             if (!string.IsNullOrEmpty(restartFile))
             {
                 Log("再開: " + restartFile + " → " + InstallProcess.Instance.RestartInstall(restartFile));
+            }
+
+            // マニュアル（PdfManualDownloader がインストール先へダウンロードする）は、オフラインではパッケージからコピーする
+            var manuals = checkedItems.OfType<PdfManualItem>().ToList();
+            if (InstallManager.IsOffline_Install)
+            {
+                manuals.ForEach(c => c.Check = false);
             }
 
             if (!InstallProcess.Instance.DownloadCheckedApps())
@@ -204,10 +229,21 @@ namespace Valsano.Install
                 }
             }
 
-            var state = InstallProcess.Instance.InstallCheckedApps();
-            if (InstallProcess.Instance.InstallFailedList.Any())
+            // インストーラを 1 件ずつ順に実行し、再起動を求めたインストーラで止める（残りは再起動後に）。マニュアルと設定に載ったファイルはインストーラではない
+            var queue = InstallManager.AppList.Items.Where(c => c.Check && !(c is PdfManualItem) && !(c is DssWebInsItem)).ToList();
+            InstallManager.AppList.Items.ToList().ForEach(c => c.Check = false);
+            var state = InstallProcess.InstallState.Default;
+            var failed = new List<string>();
+            var done = 0;
+            while (done < queue.Count && state == InstallProcess.InstallState.Default)
             {
-                Log(MessageConsts.INSTALL_FAILURE + " " + string.Join(", ", InstallProcess.Instance.InstallFailedList));
+                queue[done++].Check = true;
+                state = InstallProcess.Instance.InstallCheckedApps();
+                failed.AddRange(InstallProcess.Instance.InstallFailedList);
+            }
+            if (failed.Any())
+            {
+                Log(MessageConsts.INSTALL_FAILURE + " " + string.Join(", ", failed));
             }
             switch (state)
             {
@@ -219,13 +255,25 @@ namespace Valsano.Install
                     return 1;
                 case InstallProcess.InstallState.RebootIsRequired:
                     InstallManager.IsRestart = true;
-                    RegisterRestart(InstallProcess.Instance.LastInstallFile, conf.ReboootCommand);
+                    RegisterRestart(confPath, conf, InstallProcess.Instance.LastInstallFile, queue.Skip(done).Select(c => c.SoftCode));
                     Log(MessageConsts.DIALOG_RESTART.Trim());
                     return 3;
             }
+
+            foreach (var manual in manuals)
+            {
+                string error;
+                var folder = InstallManager.GetInstallFolder();
+                if (InstallManager.IsOffline_Install && !manual.CopyTo(folder, Path.Combine(InstallManager.InstallerPath, manual.Name), out error))
+                {
+                    Log(MessageConsts.INSTALL_FAILURE_MAMUAL + " " + manual.Name + ": " + error);
+                    continue;
+                }
+                Log("マニュアル: " + manual.DisplayName + "（ショートカット: " + manual.CreateShortCut(folder) + "）");
+            }
             if (conf.SharedDekispartFolder)
             {
-                InstallProcess.Instance.ExecuteFolderShared(conf.InstallPath);
+                Log("フォルダー共有の実行: " + InstallProcess.Instance.ExecuteFolderShared(conf.InstallPath));
             }
 
             #endregion
@@ -260,21 +308,33 @@ namespace Valsano.Install
         }
 
         /// <summary>
-        /// 再起動後に続きから始めるよう RunOnce に登録し、設定の再起動コマンドを実行する
+        /// 再起動後に続きから始めるよう、残りの製品を無人インストール設定（元の設定の隣）に書いて、再起動を求めたインストーラの
+        /// 再開とともに RunOnce に登録し、設定の再起動コマンドを実行する
         /// </summary>
-        private static void RegisterRestart(string lastInstallFile, string rebootCommand)
+        private static void RegisterRestart(string confPath, AutoInstallConfigs conf, string restartFile, IEnumerable<string> remaining)
         {
-            var command = "\"" + Application.ExecutablePath + "\" " + string.Join(" ", InstallManager.Arguments.Where(a => !a.StartsWith(CommandLineConsts.RESTART_APP)).Select(a => "\"" + a + "\""))
-                + " \"" + CommandLineConsts.RESTART_APP + lastInstallFile + "\"";
+            var restartConf = Path.Combine(Path.GetDirectoryName(Path.GetFullPath(confPath)), Path.GetFileNameWithoutExtension(confPath) + ".restart.xml");
+            AutoInstallConfigs.Write(restartConf, conf.InstallPath, string.Join(",", remaining), "", conf.ReboootCommand, InstallManager.InstallerPath, conf.PackagePath, conf.MenuApplication, conf.SharedDekispartFolder);
+            var command = "\"" + Application.ExecutablePath + "\" \"" + restartConf + "\" " + string.Join(" ", InstallManager.Arguments.Where(a => IsSwitch(a) && !a.StartsWith(CommandLineConsts.RESTART_APP)).Select(a => "\"" + a + "\""))
+                + " \"" + CommandLineConsts.RESTART_APP + restartFile + "\"";
             using (var key = Registry.CurrentUser.CreateSubKey(@"Software\Microsoft\Windows\CurrentVersion\RunOnce"))
             {
                 key.SetValue(CommandLineConsts.REGVAL_DWI_REBOOT, command);
             }
             Log("RunOnce " + CommandLineConsts.REGVAL_DWI_REBOOT + ": " + command);
-            if (!string.IsNullOrEmpty(rebootCommand))
+            if (!string.IsNullOrEmpty(conf.ReboootCommand))
             {
-                ProcessUtil.Execute(rebootCommand);
+                ProcessUtil.Execute(conf.ReboootCommand);
             }
+        }
+
+        /// <summary>
+        /// 起動パラメータのスイッチか（それ以外は無人インストール設定のパス）
+        /// </summary>
+        private static bool IsSwitch(string arg)
+        {
+            return new[] { CommandLineConsts.DOWNLOAD_OPETION, CommandLineConsts.RESTART_FREEINSTALL }.Contains(arg, StringComparer.OrdinalIgnoreCase)
+                || new[] { CommandLineConsts.INSTALLERDIR_OPETION, CommandLineConsts.INSTALLPACKAGEDIR, CommandLineConsts.MENUAPPLICATION, CommandLineConsts.RESTART_APP }.Any(o => arg.StartsWith(o, StringComparison.OrdinalIgnoreCase));
         }
 
         private static string Option(string[] args, string name)

@@ -4,10 +4,11 @@
  * host when that is a loopback http:// URL, else <WebServiceUrl>/blob/News/ from LorbeTraConfig.TestSetting.xml
  * beside the running program (the file the LorbeTra client reads). No other address is contacted.
  * LoadLocalNewsInfo loads an index from a path; a file that names no navigate file is itself the navigate
- * file. GetLocalNewsNavigateFile returns the navigate file's full path (two-call protocol). */
+ * file. GetLocalNewsNavigateFile returns the navigate file's full path; GetLocalNewsItemNameFromAddress returns the
+ * name that a line "Item=<address>|<name>" of the last loaded index (a file with such lines) gives the address, "" for none (two-call protocol). */
 #include "standin.h"
 
-static char navigate[4096];
+static char navigate[4096], loaded[4096];
 
 /* The stand-in server's news root from LorbeTraConfig.TestSetting.xml next to the program's .exe. */
 static int config_root(char *root, size_t n)
@@ -40,6 +41,7 @@ static int load_index(const char *path)
 {
 	char *data = read_file(path, NULL), *line, *next, *slash;
 	if (!data) return 0;
+	if (strstr(data, "Item=") || strstr(data, "Navigate=")) snprintf(loaded, sizeof loaded, "%s", path);
 	snprintf(navigate, sizeof navigate, "%s", path);
 	for (line = data; *line; line = next) {
 		next = line + strcspn(line, "\r\n");
@@ -77,3 +79,18 @@ EXPORT int LoadLocalNewsInfo(const char *filePath)
 }
 
 EXPORT int GetLocalNewsNavigateFile(char *navigateFile) { return out_str(navigate, navigateFile); }
+
+EXPORT int GetLocalNewsItemNameFromAddress(const char *address, char *itemName)
+{
+	char *data = loaded[0] ? read_file(loaded, NULL) : NULL, *line, *next, *name = NULL;
+	size_t n = strlen(address ? address : "");
+	int r;
+	for (line = data; line && *line && !name; line = next) {
+		next = line + strcspn(line, "\r\n");
+		if (*next) *next++ = 0;
+		if (!strncmp(line, "Item=", 5) && !strncmp(line + 5, address ? address : "", n) && line[5 + n] == '|') name = line + 6 + n;
+	}
+	r = out_str(name, itemName);
+	free(data);
+	return r;
+}

@@ -6,6 +6,7 @@
 //   blob/<BlobContainsPath>/<FileName>  配布ファイル本体
 //   dsswebins.jsonl, updateinfo.jsonl   Write* で追記される登録記録（GetLatestVer* の元）
 //   log.jsonl         /api/Log で追記されるダウンロードログ
+//   files.json の Kind "KsDataBank"  KS データバンクのインストーラ（ksdatabank_get_dlurl.php が最新版のダウンロード先 URL を本文で返す）
 // 会員の確認（isvalid の会員形式・userinfo: 保守契約の有効期限と保有製品）だけが ID の組を users.json と有効期限で照合する。
 // 会員が登録されていなければ「会員でない」と答える（会員を登録するのはテスト自身の一時データフォルダーだけ）。
 // ダウンロードと記録（installerinfo, dsswebinssetting, *uri, getlatestver*, log, write*, /blob/）は ID の組を照合せず、
@@ -80,6 +81,10 @@ namespace LorbeTraServer
                 {
                     Maintenance(ctx);
                 }
+                else if (path == "/ksdatabank/html/ins/ksdatabank_get_dlurl.php")
+                {
+                    KsDataBankUrl(ctx);
+                }
                 else if (path.StartsWith("/blob/"))
                 {
                     Blob(ctx, Uri.UnescapeDataString(path.Substring(6)));
@@ -127,6 +132,26 @@ namespace LorbeTraServer
             }
             var bytes = File.ReadAllBytes(file);
             ctx.Response.ContentType = "application/octet-stream";
+            ctx.Response.ContentLength64 = bytes.Length;
+            if (ctx.Request.HttpMethod != "HEAD")
+            {
+                ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
+            }
+            ctx.Response.Close();
+        }
+
+        /// <summary>KS データバンクの最新版インストーラのダウンロード先 URL を本文（テキスト）で返す</summary>
+        private void KsDataBankUrl(HttpListenerContext ctx)
+        {
+            var item = Load("files.json").Cast<JObject>().Where(f => (string)f["Kind"] == "KsDataBank")
+                .OrderByDescending(f => ParseVersion((string)f["Version"])).FirstOrDefault();
+            if (item == null)
+            {
+                Reply(ctx, 404, new { Message = "ファイルが登録されていません。" });
+                return;
+            }
+            var bytes = Encoding.UTF8.GetBytes(BaseUrl + "/blob/" + Uri.EscapeUriString((string)item["BlobContainsPath"] + "/" + (string)item["FileName"]));
+            ctx.Response.ContentType = "text/plain; charset=utf-8";
             ctx.Response.ContentLength64 = bytes.Length;
             ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
             ctx.Response.Close();

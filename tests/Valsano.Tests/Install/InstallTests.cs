@@ -141,7 +141,7 @@ namespace Valsano.Tests.Install
             {
                 Assert.True(InstallManager.LoadApplicationList(true));
                 var apps = list.Items.OfType<AppItem>().ToList();
-                Assert.Equal(new[] { "0462", "0463", "0470", "0601", "0602" }, apps.Select(a => a.SoftCode));
+                Assert.Equal(new[] { "0462", "0463", "0470", "0601", "0602", "0801" }, apps.Select(a => a.SoftCode));
                 Assert.Equal(("施工計画", "1.2.0", "0 MB", ""), (apps[0].DisplayName, apps[0].Version, apps[0].SizeMB, apps[0].PreconditionID));
                 Assert.Equal((InstallTestData.Setup, InstallTestData.SetupBytes.Length), (apps[0][0].FileName, apps[0][0].Size));
                 Assert.Single(list.Items.OfType<KsDataBankItem>());
@@ -332,7 +332,6 @@ namespace Valsano.Tests.Install
             var elms = XElement.Parse("<M><App name='施工'><File value='a.pdf' name='操作' hash='" + Md5(pdf) + "'/></App><File value='a.pdf' name='概要' hash='00'/></M>").Elements().ToArray();
             var item = new PdfManualItem(new PdfManualItem.UsingProps(fx.Server.BaseUrl + "/blob/pdf/", "マニュアル", elms, s => install), "0470");
             Assert.Equal(new[] { "施工：操作", "概要" }, item.Select(s => s.Name));
-            Assert.Equal(string.Empty, item.PreconditionID);
             Assert.True(item[0].Download(n => true));
             Assert.True(item[0].Downloaded);
             Assert.False(item[1].Download(n => true));
@@ -362,48 +361,106 @@ namespace Valsano.Tests.Install
         }
 
         /// <summary>
-        /// 起動（AppAreaIns）: 無償インストール・プロテクター無しで ID 無し（拒否）・ID 認証後のキーコード（拒否）・オフラインのファイル不足。
-        /// 完了まで進むときは、ニュースの索引から地域（東北）を選び、選んだ製品を順にインストールする
+        /// 起動（AppAreaIns）: 無償インストール（無償の製品・KS データバンク・マニュアルだけ）・プロテクター無しで ID 無し（拒否）・
+        /// ID 認証後のキーコード（拒否）・オフラインのファイル不足。完了まで進むときは、ニュースの索引から地域（東北）を選び、
+        /// 選んだ製品を順にインストールし、マニュアルをインストール先へダウンロードする
         /// </summary>
         [Theory]
-        [InlineData("/freeinstall", "", "保守サポートIDの認証をスキップしました。", 0, "InsSetup.exe,InsArea2.exe")]
+        [InlineData("/freeinstall", "", "無償オプションではないため選択しません: 0462", 0, "InsFree.exe,InsKsDataBank.exe")]
         [InlineData("", "", "「キャンセル」ボタンをクリックしてください。", 2, "")]
-        [InlineData("", U, "キーコード ダウンロードに失敗しました。 (KCD_AUTHENTICATION)", 0, "InsSetup.exe,InsSetupW.exe,InsArea2.exe")]
+        [InlineData("", U, "キーコード ダウンロードに失敗しました。 (KCD_AUTHENTICATION)", 0, "InsSetup.exe,InsSetupW.exe,InsArea2.exe,InsFree.exe,InsKsDataBank.exe")]
         [InlineData("/package=", "", "オフラインでインストールを行うためのファイルが不足しています。", 1, "")]
         public void Start_RunsFlowFromUnattendedFile(string option, string userId, string expected, int exitCode, string installed)
         {
-            var dir = InstallTestData.TempDir();
-            var auto = Path.Combine(dir, "AutoInstall.xml");
+            var dir = PrepareStart();
+            var output = "";
+            WithIds(userId, userId == "" ? "" : S, () =>
+            {
+                Assert.Equal(exitCode, Start("\"" + Path.Combine(dir, "AutoInstall.xml") + "\" " + (option == "/package=" ? option + dir : option), out output));
+            });
+            Assert.Contains(expected, output);
+            Assert.Equal(installed != "", output.Contains("0602 地域（東北）"));
+            Assert.Equal(installed, Installed(dir));
+            Assert.Equal(exitCode == 0, File.Exists(Path.Combine(dir, "install", "マニュアル", "manual.pdf")));
+        }
+
+        /// <summary>
+        /// 再起動を求めたインストーラ（再起動後の続行を RunOnce に登録した）で止め、それを再開し残りだけをインストールするよう
+        /// RunOnce と無人インストール設定に書く。再起動後（RunOnce の値は Windows が消してから実行する）の再開は、そのインストーラと残りだけを実行する
+        /// </summary>
+        [Fact]
+        public void Start_RebootRequest_ResumesThatInstaller_ThenTheRest()
+        {
+            var dir = PrepareStart();
             var work = Path.Combine(dir, "work");
-            AutoInstallConfigs.Write(auto, Path.Combine(dir, "install"), "0462", "", "", work, "", "", false);
+            const string runOnce = @"Software\Microsoft\Windows\CurrentVersion\RunOnce";
+            try
+            {
+                using (var key = Registry.CurrentUser.CreateSubKey(runOnce)) key.SetValue("InstallTest", "\"" + work + "\\InsFree.exe\" /resume");
+                Assert.Equal(3, Start("\"" + Path.Combine(dir, "AutoInstall.xml") + "\" /freeinstall", out var output));
+                Assert.Equal("InsFree.exe", Installed(dir));
+                string command;
+                using (var key = Registry.CurrentUser.CreateSubKey(runOnce))
+                {
+                    command = (string)key.GetValue(CommandLineConsts.REGVAL_DWI_REBOOT);
+                    key.DeleteValue(CommandLineConsts.REGVAL_DWI_REBOOT);
+                    key.DeleteValue("InstallTest");
+                }
+                Assert.EndsWith("\"/restartApp=" + work + "\\InsFree.exe\"", command);
+                Assert.Equal("0700", AutoInstallConfigs.Read(Path.Combine(dir, "AutoInstall.restart.xml")).SoftCodes);
+                Assert.Equal(0, Start(command.Substring(command.IndexOf("\" \"") + 2), out output));
+                Assert.Equal("InsFree.exe,InsFree.exe,InsKsDataBank.exe", Installed(dir));
+            }
+            finally
+            {
+                using (var key = Registry.CurrentUser.CreateSubKey(runOnce))
+                {
+                    key.DeleteValue(CommandLineConsts.REGVAL_DWI_REBOOT, false);
+                    key.DeleteValue("InstallTest", false);
+                }
+            }
+        }
+
+        /// <summary>
+        /// 起動のための一時フォルダー: 無人インストール設定（0462・無償 0801・マニュアル 0850・KS データバンク 0700）、
+        /// 一覧のハッシュと合うダウンロード済みのインストーラ（そのまま実行する。ダウンロードしたファイルには実行属性が無い）、オフラインの印
+        /// </summary>
+        private static string PrepareStart()
+        {
+            var dir = InstallTestData.TempDir();
+            var work = Path.Combine(dir, "work");
+            AutoInstallConfigs.Write(Path.Combine(dir, "AutoInstall.xml"), Path.Combine(dir, "install"), "0462,0801,0850,0700", "", "", work, "", "", false);
             File.WriteAllText(Path.Combine(dir, CommandLineConsts.OFFLINE_APPINS), "");
-            // ダウンロード済みのインストーラ（一覧のハッシュと合うのでそのまま実行する。ダウンロードしたファイルには実行属性が無い）
             Directory.CreateDirectory(work);
             foreach (var setup in InstallTestData.Setups)
             {
                 File.WriteAllBytes(Path.Combine(work, setup), InstallTestData.SetupBytes);
             }
             Process.Start("chmod", "+x " + string.Join(" ", InstallTestData.Setups.Select(f => "\"" + Path.Combine(work, f) + "\""))).WaitForExit();
-            var psi = new ProcessStartInfo("mono", "\"" + Path.Combine(fx.ExeDir, "AppAreaIns.exe") + "\" \"" + auto + "\" " + (option == "/package=" ? option + dir : option))
+            return dir;
+        }
+
+        private int Start(string arguments, out string output)
+        {
+            var psi = new ProcessStartInfo("mono", "\"" + Path.Combine(fx.ExeDir, "AppAreaIns.exe") + "\" " + arguments)
             {
                 UseShellExecute = false,
                 RedirectStandardOutput = true,
                 StandardOutputEncoding = Encoding.UTF8,
             };
             psi.EnvironmentVariables["MONO_IOMAP"] = "all";
-            WithIds(userId, userId == "" ? "" : S, () =>
+            using (var p = Process.Start(psi))
             {
-                using (var p = Process.Start(psi))
-                {
-                    var output = p.StandardOutput.ReadToEnd();
-                    Assert.True(p.WaitForExit(60000));
-                    Assert.Equal(exitCode, p.ExitCode);
-                    Assert.Contains(expected, output);
-                    Assert.Equal(installed != "", output.Contains("0602 地域（東北）"));
-                }
-            });
-            var log = Path.Combine(work, "install.log");
-            Assert.Equal(installed, File.Exists(log) ? string.Join(",", File.ReadAllLines(log).Select(l => l.Split(' ')[0])) : "");
+                output = p.StandardOutput.ReadToEnd();
+                Assert.True(p.WaitForExit(60000));
+                return p.ExitCode;
+            }
+        }
+
+        private static string Installed(string dir)
+        {
+            var log = Path.Combine(dir, "work", "install.log");
+            return File.Exists(log) ? string.Join(",", File.ReadAllLines(log).Select(l => l.Split(' ')[0])) : "";
         }
     }
 }
