@@ -396,7 +396,12 @@ namespace Valsano.Tests.Install
             const string runOnce = @"Software\Microsoft\Windows\CurrentVersion\RunOnce";
             try
             {
-                using (var key = Registry.CurrentUser.CreateSubKey(runOnce)) key.SetValue("InstallTest", "\"" + work + "\\InsFree.exe\" /resume");
+                // Mono の登録は遅れてファイルに書かれる: 子プロセスが読めるよう書き出す
+                using (var key = Registry.CurrentUser.CreateSubKey(runOnce))
+                {
+                    key.SetValue("InstallTest", "\"" + work + "\\InsFree.exe\" /resume");
+                    key.Flush();
+                }
                 Assert.Equal(3, Start("\"" + Path.Combine(dir, "AutoInstall.xml") + "\" /freeinstall", out var output));
                 Assert.Equal("InsFree.exe", Installed(dir));
                 string command;
