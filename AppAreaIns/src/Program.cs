@@ -173,6 +173,7 @@ namespace Valsano.Install
                     // 再起動後の再開: 無人インストール設定に残した製品だけ
                     item.Check = softCodes.Contains(item.SoftCode);
                 }
+                // 無償インストールでは無償オプション（設定の FreeInstallList）だけ
                 else if (InstallManager.IsFreeInstall && item.Check && !(item is DssWebInsItem) && !InstallManager.IsFreeInstallItem(item))
                 {
                     item.Check = false;
