@@ -66,17 +66,7 @@ namespace Valsano.DekiSpart.Example
                 k.SetValue("DataFile", "koji.kj");
             }
             using (var k = Registry.CurrentUser.CreateSubKey(KEEP_KEY)) k.SetValue("UserID", 1234);
-            try
-            {
-                KsEnvironment.GetLormedorPath();
-            }
-            catch (EntryPointNotFoundException e)
-            {
-                // DssWin.exe の有無を PathString.IsFileExists（kernel32 FindFirstFile）で見るところで止まる
-                Console.WriteLine("GetLormedorPath: 止まる (" + e.GetType().Name + ": " + e.Message.Split(' ')[0] + ")");
-            }
-            // 見つかったフォルダをキャッシュする口で、レジストリの Install Folder を与える
-            using (var k = Registry.CurrentUser.OpenSubKey(KEY)) KsEnvironment.SetLormedorPath((string)k.GetValue("Install Folder") + "\\");
+            // DssWin.exe が Utils の上のフォルダに無いので、企異人フォルダはレジストリの Install Folder から
             Console.WriteLine("LormedorPath      : " + KsEnvironment.GetLormedorPath());
             Console.WriteLine("CommonFilesBinPath: " + KsEnvironment.GetCommonFilesBinPath());
             Console.WriteLine("MenuDatPath       : " + KsEnvironment.GetMenuDatPath());

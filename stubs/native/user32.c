@@ -2,7 +2,8 @@
  * Valsano.Win32.User32DLL). SystemParametersInfo answers SPI_GETKEYBOARDCUES: on (Mono's Windows Forms
  * always underlines access keys) and nothing else. GetKeyState: no key is held. LoadIconA: no icon (0);
  * DestroyIcon has none to destroy. IsWindowEnabled / EnableWindow keep the windows the caller disabled
- * in a small list; every other window is enabled (they do not reach Mono's own windows). */
+ * in a small list; every other window is enabled (they do not reach Mono's own windows). GetDC / ReleaseDC:
+ * the project asks a DC only for the screen's DPI (gdi32 GetDeviceCaps), so GetDC gives a token for it. */
 #include "standin.h"
 
 #define SPI_GETKEYBOARDCUES 0x100A
@@ -41,3 +42,9 @@ EXPORT int EnableWindow(void *wnd, int enable)
 	}
 	return was;
 }
+
+static char screenDC;
+
+EXPORT void *GetDC(void *wnd) { (void)wnd; return &screenDC; }
+
+EXPORT int ReleaseDC(void *wnd, void *dc) { (void)wnd; return dc == &screenDC; }
