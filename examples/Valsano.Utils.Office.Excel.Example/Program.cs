@@ -14,8 +14,6 @@ namespace Valsano.Utils.Office.Excel.Example
     /// Excel (stubs/Excel のスタンドイン) の IExcelApplication を作り、タスクペインの管理を渡し、
     /// *.ExcelPlugIn.dll を読み込んでリボンの XML を取り出し、コマンドを実行する。
     /// 続けてユーティリティのジョブを 1 つ (ブックの結合) 実行する。
-    /// Excel はアドインを専用の AppDomain に読み込む (エントリアセンブリが無い) ので、ここでも同じように
-    /// アドインの処理を専用の AppDomain で動かす。
     /// 使い方: Valsano.Utils.Office.Excel.Example.exe [出力フォルダー]
     /// </summary>
     static class Program
@@ -24,19 +22,6 @@ namespace Valsano.Utils.Office.Excel.Example
         {
             string outDir = Path.GetFullPath(args.Length > 0 ? args[0] : "excel-example-out");
             Directory.CreateDirectory(outDir);
-            AppDomainSetup setup = new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory };
-            AppDomain addIn = AppDomain.CreateDomain("ExcelAddIn", null, setup);
-            addIn.SetData("outDir", outDir);
-            addIn.DoCallBack(RunAddIn);
-            return (int)addIn.GetData("exitCode");
-        }
-
-        /// <summary>
-        /// アドインの AppDomain で動く部分
-        /// </summary>
-        static void RunAddIn()
-        {
-            string outDir = (string)AppDomain.CurrentDomain.GetData("outDir");
 
             // プラグイン (Excel のスタンドインと例のプラグイン) は実行ファイルのフォルダーにある
             ExcelUtils.SetPluginPath(AppDomain.CurrentDomain.BaseDirectory);
@@ -86,7 +71,7 @@ namespace Valsano.Utils.Office.Excel.Example
                 Console.WriteLine("  シート " + sheet.Name + ": A1=" + sheet.GetRange(1, 1).Text);
             }
             app.Quit();
-            AppDomain.CurrentDomain.SetData("exitCode", ok && a1 == "" ? 0 : 1);
+            return ok && a1 == "" ? 0 : 1;
         }
     }
 

@@ -3,7 +3,9 @@
  * always underlines access keys) and nothing else. GetKeyState: no key is held. LoadIconA: no icon (0);
  * DestroyIcon has none to destroy. IsWindowEnabled / EnableWindow keep the windows the caller disabled
  * in a small list; every other window is enabled (they do not reach Mono's own windows). GetDC / ReleaseDC:
- * the project asks a DC only for the screen's DPI (gdi32 GetDeviceCaps), so GetDC gives a token for it. */
+ * the project asks a DC only for the screen's DPI (gdi32 GetDeviceCaps), so GetDC gives a token for it.
+ * GetForegroundWindow / ShowWindow / SetForegroundWindow: Mono's windows have no Windows handle (a process's
+ * MainWindowHandle is 0), so no window is in front and none is shown or brought forward (FALSE). */
 #include "standin.h"
 
 #define SPI_GETKEYBOARDCUES 0x100A
@@ -48,3 +50,9 @@ static char screenDC;
 EXPORT void *GetDC(void *wnd) { (void)wnd; return &screenDC; }
 
 EXPORT int ReleaseDC(void *wnd, void *dc) { (void)wnd; return dc == &screenDC; }
+
+EXPORT void *GetForegroundWindow(void) { return NULL; }
+
+EXPORT int ShowWindow(void *wnd, int cmdShow) { (void)wnd; (void)cmdShow; return 0; }
+
+EXPORT int SetForegroundWindow(void *wnd) { (void)wnd; return 0; }
