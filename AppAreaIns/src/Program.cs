@@ -79,17 +79,10 @@ namespace Valsano.Install
             }
             Log("作業フォルダー: " + InstallManager.InstallerPath + (InstallManager.IsOffline_Install ? "（オフライン）" : ""));
 
-            try
+            if (WindowsServerUtils.IsWindowsServer())
             {
-                if (WindowsServerUtils.IsWindowsServer())
-                {
-                    Log(MessageConsts.MESSAGE_WINSERVER);
-                    return 1;
-                }
-            }
-            catch (Exception e) when (e is DllNotFoundException || e is EntryPointNotFoundException)
-            {
-                Log("Windows Server の確認ができません: " + e.Message);
+                Log(MessageConsts.MESSAGE_WINSERVER);
+                return 1;
             }
 
             if (!InstallManager.CanAccessServer(true))
