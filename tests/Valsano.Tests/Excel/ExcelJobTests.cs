@@ -39,6 +39,34 @@ namespace Valsano.Tests.Excel
         }
 
         [Fact]
+        public void ExecuteNewApplicationWaitFor_WaitsAndReportsTheAddInLoadState()
+        {
+            // waitFor=true: the caller's windows are disabled (user32 stand-in) and hidden until the wait ends
+            string file = WriteBook(TempDir(), "wait.xlsx", "", DataSheet);
+            var form = new System.Windows.Forms.Form();
+            form.Show();
+            bool hidden = false;
+            var events = new ExcelUtils.ExcelExecuteEvents { ExcelExecutedCallBack = app => hidden = !form.Visible };
+            ExcelUtils.ExecuteNewApplicationWaitFor(file, true, null, false, false, "", events);
+            Assert.True(hidden);
+            Assert.True(form.Visible);
+            form.Close();
+
+            var states = new List<LormedorExcelAddInManager.AddInLoadState>();
+            LormedorExcelAddInManager.OnLoadAddIn = (state, waitani) => states.Add(state);
+            try
+            {
+                WithExcelVersion("Excel.Application.12", () => LormedorExcelAddInManager.ExecuteNewApplicationWaitFor(file, true, null, false, false, ""));
+            }
+            finally
+            {
+                LormedorExcelAddInManager.OnLoadAddIn = null;
+            }
+            // The stand-in Excel loads no add-in: the report after the polls is a loading error
+            Assert.Equal(LormedorExcelAddInManager.AddInLoadState.LoadingError, Assert.Single(states));
+        }
+
+        [Fact]
         public void BackgroundAndInvisibleInstances_AreSharedOrPrivateAndQuit()
         {
             IExcelApplication back = ExcelUtils.GetBackApplication();

@@ -112,32 +112,21 @@ namespace Valsano.Tests.Excel
         [Fact]
         public void PlugInManager_MergesTheRibbonAndRefusesCommandsWithoutKey()
         {
-            // An Excel add-in runs in its own AppDomain without an entry assembly; the host does the same.
-            AppDomain domain = AppDomain.CreateDomain("ExcelAddInTest", null, new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory });
-            try
-            {
-                domain.DoCallBack(RunAddIn);
-                const string plugIn = "Valsano.Utils.Office.Excel.Example.PlugIn.";
-                Assert.Equal(new[] { "True", plugIn + "ExamplePlugIn_" + plugIn + "WriteTitleCommand", "True", "" }, (string[])domain.GetData("result"));
-            }
-            finally
-            {
-                AppDomain.Unload(domain);
-            }
-        }
-
-        static void RunAddIn()
-        {
+            // In a program's own AppDomain KsApplication first reads the entry assembly's icon (user32 LoadIconA: none here).
+            Assert.Null(Valsano.Utils.SystemEnvironmentUtility.GetAssemblyIcon(typeof(PlugInManager).Assembly));
             UseStandIn();
             IExcelApplication app = ExcelUtils.CreateExcelApplication(null);
             IExcelSheet sheet = app.Books.AddXLSXBook().Sheets[1];
             var manager = new PlugInManager(app);
-            bool started = manager.StartUpPlugIn();
+            Assert.True(manager.StartUpPlugIn());
             string tag = manager.GetCustomUIXML().SelectSingleNode("//*[@command]").Attributes["command"].Value;
+            const string plugIn = "Valsano.Utils.Office.Excel.Example.PlugIn.";
+            Assert.Equal(plugIn + "ExamplePlugIn_" + plugIn + "WriteTitleCommand", tag);
             bool enabled = false, visible = true;
             manager.OnUpdateUI(tag, app.UICondition, ref enabled, ref visible);
+            Assert.True(enabled);
             manager.ExecuteCommand(tag, "見出し");
-            AppDomain.CurrentDomain.SetData("result", new[] { started.ToString(), tag, enabled.ToString(), sheet.GetRange(1, 1).Text });
+            Assert.Equal("", sheet.GetRange(1, 1).Text);
         }
     }
 }

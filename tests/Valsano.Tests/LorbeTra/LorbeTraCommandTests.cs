@@ -219,20 +219,22 @@ namespace Valsano.Tests.LorbeTra
         }
 
         [Fact]
-        public void ProxyManager_DownloadSettingIni_And_UserSetting_EndInDirectConnection()
+        public void ProxyManager_DownloadSettingIni_GivesItsProxy_And_UserSettingEndsInDirectConnection()
         {
-            // DownloadSetting.ini は GetPrivateProfileString（kernel32）で読むが Mono には無い: 例外は握りつぶされ null（直接接続）。
+            // DownloadSetting.ini は GetPrivateProfileString（kernel32 のスタンドイン）で読む: 手動設定のプロキシになる。
             // どちらのファイルも無い初回は UserSetting.dll（スタンドイン）で UserSetting.dat を書く（システム・ホスト無し＝直接接続）。
             var ini = DllStatic.Path_AD_Common_Au + "DownloadSetting.ini";
             Directory.CreateDirectory(Path.GetDirectoryName(ini.Replace('\\', '/')));
             File.WriteAllText(ini, "[HTTP]\r\nProxyUsed=1\r\nProxyServer=127.0.0.1\r\nProxyPort=1\r\n");
+            IWebProxy before = WebRequest.DefaultWebProxy;
             try
             {
                 new ProxyManager().ProxySetting().SetDefaultWebProxy();
-                Assert.Null(WebRequest.DefaultWebProxy);
+                Assert.Equal(new Uri("http://127.0.0.1:1/"), ((WebProxy)WebRequest.DefaultWebProxy).Address);
             }
             finally
             {
+                WebRequest.DefaultWebProxy = before;
                 File.Delete(ini);
             }
             var dat = DllStatic.Path_AD_Common + "UserSetting.dat";
@@ -248,8 +250,12 @@ namespace Valsano.Tests.LorbeTra
         [Fact]
         public void IniFile_And_ProcessUtils()
         {
-            // GetPrivateProfileString は Windows API: Mono では呼べない
-            Assert.ThrowsAny<Exception>(() => IniFIle.GetString(Path.Combine(fx.DataDir, "a.ini"), "HTTP", "ProxyUsed"));
+            // IniFIle は GetPrivateProfileString（kernel32 のスタンドイン）で読む。無いキーは空、数値でなければ既定値
+            string ini = Path.Combine(fx.DataDir, "a.ini");
+            File.WriteAllText(ini, "[Other]\r\nProxyPort=1\r\n[HTTP]\r\nProxyPort=8080\r\n");
+            Assert.Equal(8080, IniFIle.GetInt(ini, "HTTP", "ProxyPort"));
+            Assert.Equal("", IniFIle.GetString(ini, "HTTP", "ProxyUsed"));
+            Assert.Equal(-1, IniFIle.GetInt(Path.Combine(fx.DataDir, "none.ini"), "HTTP", "ProxyPort", -1));
             string message;
             var exe = Path.Combine(Path.GetDirectoryName(typeof(global::LorbeTraServer.Server).Assembly.Location), "LorbeTraServer.exe");
             Assert.Equal(1, ProcessUtils.Execute(exe, out message));
