@@ -358,5 +358,69 @@ namespace Valsano.Tests.Controls
             Assert.False(shown());
             WaitAnimation.CloseWaitAnimation();
         }
+
+        // 3, 8. 日付入力と電卓: BitButton が user32 SystemParametersInfo を、描画が uxtheme IsAppThemed（テーマ無し＝従来の描画）を呼ぶ
+        [Fact]
+        public void DateTimeSelectorEx_AndCalculatorForm_ShowAndPaintTheirButtons()
+        {
+            DateTimeSelectorEx d = new DateTimeSelectorEx(null);
+            using (Form f = Show(d))
+            using (CalculatorForm calc = new CalculatorForm())
+            using (Bitmap bmp = new Bitmap(200, 100))
+            using (Graphics g = Graphics.FromImage(bmp))
+            {
+                d.Value = new DateTime(2019, 5, 1);
+                Assert.Equal(new DateTime(2019, 5, 1), d.Value);
+                calc.Show();
+                Application.DoEvents();
+                Func<Control, BitButton> find = null;
+                find = c => c as BitButton ?? c.Controls.Cast<Control>().Select(find).FirstOrDefault(b => b != null);
+                BitButton button = find(calc);
+                Call(button, typeof(Control), "OnPaint", new PaintEventArgs(g, new Rectangle(0, 0, 200, 100)));
+                Assert.True(calc.Visible);
+            }
+        }
+
+        // 6. 入力補助: アプリ全体のメッセージフィルタがキーを押したことを知らせる（user32 GetKeyState: 修飾キーは押されていない）
+        [Fact]
+        public void AppKeyDown_ReportsTheKeyFromTheMessageFilter()
+        {
+            Keys got = Keys.None;
+            AppKeyEventHandler h = e => got = e.KeyData;
+            ApplicationMessageHandler.AppKeyDown += h;
+            try
+            {
+                object filter = Activator.CreateInstance(typeof(ApplicationMessageHandler).GetNestedType("MessageFilter", Any), true);
+                object[] args = { Message.Create(IntPtr.Zero, 0x0100 /* WM_KEYDOWN */, (IntPtr)(int)Keys.A, IntPtr.Zero) };
+                typeof(IMessageFilter).GetMethod("PreFilterMessage").Invoke(filter, args);
+                Assert.Equal(Keys.A, got);
+            }
+            finally
+            {
+                ApplicationMessageHandler.AppKeyDown -= h;
+            }
+        }
+
+        // ヘルプ: フォームのヘルプ要求が KsApplication のヘルプ表示へ話題 ID を渡す
+        [Fact]
+        public void HelpTopicProvider_PassesTheFormsTopicToKsApplication()
+        {
+            string topic = null;
+            Valsano.Utils.KsApplication.OnShowHelp = (sender, e) => { topic = e.TopicID; e.Handled = true; };
+            try
+            {
+                using (Form f = Show())
+                using (HelpTopicProvider provider = new HelpTopicProvider())
+                {
+                    provider.SetHelpTopicID(f, "T100");
+                    Call(f, typeof(Control), "OnHelpRequested", new HelpEventArgs(Point.Empty));
+                    Assert.Equal("T100", topic);
+                }
+            }
+            finally
+            {
+                Valsano.Utils.KsApplication.OnShowHelp = null;
+            }
+        }
     }
 }

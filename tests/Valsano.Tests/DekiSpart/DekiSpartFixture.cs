@@ -38,8 +38,7 @@ namespace Valsano.Tests.DekiSpart
                 k.SetValue("DataDir", DataDir);
                 k.SetValue("DataFile", "koji.kj");   // 工事ファイルは作らない（未選択のまま工事フォルダだけ決まる）
             }
-            // GetLormedorPath は DssWin.exe の有無を kernel32 の FindFirstFile で見るため Mono では動かない。
-            // 見つけたフォルダをキャッシュする内部の口で企異人フォルダを与える
+            // 企異人フォルダはキャッシュされ、他のテストが差し替える: キャッシュする内部の口で与える
             KsEnvironment.SetLormedorPath(Root + "\\");
             KojiData.Initialize();
             // BinderInfoLoader の作業フォルダ（アセンブリの場所 + Work）。Mono では file:/// を外したパスが

@@ -20,12 +20,20 @@ namespace Valsano.Tests.DekiSpart
 
         static string Unix(string p) { return p.Replace('\\', '/'); }
 
-        // 1. データフォルダをレジストリから（企異人フォルダの検索は kernel32 FindFirstFile で止まる）
+        // 1. データフォルダをレジストリから
         [Fact]
         public void Job1_DataFolderAndCommonBinPaths()
         {
             Assert.Equal(f.DataDir + "\\", KsEnvironment.GetDataFolerPath());
             Assert.Equal(f.Root + "\\Common Files\\Bin\\", KsEnvironment.GetCommonFilesBinPath());
+        }
+
+        // 1. 企異人フォルダの検索：Utils の上に DssWin.exe が無い（kernel32 FindFirstFile のスタンドインで見る）のでレジストリの Install Folder
+        [Fact]
+        public void Job1_InstallFolderFromRegistryWhenNoDssWinBesideUtils()
+        {
+            KsEnvironment.SetLormedorPath("");
+            Assert.Equal(f.Root + "\\", KsEnvironment.GetLormedorPath());
         }
 
         [Theory]
@@ -146,6 +154,38 @@ namespace Valsano.Tests.DekiSpart
             finally { File.Delete(exe); }
             Assert.False(Valsano.DekiSpart.KSSafetyReport.KSSRUtils.IsRunningKSSR());
             Assert.NotNull(KsOptionLaunchTools.GetRunningProcess(System.Diagnostics.Process.GetCurrentProcess().ProcessName));
+        }
+
+        // 4. DEG：DegDll.dll を kernel32 LoadLibrary（スタンドイン）で読み、規格値名称を読む（DEG データは無いので空）
+        [Fact]
+        public void Job4_DegKikTitleReadRoundTripsThroughDegDll()
+        {
+            var data = new DegDllKikTitle { CmdNo = KikTitleCommandType.Read, KikakuType = KikTitleTypeFlag.cDDCSkKikTitle };
+            Assert.Equal(0, DegDllBridge.DegDllNative.ExecuteKikTitleCommand(ref data));
+            Assert.Equal(KikTitleTypeFlag.cDDCSkKikTitle, data.KikakuType);
+            Assert.Equal("", data.Title);
+        }
+
+        // 10. オプションの工事ロック（KsDataLock.dll を kernel32 LoadLibrary で読む）と版の確認
+        [Fact]
+        public void Job10_OptionExecutableAndProjectLock()
+        {
+            string exe = f.InRoot("Option.exe"), koji = f.InRoot("Data", "lock.kj");
+            File.WriteAllText(exe, "");
+            File.WriteAllText(koji, "");
+            try
+            {
+                Assert.True(KsOptionLaunchTools.IsOptionExecutableNoMessage("Option.exe"));
+                Assert.True(OptionLock.LockOptionKojiData(koji, "Option.exe", "オプション"));
+                Assert.True(OptionLock.UnLockOptionKojiData(koji, "Option.exe"));
+                Assert.False(OptionLock.UnLockOptionKojiData(koji, "Option.exe"));
+            }
+            finally
+            {
+                File.Delete(exe);
+                File.Delete(koji);
+                File.Delete(koji + ".lock");
+            }
         }
 
         // 6. Excel ヘルパー：画像をアクティブセルに貼る（8cm 角に収め、縦横比を保つ）。スタンドイン上

@@ -56,7 +56,6 @@ namespace Valsano.Tests.Utils
         [Fact]
         public void Ksd_Load_BuildsTaskTreeFromLevelColumns()
         {
-            // 保存（SaveToFile）は PathString.IsFileExists が kernel32 の FindFirstFile を呼ぶため、ここ（Mono）では動かない。
             using (var tmp = new TempFolder())
             {
                 string src = tmp.File("a.ksd");
@@ -87,6 +86,33 @@ namespace Valsano.Tests.Utils
                 Assert.Equal(TaskTypes.Mount, cut[0].Type);
                 Assert.Equal("人工", cut[0].Name);
                 Assert.Equal(1, root.Count);
+            }
+        }
+
+        [Fact]
+        public void Ksd_Save_ReplacesAnExistingFileAndLoadsBack()
+        {
+            // SaveToFile は既存ファイルを PathString.IsFileExists（kernel32 FindFirstFile のスタンドイン）で見て消してから書く
+            using (var tmp = new TempFolder())
+            {
+                string src = tmp.File("a.ksd"), saved = tmp.File("b.ksd");
+                File.WriteAllLines(src, new[]
+                {
+                    "費目,工種,種別,細別,業者名,山積山崩項目,要素,単位,数量,単価,金額,摘要1,摘要2,日進量,工数",
+                    "現場A,本工事,,,,,,式,1,,\"1,000\",,,,",
+                    "直接工事費,,,,,,,,,,,,,,",
+                    ",土工,,,,,,,,,,,,,",
+                    ",,,掘削,山田建設,,1,m3,\"1,234.5\",800,\"987,600\",メモ,,50,24.69",
+                }, Encoding.Default);
+                File.WriteAllText(saved, new string('x', 5000));
+                var ksd = new KSDFile();
+                Assert.True(ksd.LoadFromFile(src));
+                Assert.True(ksd.SaveToFile(saved));
+                var back = new KSDFile();
+                Assert.True(back.LoadFromFile(saved));
+                Assert.Equal("現場A", back.Root.Name);
+                Assert.Equal(1234.5, back.Root[0][0][0][0].Quantity);
+                Assert.DoesNotContain("xxx", File.ReadAllText(saved, Encoding.Default));
             }
         }
 
