@@ -91,8 +91,10 @@ namespace Valsano.Controls.Example
 
         static void Job3(FlowLayoutPanel p)
         {
-            DateTimeSelectorEx d = Add(p, new DateTimeSelectorEx(null) { 空白モード = true });
+            DateTimeSelectorEx d = Add(p, new DateTimeSelectorEx(null));
             d.Value = new DateTime(2019, 5, 1);
+            Btn(p, "空白モード", () => d.空白モード = true);
+            Btn(p, "値", () => Log("値: " + d.Value));
             Btn(p, "CalendarForm", () =>
             {
                 CalendarForm cf = new CalendarForm { SelectionDate = DateTime.Today };
