@@ -157,8 +157,8 @@ namespace Valsano.Utils.Office.ExcelApplicationStandIn
         public IExcelRange Find(string what)
         {
             findWhat = what;
-            StandInRange found = Following(-1);
-            findFirst = found == null ? -1 : StandInSheet.Key(found.c1, found.r1);
+            IExcelRange found = Following(-1);
+            findFirst = found == null ? -1 : StandInSheet.Key(found.Column, found.Row);
             return found;
         }
 
@@ -167,8 +167,8 @@ namespace Valsano.Utils.Office.ExcelApplicationStandIn
         /// </summary>
         public IExcelRange FindNext(IExcelRange after)
         {
-            StandInRange found = Following(StandInSheet.Key(after.Column, after.Row));
-            return found == null || StandInSheet.Key(found.c1, found.r1) == findFirst ? null : found;
+            IExcelRange found = Following(StandInSheet.Key(after.Column, after.Row));
+            return found == null || StandInSheet.Key(found.Column, found.Row) == findFirst ? null : found;
         }
 
         public void FindClose() { findWhat = null; }
@@ -176,14 +176,14 @@ namespace Valsano.Utils.Office.ExcelApplicationStandIn
         /// <summary>
         /// 検索の順 (左上のセルが最後) で key の次に一致するセル (最後まで行けば先頭に戻る)。key が -1 なら最初の一致
         /// </summary>
-        StandInRange Following(long key)
+        IExcelRange Following(long key)
         {
             long topLeft = StandInSheet.Key(c1, r1);
             Func<long, long> order = k => k == topLeft ? long.MaxValue : k;
             long[] hits = Existing.Where(e => string.Equals(e.Value.Text, findWhat, StringComparison.OrdinalIgnoreCase)).Select(e => e.Key).OrderBy(order).ToArray();
             if (hits.Length == 0) return null;
             long next = key == -1 ? hits[0] : hits.Where(k => order(k) > order(key)).DefaultIfEmpty(hits[0]).First();
-            return new StandInRange(sheet, (int)(next & 0xFFFF), (int)(next >> 16), (int)(next & 0xFFFF), (int)(next >> 16), ' ');
+            return sheet.GetRange((int)(next & 0xFFFF), (int)(next >> 16));
         }
 
         public void ClearContents() { foreach (KeyValuePair<long, StandInCell> e in Existing) e.Value.Text = null; }
