@@ -83,12 +83,13 @@ EXPORT int GetLocalNewsNavigateFile(char *navigateFile) { return out_str(navigat
 EXPORT int GetLocalNewsItemNameFromAddress(const char *address, char *itemName)
 {
 	char *data = loaded[0] ? read_file(loaded, NULL) : NULL, *line, *next, *name = NULL;
-	size_t n = strlen(address ? address : "");
+	const char *a = address ? address : "";
+	size_t n = strlen(a);
 	int r;
 	for (line = data; line && *line && !name; line = next) {
 		next = line + strcspn(line, "\r\n");
 		if (*next) *next++ = 0;
-		if (!strncmp(line, "Item=", 5) && !strncmp(line + 5, address ? address : "", n) && line[5 + n] == '|') name = line + 6 + n;
+		if (!strncmp(line, "Item=", 5) && !strncmp(line + 5, a, n) && line[5 + n] == '|') name = line + 6 + n;
 	}
 	r = out_str(name, itemName);
 	free(data);
