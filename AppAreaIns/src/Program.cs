@@ -86,7 +86,7 @@ namespace Valsano.Install
                 return 1;
             }
 
-            if (!InstallManager.CanAccessServer(true))
+            if (!InstallManager.CanAccessServer(false))
             {
                 Log(MessageConsts.MESSAGE_CLOSE_BACKFIRST);
                 return 1;
@@ -166,8 +166,8 @@ namespace Valsano.Install
                     // 再起動後の再開: 無人インストール設定に残した製品だけ
                     item.Check = softCodes.Contains(item.SoftCode);
                 }
-                // 無償インストールでは無償オプション（設定の FreeInstallList）だけ
-                else if (InstallManager.IsFreeInstall && item.Check && !(item is DssWebInsItem) && !InstallManager.IsFreeInstallItem(item))
+                // 無償インストールでは無償オプション（設定の FreeInstallList）だけ（再開でも）
+                if (InstallManager.IsFreeInstall && item.Check && !(item is DssWebInsItem) && !InstallManager.IsFreeInstallItem(item))
                 {
                     item.Check = false;
                     Log("無償オプションではないため選択しません: " + item.SoftCode + " " + item.DisplayName);

@@ -387,6 +387,7 @@ namespace Valsano.Tests.Install
         /// <summary>
         /// 再起動を求めたインストーラ（再起動後の続行を RunOnce に登録した）で止め、それを再開し残りだけをインストールするよう
         /// RunOnce と無人インストール設定に書く。再起動後（RunOnce の値は Windows が消してから実行する）の再開は、そのインストーラと残りだけを実行する
+        /// （無償インストールでは残りのうち無償のものだけ）
         /// </summary>
         [Fact]
         public void Start_RebootRequest_ResumesThatInstaller_ThenTheRest()
@@ -412,8 +413,12 @@ namespace Valsano.Tests.Install
                     key.DeleteValue("InstallTest");
                 }
                 Assert.EndsWith("\"/restartApp=" + work + "\\InsFree.exe\"", command);
-                Assert.Equal("0700", AutoInstallConfigs.Read(Path.Combine(dir, "AutoInstall.restart.xml")).SoftCodes);
+                var restart = Path.Combine(dir, "AutoInstall.restart.xml");
+                Assert.Equal("0700", AutoInstallConfigs.Read(restart).SoftCodes);
+                // 無償インストールの再開でも無償でない製品（0462）は選ばない
+                File.WriteAllText(restart, File.ReadAllText(restart).Replace(">0700<", ">0462,0700<"));
                 Assert.Equal(0, Start(command.Substring(command.IndexOf("\" \"") + 2), out output));
+                Assert.Contains("無償オプションではないため選択しません: 0462", output);
                 Assert.Equal("InsFree.exe,InsFree.exe,InsKsDataBank.exe", Installed(dir));
             }
             finally
@@ -424,6 +429,16 @@ namespace Valsano.Tests.Install
                     key.DeleteValue("InstallTest", false);
                 }
             }
+        }
+
+        /// <summary>起動（AppAreaIns）: サーバーに接続できないときはメッセージボックスを出さず、メッセージを出してすぐ終わる</summary>
+        [Fact]
+        public void Start_ServerDown_EndsAtOnceWithMessage()
+        {
+            var dir = PrepareStart();
+            var output = "";
+            fx.WithServerDown(() => Assert.Equal(1, Start("\"" + Path.Combine(dir, "AutoInstall.xml") + "\" /freeinstall", out output)));
+            Assert.Contains(MessageConsts.MESSAGE_CLOSE_BACKFIRST, output);
         }
 
         /// <summary>
