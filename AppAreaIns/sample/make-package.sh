@@ -11,7 +11,7 @@ port="${2:-18766}"
 data="$pkg/server"
 off="$pkg/offline"
 mkdir -p "$data/blob/installer" "$data/blob/setting" "$data/blob/updinfo" "$data/blob/News/setting" "$data/blob/manual" "$data/blob/ksdatabank" "$pkg/install" "$pkg/work"
-mkdir -p "$off/Setting/Info" "$off/Setting/update" "$off/Setting/License" "$off/Setting/Terms" "$off/Setting/Area/setting" "$off/マニュアル"
+mkdir -p "$off/Installer" "$off/Setting/Info" "$off/Setting/update" "$off/Setting/License" "$off/Setting/Terms" "$off/Setting/Area/setting" "$off/マニュアル"
 
 # インストーラ本体（小さな .NET の exe: ダウンロードしたファイルに実行属性は無く、Mono は .NET の exe を mono で起動する）:
 # 自分の名前と引数を隣の install.log に書き、/D= のフォルダーに印を作る。製品ごとに同じ中身を別の名前で置く
@@ -79,7 +79,7 @@ System.IO.Compression.ZipFile.CreateFromDirectory("$data/blob/News/setting", "$d
 CS
 (cd "$bin" && csharp -r:Valsano.Install.Common.dll -r:System.IO.Compression -r:System.IO.Compression.FileSystem "$pkg/encode.cs")
 
-# オフラインインストールのパッケージ: AppAreaIns.exe・設定・製品一覧・規約・地域・インストーラ・マニュアル（カテゴリのフォルダー）と、その無人インストール設定
+# オフラインインストールのパッケージ: AppAreaIns.exe・設定・製品一覧・規約・地域・インストーラ・マニュアル（カテゴリのフォルダー）・設定に載ったファイル（Installer/）と、その無人インストール設定
 cp "$bin/AppAreaIns.exe" "$off/"
 cp "$data/blob/setting/INSTALLER_CONFIG.XML" "$off/Setting/Info/install_info.dat"
 cp "$data/blob/updinfo/UpdateInfo.XML" "$off/Setting/update/UpdateInfo.XML"
@@ -90,6 +90,7 @@ cp "$data/blob/News/setting/TreeIndex.xml" "$off/Setting/Area/AreaInfo_ins.xml"
 cp "$data/blob/News/setting/TreeIndex.xml" "$data/blob/News/setting/DefaultSetting.xml" "$off/Setting/Area/setting/"
 cp "$data/blob/installer/"*.exe "$off/"
 cp "$data/blob/manual/manual.pdf" "$off/マニュアル/"
+cp "$data/blob/setting/AreaSetting.xml" "$off/Installer/"
 cat > "$off/AutoInstall.xml" <<XML
 <InstallInfo><InstallPath>$pkg/install-offline</InstallPath><SoftCodes>0462,0801,0850</SoftCodes><EnvSoftCodes></EnvSoftCodes><ReboootCommand></ReboootCommand><InstallerPath></InstallerPath><PackagePath>$off</PackagePath><MenuApplication></MenuApplication><SharedDekispartFolder>false</SharedDekispartFolder></InstallInfo>
 XML
