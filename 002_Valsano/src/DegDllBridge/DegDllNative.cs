@@ -100,7 +100,7 @@ namespace DegDllBridge
                 try
                 {
                     // IntPtr型の領域へコピー
-                    Marshal.StructureToPtr(Data, DataBuff, true);
+                    Marshal.StructureToPtr(Data, DataBuff, false);
 
                     // The return value is passed straight through to the caller, and callers in
                     // this program ignore it.
