@@ -103,6 +103,7 @@ namespace Valsano.Tests.Utils
                     "直接工事費,,,,,,,,,,,,,,",
                     ",土工,,,,,,,,,,,,,",
                     ",,,掘削,山田建設,,1,m3,\"1,234.5\",800,\"987,600\",メモ,,50,24.69",
+                    ",,,盛土,佐藤組,,1,m3,3600,,,,,1200,",
                 }, Encoding.Default);
                 File.WriteAllText(saved, new string('x', 5000));
                 var ksd = new KSDFile();
@@ -112,6 +113,8 @@ namespace Valsano.Tests.Utils
                 Assert.True(back.LoadFromFile(saved));
                 Assert.Equal("現場A", back.Root.Name);
                 Assert.Equal(1234.5, back.Root[0][0][0][0].Quantity);
+                // 日進量は "1,200", で保存される（引用符付きの欄の後の空の工数）
+                Assert.Equal(1200, back.Root[0][0][0][1].QuantityOfDay);
                 Assert.DoesNotContain("xxx", File.ReadAllText(saved, Encoding.Default));
             }
         }

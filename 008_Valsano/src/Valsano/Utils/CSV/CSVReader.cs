@@ -126,6 +126,9 @@ namespace Valsano.Utils.CSV
                     }
                 }
                 buf.Add(remains.Substring(0, end));
+                if (end + 2 == remains.Length) {
+                    buf.Add("");
+                }
                 remains = remains.Remove(0, Math.Min(end + 2, remains.Length));
             }
             else {
