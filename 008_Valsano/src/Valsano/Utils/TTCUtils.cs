@@ -15,7 +15,7 @@ namespace Valsano.Utils {
 		/// <returns>生成したTTFファイル名の配列</returns>
 		public static string[] CreateTTFForTTC(string ttcFileName, string outputDirectory) {
 			TtcCollection ttcf = new TtcCollection();
-			using (var fileOpen = new System.IO.FileStream(ttcFileName, FileMode.Open)) {
+			using (var fileOpen = new System.IO.FileStream(ttcFileName, FileMode.Open, FileAccess.Read)) {
 				ttcf.Read(fileOpen);
 			}
 			{
@@ -48,7 +48,7 @@ namespace Valsano.Utils {
 		/// <returns>TTCファイルに含まれるTTFの情報（Private）</returns>
 		public static FontFamily[] GetFontFamilies(string fontFileName) {
 			System.Drawing.Text.PrivateFontCollection fontcol = new System.Drawing.Text.PrivateFontCollection();
-			using (Stream stream = File.Open(fontFileName, FileMode.Open)) {				
+			using (Stream stream = File.Open(fontFileName, FileMode.Open, FileAccess.Read)) {				
 				byte[] fontData = new byte[stream.Length];
 				stream.Read(fontData, 0, (int)stream.Length);
 				IntPtr ptr = System.Runtime.InteropServices.Marshal.AllocCoTaskMem(fontData.Length);
