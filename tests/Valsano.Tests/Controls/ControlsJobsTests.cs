@@ -184,6 +184,22 @@ namespace Valsano.Tests.Controls
             Assert.NotNull(CursorsEx.Loope_Rectangle);
         }
 
+        // 7. ボタン画像: 部品に載らない BitButton は種類ごとの画像を透過処理なしで縮尺し（Graphics.FromImage）描く
+        [Fact]
+        public void BitButton_PaintsTheImageOfEachButtonType()
+        {
+            using (Bitmap bmp = new Bitmap(90, 30))
+            using (Graphics g = Graphics.FromImage(bmp))
+            using (BitButton button = new BitButton(null) { Size = new Size(90, 30) })
+            {
+                foreach (BitButton.BUTTON_TYPE t in Enum.GetValues(typeof(BitButton.BUTTON_TYPE)))
+                {
+                    button.ImageButtonType = t;
+                    Call(button, typeof(Control), "OnPaint", new PaintEventArgs(g, new Rectangle(0, 0, 90, 30)));
+                }
+            }
+        }
+
         // 8. 待機ダイアログは処理を走らせ、終わると OK で閉じる
         [Fact]
         public void BackgroundWorkerForm_RunsItsWorkerAndClosesWithOk()
