@@ -27,19 +27,24 @@ namespace Valsano.Controls.Example
             TabControl tabs = new TabControl { Dock = DockStyle.Fill };
             string[] names = { "1 入力", "2 数値", "3 日付", "4 スタイル", "5 配置保存", "6 入力補助", "7 ボタン画像", "8 ダイアログ", "9 ツリー・リスト", "10 プレビュー", "11 DotNetBar", "12 待機", "13 DataGridViewEx", "14 行選択", "15 ツリーグリッド", "16 セル", "17 プロパティ", "18 サイズ可変", "19 図面編集" };
             Action<FlowLayoutPanel>[] fills = { Job1, Job2, Job3, Job4, Job5, Job6, Job7, Job8, Job9, Job10, Job11, Job12, Job13, Job14, Job15, Job16, Job17, Job18, Job19 };
+            int start = 0;
+            if (args.Length > 0) int.TryParse(args[0], out start);
             for (int i = 0; i < names.Length; i++)
             {
                 TabPage page = new TabPage(names[i]);
                 FlowLayoutPanel p = new FlowLayoutPanel { Dock = DockStyle.Fill, AutoScroll = true };
                 page.Controls.Add(p);
                 tabs.TabPages.Add(page);
-                try { fills[i](p); }
-                catch (Exception ex) { Log(names[i] + ": " + Brief(ex)); }
+                int n = i;
+                Action fill = () => { try { fills[n](p); } catch (Exception ex) { Log(names[n] + ": " + Brief(ex)); } };
+                // グリッドのタブ (13-16) を 2 つ以上作っておくと Mono ではフォームの最初の Show が戻らないので、最初に開くタブ以外はタブを開くとき (表示の前) に作る
+                TabControlCancelEventHandler load = null;
+                load = (s, e) => { if (e.TabPage == page) { tabs.Selecting -= load; fill(); } };
+                if (n >= 12 && n <= 15 && n != start - 1) tabs.Selecting += load; else fill();
             }
             f.Controls.Add(tabs);
             f.Controls.Add(log);
-            int start;
-            if (args.Length > 0 && int.TryParse(args[0], out start) && start >= 1 && start <= names.Length)
+            if (start >= 1 && start <= names.Length)
                 tabs.SelectedIndex = start - 1;
             Application.Run(f);
         }
