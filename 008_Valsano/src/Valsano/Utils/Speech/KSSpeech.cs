@@ -4,6 +4,7 @@ using Microsoft.Speech.Synthesis;
 using System.IO;
 using System.ComponentModel;
 using System.Collections.ObjectModel;
+using Microsoft.Speech.AudioFormat;
 using Valsano.Utils.XMLDic;
 using Microsoft.VisualBasic;
 
