@@ -1,78 +1,38 @@
 /* Stand-in for kernel32.dll, only the functions the project declares (010 Valsano.Win32.Kernel32DLL and
  * 008 FileSystemInterop.NativeFileMethods), as Mono marshals them here (CharSet.Auto: UTF-8 strings).
- * FindFirstFile / FindClose: the first entry of the folder that matches the pattern (* and ?, any case),
- * filled into WIN32_FIND_DATA (1-byte chars: MAX_PATH 260, 8.3 name 14).
+ * FindFirstFile / FindClose: for PathString.FileExistsStatic, which gives one path (no wildcards) and reads
+ * only the handle: a handle when the folder holds that name (any case, as Windows), else INVALID_HANDLE_VALUE.
+ * No wildcard matching, and WIN32_FIND_DATA is not filled (no attributes, times or size: nothing reads them).
  * GetModuleHandle / LoadLibrary: a DLL's file name, with or without a folder in front, is the stand-in
  * lib<Name>.so beside this library, opened with dlopen; GetModuleHandle answers only for one already loaded.
  * GetPrivateProfileString: reads a value from an INI file ([section], key=value, any case, ';' comments). */
 #define _GNU_SOURCE
 #include "standin.h"
-#include <ctype.h>
 #include <dirent.h>
 #include <dlfcn.h>
 
-typedef struct {
-	unsigned int attributes, creationLow, creationHigh, accessLow, accessHigh, writeLow, writeHigh;
-	unsigned int sizeHigh, sizeLow, reserved0, reserved1;
-	char fileName[260], alternateFileName[14];
-} FindData;
-
 #define INVALID_HANDLE ((void *)-1)
 
-/* Windows wildcard match: '*' any run, '?' one character, letters in any case. */
-static int wild_match(const char *p, const char *s)
+EXPORT void *FindFirstFile(const char *fileName, void *data)
 {
-	if (!*p) return !*s;
-	if (*p == '*') {
-		for (;; s++) {
-			if (wild_match(p + 1, s)) return 1;
-			if (!*s) return 0;
-		}
-	}
-	return *s && (*p == '?' || tolower((unsigned char)*p) == tolower((unsigned char)*s)) && wild_match(p + 1, s + 1);
-}
-
-/* Seconds and nanoseconds since 1970 as a FILETIME (100 ns since 1601). */
-static void file_time(struct timespec t, unsigned int *low, unsigned int *high)
-{
-	unsigned long long v = ((unsigned long long)t.tv_sec + 11644473600ULL) * 10000000ULL + t.tv_nsec / 100;
-	*low = (unsigned int)v;
-	*high = (unsigned int)(v >> 32);
-}
-
-EXPORT void *FindFirstFile(const char *fileName, FindData *data)
-{
-	char path[4096], full[8192], *pattern;
+	char path[4096], *name;
 	DIR *dir;
 	struct dirent *e;
-	struct stat st;
+	int found;
 	fix_path(fileName, path, sizeof path);
-	pattern = strrchr(path, '/');
-	if (pattern) *pattern++ = 0; else pattern = path;
-	if (!*pattern || !(dir = opendir(pattern == path ? "." : (*path ? path : "/")))) {
+	name = strrchr(path, '/');
+	if (name) *name++ = 0; else name = path;
+	if (!*name || !(dir = opendir(name == path ? "." : (*path ? path : "/")))) {
 		errno = ENOENT;
 		return INVALID_HANDLE;
 	}
-	while ((e = readdir(dir)) && !wild_match(pattern, e->d_name))
+	while ((e = readdir(dir)) && strcasecmp(name, e->d_name))
 		;
-	if (!e || strlen(e->d_name) >= sizeof data->fileName) {
-		closedir(dir);
+	found = e != NULL;
+	closedir(dir);
+	if (!found) {
 		errno = ENOENT;
 		return INVALID_HANDLE;
-	}
-	snprintf(full, sizeof full, "%s/%s", pattern == path ? "." : path, e->d_name);
-	memset(data, 0, sizeof *data);
-	strcpy(data->fileName, e->d_name);
-	closedir(dir);
-	if (stat(full, &st) == 0) {
-		data->attributes = S_ISDIR(st.st_mode) ? 0x10 : (st.st_mode & S_IWUSR) ? 0x80 : 0x01;
-		file_time(st.st_ctim, &data->creationLow, &data->creationHigh);
-		file_time(st.st_atim, &data->accessLow, &data->accessHigh);
-		file_time(st.st_mtim, &data->writeLow, &data->writeHigh);
-		if (!S_ISDIR(st.st_mode)) {
-			data->sizeHigh = (unsigned int)((unsigned long long)st.st_size >> 32);
-			data->sizeLow = (unsigned int)st.st_size;
-		}
 	}
 	return malloc(1);
 }
