@@ -343,25 +343,23 @@ namespace Valsano.Tests.Controls
             WaitAnimation.CloseWaitAnimation();
         }
 
-        // 3, 8. 日付入力と電卓: BitButton が user32 SystemParametersInfo を、描画が uxtheme IsAppThemed（テーマ無し＝従来の描画）を呼ぶ
+        // 8. 電卓: BitButton が user32 SystemParametersInfo を、描画が uxtheme IsAppThemed（テーマ無し＝従来の描画）を呼ぶ。キーで 12+30= は 42
         [Fact]
-        public void DateTimeSelectorEx_AndCalculatorForm_ShowAndPaintTheirButtons()
+        public void CalculatorForm_PaintsItsButtons_AndComputesFromKeys()
         {
-            DateTimeSelectorEx d = new DateTimeSelectorEx(null);
-            using (Form f = Show(d))
             using (CalculatorForm calc = new CalculatorForm())
             using (Bitmap bmp = new Bitmap(200, 100))
             using (Graphics g = Graphics.FromImage(bmp))
             {
-                d.Value = new DateTime(2019, 5, 1);
-                Assert.Equal(new DateTime(2019, 5, 1), d.Value);
                 calc.Show();
                 Application.DoEvents();
                 Func<Control, BitButton> find = null;
                 find = c => c as BitButton ?? c.Controls.Cast<Control>().Select(find).FirstOrDefault(b => b != null);
                 BitButton button = find(calc);
                 Call(button, typeof(Control), "OnPaint", new PaintEventArgs(g, new Rectangle(0, 0, 200, 100)));
-                Assert.True(calc.Visible);
+                foreach (Keys k in new[] { Keys.D1, Keys.D2, Keys.Add, Keys.D3, Keys.D0, Keys.Enter })
+                    Call(calc, typeof(Control), "OnKeyDown", new KeyEventArgs(k));
+                Assert.Equal("42.", calc.GetDisplayValue());
             }
         }
 

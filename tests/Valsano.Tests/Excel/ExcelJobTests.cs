@@ -41,7 +41,7 @@ namespace Valsano.Tests.Excel
         [Fact]
         public void ExecuteNewApplicationWaitFor_WaitsAndReportsTheAddInLoadState()
         {
-            // waitFor=true: the caller's windows are disabled (user32 stand-in) and hidden until the wait ends
+            // waitFor=true: the caller's visible forms are hidden while Excel runs and shown again after the wait
             string file = WriteBook(TempDir(), "wait.xlsx", "", DataSheet);
             var form = new System.Windows.Forms.Form();
             form.Show();

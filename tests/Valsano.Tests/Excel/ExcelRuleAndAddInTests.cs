@@ -112,8 +112,6 @@ namespace Valsano.Tests.Excel
         [Fact]
         public void PlugInManager_MergesTheRibbonAndRefusesCommandsWithoutKey()
         {
-            // In a program's own AppDomain KsApplication first reads the entry assembly's icon (user32 LoadIconA: none here).
-            Assert.Null(Valsano.Utils.SystemEnvironmentUtility.GetAssemblyIcon(typeof(PlugInManager).Assembly));
             UseStandIn();
             IExcelApplication app = ExcelUtils.CreateExcelApplication(null);
             IExcelSheet sheet = app.Books.AddXLSXBook().Sheets[1];

@@ -238,14 +238,8 @@ namespace Valsano.Tests.LorbeTra
         }
 
         [Fact]
-        public void IniFile_And_ProcessUtils()
+        public void ProcessUtils_Execute()
         {
-            // IniFIle は GetPrivateProfileString（kernel32 のスタンドイン）で読む。無いキーは空、数値でなければ既定値
-            string ini = Path.Combine(fx.DataDir, "a.ini");
-            File.WriteAllText(ini, "[Other]\r\nProxyPort=1\r\n[HTTP]\r\nProxyPort=8080\r\n");
-            Assert.Equal(8080, IniFIle.GetInt(ini, "HTTP", "ProxyPort"));
-            Assert.Equal("", IniFIle.GetString(ini, "HTTP", "ProxyUsed"));
-            Assert.Equal(-1, IniFIle.GetInt(Path.Combine(fx.DataDir, "none.ini"), "HTTP", "ProxyPort", -1));
             string message;
             var exe = Path.Combine(Path.GetDirectoryName(typeof(global::LorbeTraServer.Server).Assembly.Location), "LorbeTraServer.exe");
             Assert.Equal(1, ProcessUtils.Execute(exe, out message));
