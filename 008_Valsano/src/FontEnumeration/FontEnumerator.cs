@@ -69,9 +69,7 @@ namespace FontEnumeration
 			all = new Dictionary<string, FontFamily>();
 			foreach (var ff in new System.Drawing.Text.InstalledFontCollection().Families)
 			{
-				// Dictionary.Add throws on a duplicate key, so two families whose names differ
-				// only in case would throw here.
-				all.Add(ff.Name.ToUpper(), ff);
+				all[ff.Name.ToUpper()] = ff;
 			}
 
 			IntPtr hdc = Valsano.Win32.User32DLL.GetDC(IntPtr.Zero);

@@ -109,7 +109,7 @@ namespace Valsano.Tests.Controls
             }
         }
 
-        // 4. スタイル選択: 列挙の並びと「色なし」
+        // 4. スタイル選択: 列挙の並び、「色なし」、日本語フォント名
         [Fact]
         public void StylePickers_ListTheirValues_AndColorPickerOffersNoColor()
         {
@@ -124,6 +124,10 @@ namespace Valsano.Tests.Controls
             ColorPickerDropDownEx d = new ColorPickerDropDownEx();
             Call(d, typeof(ColorPickerDropDown), "InitializeColorDropDown");
             Assert.Contains(d.SubItems.Cast<BaseItem>(), i => i.Text == "色なし");
+            // フォント名: 日本語のあるファミリーだけ（gdi32 EnumFontFamiliesEx のスタンドイン）
+            FontNameComboBox f = new FontNameComboBox();
+            Assert.Contains("IPAGothic", f.Items.Cast<string>());
+            Assert.DoesNotContain("DejaVu Sans", f.Items.Cast<string>());
         }
 
         // 5. 配置の保存: 閉じて開き直すと位置と大きさが戻る
