@@ -99,7 +99,7 @@ namespace Valsano.Tests.Utils
                 File.WriteAllLines(src, new[]
                 {
                     "費目,工種,種別,細別,業者名,山積山崩項目,要素,単位,数量,単価,金額,摘要1,摘要2,日進量,工数",
-                    "現場A,本工事,,,,,,式,1,,\"1,000\",,,,",
+                    "現場A,本工事,,,,,,式,1,\"1,000\",\"1,000\",,,,",
                     "直接工事費,,,,,,,,,,,,,,",
                     ",土工,,,,,,,,,,,,,",
                     ",,,掘削,山田建設,,1,m3,\"1,234.5\",800,\"987,600\",メモ,,50,24.69",
@@ -112,6 +112,7 @@ namespace Valsano.Tests.Utils
                 var back = new KSDFile();
                 Assert.True(back.LoadFromFile(saved));
                 Assert.Equal("現場A", back.Root.Name);
+                Assert.Equal(1000, back.Root.UnitPrice);
                 Assert.Equal(1234.5, back.Root[0][0][0][0].Quantity);
                 // 日進量は "1,200", で保存される（引用符付きの欄の後の空の工数）
                 Assert.Equal(1200, back.Root[0][0][0][1].QuantityOfDay);

@@ -385,6 +385,10 @@ namespace Valsano.Utils.KSD
                 _constTask.Quantity = d;
             }
             _constTask.Unit = items[7];
+            if (StringUtility.StringToDouble(items[9], out d))
+            {
+                _constTask.UnitPrice = d;
+            }
             if (StringUtility.StringToDouble(items[10], out d))
             {
                 _constTask.AnAmount = d;
