@@ -249,7 +249,7 @@ namespace Valsano.Install
                     return 1;
                 case InstallProcess.InstallState.RebootIsRequired:
                     InstallManager.IsRestart = true;
-                    RegisterRestart(confPath, conf, InstallProcess.Instance.LastInstallFile, queue.Skip(done).Select(c => c.SoftCode));
+                    RegisterRestart(confPath, conf, InstallProcess.Instance.LastInstallFile, queue.Skip(done).Concat(manuals).Select(c => c.SoftCode));
                     Log(MessageConsts.DIALOG_RESTART.Trim());
                     return 3;
             }

@@ -385,7 +385,7 @@ namespace Valsano.Tests.Install
         }
 
         /// <summary>
-        /// 再起動を求めたインストーラ（再起動後の続行を RunOnce に登録した）で止め、それを再開し残りだけをインストールするよう
+        /// 再起動を求めたインストーラ（再起動後の続行を RunOnce に登録した）で止め、それを再開し残り（選んだマニュアルも）だけをインストールするよう
         /// RunOnce と無人インストール設定に書く。再起動後（RunOnce の値は Windows が消してから実行する）の再開は、そのインストーラと残りだけを実行する
         /// （無償インストールでは残りのうち無償のものだけ）
         /// </summary>
@@ -414,12 +414,13 @@ namespace Valsano.Tests.Install
                 }
                 Assert.EndsWith("\"/restartApp=" + work + "\\InsFree.exe\"", command);
                 var restart = Path.Combine(dir, "AutoInstall.restart.xml");
-                Assert.Equal("0700", AutoInstallConfigs.Read(restart).SoftCodes);
+                Assert.Equal("0700,0850", AutoInstallConfigs.Read(restart).SoftCodes);
                 // 無償インストールの再開でも無償でない製品（0462）は選ばない
-                File.WriteAllText(restart, File.ReadAllText(restart).Replace(">0700<", ">0462,0700<"));
+                File.WriteAllText(restart, File.ReadAllText(restart).Replace(">0700,", ">0462,0700,"));
                 Assert.Equal(0, Start(command.Substring(command.IndexOf("\" \"") + 2), out output));
                 Assert.Contains("無償オプションではないため選択しません: 0462", output);
                 Assert.Equal("InsFree.exe,InsFree.exe,InsKsDataBank.exe", Installed(dir));
+                Assert.Contains("マニュアル:", output);
             }
             finally
             {
