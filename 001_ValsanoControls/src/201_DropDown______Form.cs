@@ -15,6 +15,8 @@ namespace Valsano.Controls {
 
         private int currentWidth;
 
+        private bool picked;
+
         private System.ComponentModel.IContainer components;
         private System.Windows.Forms.Panel pnlBottom;
         private System.Windows.Forms.ListBox listBox;
@@ -58,11 +60,14 @@ namespace Valsano.Controls {
         }
 
         /// <summary>
-        /// Losing activation clears the selection before hiding, so a caller reading SelectedIndex
+        /// Losing activation without a pick clears the selection before hiding, so a caller reading SelectedIndex
         /// after the form closes sees -1 and can tell a dismissal from a pick.
         /// </summary>
         private void DropDown文字列マスタForm_Deactivate(object sender, EventArgs e) {
-            listBox.SelectedIndex = -1;
+            if (!picked) {
+                listBox.SelectedIndex = -1;
+            }
+            picked = false;
             this.Hide();
         }
 
@@ -74,12 +79,14 @@ namespace Valsano.Controls {
             AdjustDropDownSize();
         }
         private void listBox_Click(object sender, EventArgs e) {
+            picked = true;
             this.Hide();
         }
 
         private void listBox_KeyDown(object sender, KeyEventArgs e) {
             switch (e.KeyCode) {
                 case Keys.Return:
+                    picked = true;
                     this.Hide();
                     break;
                 case Keys.Delete:
