@@ -7,7 +7,7 @@ namespace Valsano.Controls
 {
 	/// <summary>
 	/// Top-most wait dialog; once shown it runs OnDoWork in the background, then closes with OK, or
-	/// Cancel if the handler sets e.Cancel.
+	/// Cancel if the handler sets e.Cancel or throws while nothing handles OnRunWorkerCompleted.
 	/// </summary>
 	public class BackgroundWorkerForm : Form
 	{
@@ -95,8 +95,8 @@ namespace Valsano.Controls
 		private void backgroundWorker1_RunWorkerCompleted( object sender, RunWorkerCompletedEventArgs e )
 		{
 			if (OnRunWorkerCompleted != null) { OnRunWorkerCompleted( sender, e ); }
-			// An exception from OnDoWork is not a cancel, so it still yields OK.
-			if ( e.Cancelled )
+			// An exception from OnDoWork yields OK only when a completion subscriber can see e.Error.
+			if ( e.Cancelled || ( e.Error != null && OnRunWorkerCompleted == null ) )
 			{
 				DialogResult = DialogResult.Cancel;
 			}
