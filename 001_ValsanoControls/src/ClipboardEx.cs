@@ -207,6 +207,7 @@ namespace Valsano.Controls
             //クリップボードを空にする
             if (!User32DLL.EmptyClipboard())
             {
+                User32DLL.CloseClipboard();
                 return false;
             }
 
