@@ -10,6 +10,14 @@ namespace Valsano.Controls
   public class ColorPickerButtonEx : ColorPickerButton
   {
     /// <summary>
+    /// 色なし表示の初期値をDefaultValueに合わせます
+    /// </summary>
+    public ColorPickerButtonEx()
+    {
+      DisplayNoColor = true;
+    }
+
+    /// <summary>
     /// マウスがちょっとでも動いてしまうとボタンが押したことにならないので
     /// ボタンが押せるようにマウス左ボタンのタイミングでボタンが押したことにする
     /// </summary>
