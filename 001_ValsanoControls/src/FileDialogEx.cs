@@ -207,7 +207,8 @@ namespace Valsano.Controls
 			{
 				// Any wildcard in the extension, e.g. ".*", accepts every file. Comparison ignores
 				// case through ToUpper.
-				if (filterExts.IndexOfAny(new char[] { '*', '?' }) >= 0 || selectExts == filterExts.ToUpper())
+				if (filterExts.IndexOfAny(new char[] { '*', '?' }) >= 0 || selectExts == filterExts.ToUpper()
+					|| (m_LocalDialog.SupportMultiDottedExtensions && sFileName.ToUpper().EndsWith(filterExts.ToUpper())))
 				{
 					return true;
 				}
