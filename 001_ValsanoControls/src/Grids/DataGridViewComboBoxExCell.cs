@@ -51,6 +51,17 @@ namespace Valsano.Controls.Grids
                 dgvec.SelectedItem = this.Value;
         }
 
+        public override void DetachEditingControl()
+        {
+            DataGridViewComboBoxExEditingControl dgvec = this.DataGridView == null ? null : this.DataGridView.EditingControl as DataGridViewComboBoxExEditingControl;
+
+            //選択時イベント解除
+            if (dgvec != null)
+                dgvec.SelectedIndexChanged -= new EventHandler(OnSelectedIndexChanged);
+
+            base.DetachEditingControl();
+        }
+
         public override Type EditType
         {
             get
