@@ -935,8 +935,8 @@ namespace Valsano.Controls.Grids
                 if (displayedFirstRow > iTargetRow)
                 {
                     rectangle = this.DataGridView.GetRowDisplayRectangle(displayedFirstRow, true);
-                    for (int seekRow = this.DataGridView.Rows.GetPreviousRow(iTargetRow, DataGridViewElementStates.Visible);
-                        seekRow >= 0 && seekRow > iTargetRow;
+                    for (int seekRow = this.DataGridView.Rows.GetPreviousRow(displayedFirstRow, DataGridViewElementStates.Visible);
+                        seekRow >= 0 && seekRow >= iTargetRow;
                         seekRow = this.DataGridView.Rows.GetPreviousRow(seekRow, DataGridViewElementStates.Visible))
                     {
                         DataGridViewRow r = this.DataGridView.Rows[seekRow];
@@ -946,7 +946,7 @@ namespace Valsano.Controls.Grids
                 else if (displayedLastRow < iTargetRow)
                 {
                     rectangle = this.DataGridView.GetRowDisplayRectangle(displayedLastRow, true);
-                    for (int seekRow = this.DataGridView.Rows.GetNextRow(iTargetRow, DataGridViewElementStates.Visible);
+                    for (int seekRow = displayedLastRow;
                         seekRow >= 0 && seekRow < iTargetRow;
                         seekRow = this.DataGridView.Rows.GetNextRow(seekRow, DataGridViewElementStates.Visible))
                     {
