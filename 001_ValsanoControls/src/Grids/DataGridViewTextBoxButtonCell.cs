@@ -99,6 +99,7 @@ namespace Valsano.Controls.Grids
             // Going through the setter runs KsMakeTransparent again on the same bitmap for the
             // copy.
             copy.ButtonImage = this.ButtonImage;
+            copy.ButtonSize = this.ButtonSize;
             return copy;
         }
 
