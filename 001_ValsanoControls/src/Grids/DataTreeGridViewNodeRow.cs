@@ -400,9 +400,10 @@ namespace Valsano.Controls.Grids
             DataTreeGridViewNodeRow row = this;
             for (int i = 0; i < count; i++)
             {
-                // Each step calls MoveLevelUp on this row; the step returns null once at the root
-                // and the result becomes null.
-                row = MoveLevelUp();
+                // Each step calls MoveLevelUp on the row returned by the previous step; the step
+                // returns null once at the root and the result becomes null.
+                row = row.MoveLevelUp();
+                if (row == null) break;
             }
             return row;
         }
@@ -430,7 +431,8 @@ namespace Valsano.Controls.Grids
             DataTreeGridViewNodeRow row = this;
             for (int i = 0; i < count; i++)
             {
-                row = MoveLevelDown();
+                row = row.MoveLevelDown();
+                if (row == null) break;
             }
             return row;
         }
