@@ -266,7 +266,7 @@ namespace Valsano.Controls.Grids {
 
             foreach (DataTreeGridViewNodeRow item in nodeRow.Nodes) {
                 idx = item.Index < idx ? idx : idx + 1;
-                InternalInsertMove(item, idx);
+                idx = InternalInsertMove(item, idx);
             }
 
             return idx;
