@@ -36,8 +36,18 @@ namespace Valsano.Controls.Grids
             bool firstCell, bool lastCell, bool inFirstRow,
             bool inLastRow, string format)
         {
-            // A null value copies as an empty string rather than the base text.
-            if (Value == null && WithoutNullClipboardContent) { return ""; }
+            // A null value copies as an empty cell rather than the base text, keeping the delimiters.
+            if (Value == null && WithoutNullClipboardContent)
+            {
+                if (string.Equals(format, DataFormats.Html, StringComparison.OrdinalIgnoreCase))
+                {
+                    return (firstCell ? (inFirstRow ? "<TABLE><TR>" : "<TR>") : "") + "<TD></TD>"
+                        + (lastCell ? (inLastRow ? "</TR></TABLE>" : "</TR>") : "");
+                }
+                string delimiter = string.Equals(format, DataFormats.CommaSeparatedValue,
+                    StringComparison.OrdinalIgnoreCase) ? "," : "\t";
+                return lastCell ? (inLastRow ? "" : "\r\n") : delimiter;
+            }
             object value = base.GetClipboardContent(rowIndex,
                 firstCell, lastCell, inFirstRow, inLastRow, format);
 
