@@ -16,6 +16,10 @@ namespace Valsano.Controls.Grids
         /// </summary>
         int initWidth = 76;
         /// <summary>
+        /// クリックまたはEnterで閉じている間はtrue
+        /// </summary>
+        bool closingBySelection = false;
+        /// <summary>
         /// 初期化
         /// </summary>
         public DropDownListBoxForm()
@@ -93,9 +97,12 @@ namespace Valsano.Controls.Grids
         /// <param name="e">イベント引数</param>
         private void OnDeactivate(object sender, EventArgs e)
         {
-            // Deactivation clears the selection before hiding, so callers cannot tell a dismissed
-            // popup from an empty choice.
-            listBox.SelectedIndex = -1;
+            // Deactivation by dismissal clears the selection before hiding; a selection made by
+            // click or Enter is kept.
+            if (!closingBySelection)
+            {
+                listBox.SelectedIndex = -1;
+            }
             this.Hide();
         }
         /// <summary>
@@ -117,7 +124,9 @@ namespace Valsano.Controls.Grids
         private void OnListBoxClick(object sender, EventArgs e)
         {
             //マウスのクリックではポップアップウインドウを閉じるように設定
+            closingBySelection = true;
             this.Hide();
+            closingBySelection = false;
         }
         /// <summary>
         /// リストボックスのキー押下処理登録、実体
@@ -130,7 +139,9 @@ namespace Valsano.Controls.Grids
             switch (key)
             {
                 case Keys.Return:
+                    closingBySelection = true;
                     this.Hide();
+                    closingBySelection = false;
                     break;
             }
         }
