@@ -192,10 +192,10 @@ namespace Valsano.Controls
             // カラム 0 は 後ろまで描画するので、後ろのSubItemも描画
             if (e.ColumnIndex == 0)
             {
-                // Column 0 paints every subitem of its row, so a repaint that reaches only column
-                // 0 still refreshes the whole row. Columns beyond SubItems.Count are not painted
-                // here.
-                for (int i = 0; i < e.Item.SubItems.Count; i++)
+                // Column 0 paints every subitem of its row that has a column, so a repaint that
+                // reaches only column 0 still refreshes the whole row. Columns beyond
+                // SubItems.Count are not painted here.
+                for (int i = 0; i < e.Item.SubItems.Count && i < this.Columns.Count; i++)
                 {
                     ownerListViewSubItemDraw(e.Item.SubItems[i], i, e);
                 }
