@@ -53,6 +53,7 @@ namespace Valsano.Controls
 		private Image image;
 		private double imageScale = 1;
 		private Size picfixSize = Size.Empty;
+		private string imageLocation;
 
 		/// <summary>
 		/// PictureBox
@@ -75,12 +76,13 @@ namespace Valsano.Controls
 		{
 			get
 			{
-				return this.PictureBox.ImageLocation;
+				return imageLocation;
 			}
 			set
 			{
 				// Null or empty clears the image; otherwise the file is opened read-only and
 				// FileStream throws if it cannot be opened.
+				imageLocation = value;
 				if (string.IsNullOrEmpty(value))
 				{
 					image = null;
@@ -89,7 +91,7 @@ namespace Valsano.Controls
 				{
 					//File ロケーションのソースを一時的にロックしてみる。
 					FileStream fs = new FileStream(value, FileMode.Open, FileAccess.Read);
-					image = Image.FromStream(fs);
+					using (Image loaded = Image.FromStream(fs)) image = new Bitmap(loaded);
 					fs.Close();
 				}
 				this.PictureBox.Image = image;
