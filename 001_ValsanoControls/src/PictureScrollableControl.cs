@@ -175,8 +175,8 @@ namespace Valsano.Controls
 			// location.
 			if (this.AutoScroll)
 			{
-				Rectangle rect = this.PictureBox.DisplayRectangle;
-				this.ScrollPosition = new Point(rect.X, value);
+				Point cur = this.AutoScrollPosition;
+				this.ScrollPosition = new Point(-cur.X, value);
 			}
 			else
 			{
@@ -199,8 +199,8 @@ namespace Valsano.Controls
 		{
 			if (this.AutoScroll)
 			{
-				Rectangle rect = this.PictureBox.DisplayRectangle;
-				this.ScrollPosition = new Point(value, rect.Y);
+				Point cur = this.AutoScrollPosition;
+				this.ScrollPosition = new Point(value, -cur.Y);
 			}
 			else
 			{
@@ -224,7 +224,8 @@ namespace Valsano.Controls
 			{
 				if (this.AutoScroll)
 				{
-					return this.AutoScrollPosition;
+					Point ap = this.AutoScrollPosition;
+					return new Point(-ap.X, -ap.Y);
 				}
 				else
 				{
@@ -384,12 +385,12 @@ namespace Valsano.Controls
 			{
 				if (m.Msg == WM_HSCROLL)
 				{
-					Valsano.Win32.User32DLL.SendMessage(this.Handle, (uint)WM_HSCROLL, (uint)(int)m.WParam, m.LParam);
+					Valsano.Win32.User32DLL.SendMessage(this.Parent.Handle, (uint)WM_HSCROLL, (uint)(int)m.WParam, m.LParam);
 					return;
 				}
 				if (m.Msg == WM_VSCROLL)
 				{
-					Valsano.Win32.User32DLL.SendMessage(this.Handle, (uint)WM_VSCROLL, (uint)(int)m.WParam, m.LParam);
+					Valsano.Win32.User32DLL.SendMessage(this.Parent.Handle, (uint)WM_VSCROLL, (uint)(int)m.WParam, m.LParam);
 					return;
 				}
 				base.WndProc(ref m);
