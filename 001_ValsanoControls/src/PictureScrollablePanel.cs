@@ -886,10 +886,10 @@ namespace Valsano.Controls
                 switch (m.Msg)
                 {
                     case 0x0114: // WM_HSCROLL
-                        Valsano.Win32.User32DLL.SendMessage(this.Handle, 0x0114, (UInt32)m.WParam.ToInt32(), m.LParam);
+                        Valsano.Win32.User32DLL.SendMessage(this.Parent.Handle, 0x0114, (UInt32)m.WParam.ToInt32(), m.LParam);
                         break;
                     case 0x0115: // WM_VSCROLL
-                        Valsano.Win32.User32DLL.SendMessage(this.Handle, 0x0115, (UInt32)m.WParam.ToInt32(), m.LParam);
+                        Valsano.Win32.User32DLL.SendMessage(this.Parent.Handle, 0x0115, (UInt32)m.WParam.ToInt32(), m.LParam);
                         break;
 
                     default:
