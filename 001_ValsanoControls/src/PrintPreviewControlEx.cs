@@ -209,7 +209,7 @@ namespace Valsano.Controls
             double zoom = (paneW - 16) / (PaperSize().Width * dpi.X / 100.0);
             // Without a document PaperSize is 0 and the division gives infinity, and a tiny pane
             // gives zero or less; neither is applied.
-            if (zoom > 0)
+            if (zoom > 0 && !double.IsInfinity(zoom))
             {
                 this.Zoom = zoom;
                 ScrollPageOut(ScrollKind.BothXY);
@@ -235,7 +235,7 @@ namespace Valsano.Controls
             }
             //余白
             double zoom = (paneH - 16) / (PaperSize().Height * dpi.Y / 100.0);
-            if (zoom > 0)
+            if (zoom > 0 && !double.IsInfinity(zoom))
             {
                 this.Zoom = zoom;
                 ScrollPageOut(ScrollKind.BothXY);
