@@ -1228,6 +1228,9 @@ namespace Valsano.Controls.PropertyGrid {
         private PictureBox pboxDescriptionImage;
 
         protected override void Dispose(bool disposing) {
+            if(disposing) {
+                ApplicationMessageHandler.AppKeyDown -= new AppKeyEventHandler(onApplicationKeyDown);
+            }
             if(disposing && components != null) {
                 components.Dispose();
             }
