@@ -630,11 +630,13 @@ namespace Valsano.Controls {
                 int columnStartIndex = (currentScrollPositionX * ScrollUnitSize + e.ClipRectangle.X) / cellSize;
                 int columnEndIndex = (currentScrollPositionX * ScrollUnitSize + e.ClipRectangle.X + e.ClipRectangle.Width) / cellSize + 1;
 
-                // Items are laid out row by row, with index = row * columns + column. The loop
-                // therefore walks a contiguous index range, which can include cells outside the
-                // clip; drawing them is clipped anyway.
-                for (int i = columnStartIndex; i < Math.Min(columnEndIndex * rows, thumbnailController.Count); i++) {
-                    DrawCellImage(e.Graphics, i, Contains(selectedIndices, i), i == focusedIndex);
+                // Items are laid out row by row, with index = row * columns + column. The visible
+                // columns therefore do not form a contiguous index range, so each index is checked
+                // against the column band.
+                for (int i = 0; i < thumbnailController.Count; i++) {
+                    if (i % columns >= columnStartIndex && i % columns < columnEndIndex) {
+                        DrawCellImage(e.Graphics, i, Contains(selectedIndices, i), i == focusedIndex);
+                    }
                 }
             } else {
                 int rowStartIndex = (currentScrollPositionY * ScrollUnitSize + e.ClipRectangle.Y) / cellSize;
