@@ -321,7 +321,7 @@ namespace Valsano.Controls
       {
         TreeNodeMoveEventArgs arg = new TreeNodeMoveEventArgs(dragNode, dropNode, e.Effect);
         // Handlers can change arg.Effect; None cancels the drop, and any effect other than Move
-        // adds the same node without removing it first.
+        // adds a copy of the node instead.
         OnBeforeTreeNodeMove(this, arg);
 
         if (arg.Effect == DragDropEffects.None)
@@ -342,6 +342,11 @@ namespace Valsano.Controls
           {
             dragNode.Parent.Nodes.Remove(dragNode);
           }
+        }
+
+        if (arg.Effect != DragDropEffects.Move)
+        {
+          dragNode = (TreeNode)dragNode.Clone();
         }
 
         // とりあえず、マウスがあるNodeの子供に追加する
