@@ -45,7 +45,7 @@ namespace WarekiDates
         {
             get
             {
-                return this.getWarekiYear(fYear);
+                return fYear - this.getSeirekiYear(1) + 1;
             }
             set
             {
