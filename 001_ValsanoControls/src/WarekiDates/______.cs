@@ -149,9 +149,12 @@ namespace WarekiDates
 			}
 			set
 			{
-				// Only the year of the clamped date is kept; the month and day stay as they were,
-				// so a 29 February can be left paired with a year that has no such day.
-				Year = ClampDate(ToGregorianYear(value), _month, _day).Year;
+				// The clamped date is applied whole, so the month and day follow the new year.
+				System.DateTime clamped = ClampDate(ToGregorianYear(value), _month, _day);
+				if (clamped != Value)
+				{
+					Value = clamped;
+				}
 			}
 		}
 
