@@ -104,7 +104,7 @@ namespace DnsSendInternal
             {
                 if (e.Name == XTAG_LINK)
                 {
-                    String value = e.FirstChild.Value;
+                    String value = e.InnerText;
                     pctIds.Add(value);
                 }
             }
