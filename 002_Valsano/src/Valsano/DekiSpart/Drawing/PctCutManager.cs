@@ -51,7 +51,8 @@ namespace Valsano.DekiSpart.Drawing
             {
                 // The builder starts holding the proposed output path, and the DLL writes the
                 // chosen path into it.
-                System.Text.StringBuilder fileName1 = new System.Text.StringBuilder(saveBuffFileName);
+                // The capacity is the Windows MAX_PATH so that a longer chosen path still fits.
+                System.Text.StringBuilder fileName1 = new System.Text.StringBuilder(saveBuffFileName, 260);
                 uniqueID = ShowDialog(fileName, fileName1);
             }
 
