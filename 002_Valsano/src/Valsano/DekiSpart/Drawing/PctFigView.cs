@@ -36,11 +36,14 @@ namespace Valsano.DekiSpart.Drawing
         {
             // Frees every handle queued by earlier Dispose calls, so handles are released only
             // when another instance is created.
-            while (deleteList.Count > 0)
+            lock (deleteList)
             {
-                var v = deleteList[0];
-                PctView.FreePctView(v);
-                deleteList.Remove(v);
+                while (deleteList.Count > 0)
+                {
+                    var v = deleteList[0];
+                    PctView.FreePctView(v);
+                    deleteList.Remove(v);
+                }
             }
         }
         #region Constructor
@@ -78,10 +81,12 @@ namespace Valsano.DekiSpart.Drawing
 		{
 			if (!nPctDisposed)
 			{
-				// deleteList is a static List with no lock, while the finalizer can run this on
-				// another thread.
-				if (mpct != 0)
-					deleteList.Add(mpct);
+				// deleteList is a static List shared with the finalizer thread, so it is locked.
+				lock (deleteList)
+				{
+					if (mpct != 0)
+						deleteList.Add(mpct);
+				}
 				nPctDisposed = true;
 			}
 		}
