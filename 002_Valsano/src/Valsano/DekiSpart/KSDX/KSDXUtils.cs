@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Xml;
 using System.Collections.Generic;
@@ -101,7 +102,10 @@ namespace Valsano.DekiSpart.KSDX
         {
             // Copying the current file onto itself is skipped, since the delete below would remove
             // the source.
-            if (filename == GetKSDXFileName())
+            string current = GetKSDXFileName();
+            if (filename == current
+                || (current != "" && File.Exists(filename)
+                    && string.Equals(Path.GetFullPath(filename), Path.GetFullPath(current), StringComparison.OrdinalIgnoreCase)))
             {
                 return; // 現行ファイルを指定したなら何もしない
             }
