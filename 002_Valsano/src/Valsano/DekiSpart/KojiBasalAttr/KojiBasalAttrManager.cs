@@ -326,7 +326,8 @@ namespace Valsano.DekiSpart.KojiBasalAttr
         /// <summary>
         /// Returns every cell in the range whose formula refers to "=" + searchData. The top-left
         /// cell is checked on its own, because the loop stops as soon as the search reaches that
-        /// cell again; this also keeps it from being added twice.
+        /// cell again (or its own first hit, when it wraps round without that cell); this also keeps
+        /// it from being added twice.
         /// </summary>
         List<IExcelRange> seachRange( IExcelRange range, string searchData, bool isSelect=true )
         {
@@ -336,9 +337,15 @@ namespace Valsano.DekiSpart.KojiBasalAttr
             if( targetRange.FormulaR1C1 == "=" + searchData )
                 list.Add( targetRange );
 
+            IExcelRange firstFound = null;
             for( IExcelRange target = range.Find( "="+searchData ); target != null; target= range.FindNext( target ) )
             {
                 if( target.Column == range.Column && target.Row == range.Row )
+                    break;
+
+                if( firstFound == null )
+                    firstFound = target;
+                else if( target.Column == firstFound.Column && target.Row == firstFound.Row )
                     break;
 
                 list.Add( target );
