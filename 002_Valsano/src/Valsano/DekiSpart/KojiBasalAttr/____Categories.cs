@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Xml;
 
 namespace Valsano.DekiSpart.KojiBasalAttr
@@ -67,7 +68,7 @@ namespace Valsano.DekiSpart.KojiBasalAttr
             XmlElement root = doc["KojiBasalAttrSetting"];
 
             // 工事情報カテゴリ登録
-            foreach (XmlElement categoryElement in root)
+            foreach (XmlElement categoryElement in root.OfType<XmlElement>())
             {
                 // Only elements named "category" are read; other elements are ignored.
                 if (categoryElement.Name == "category")
