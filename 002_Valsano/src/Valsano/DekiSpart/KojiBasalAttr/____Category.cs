@@ -36,7 +36,7 @@ namespace Valsano.DekiSpart.KojiBasalAttr
             }
 
             // 工事情報項目を登録
-            foreach (System.Xml.XmlElement itemOrItemGroupElement in categoryElement.ChildNodes)
+            foreach (System.Xml.XmlElement itemOrItemGroupElement in categoryElement.SelectNodes("*"))
             {
                 // Groups may nest; both groups and plain items stay in document order in items_.
                 if (itemOrItemGroupElement.Name == "itemGroup")
