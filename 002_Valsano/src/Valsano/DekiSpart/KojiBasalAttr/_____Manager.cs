@@ -33,7 +33,7 @@ namespace Valsano.DekiSpart.KojiBasalAttr
                 string version = reader.ReadLine();
                 // Only a "ver1.0" header, in any case, is read; any other header gives an empty
                 // list.
-                if( version.ToLower() == "ver1.0" )
+                if( version != null && version.ToLower() == "ver1.0" )
                 {
                     // The second line holds the record count, and each record is nine lines in the
                     // order below. A count that is not a number throws.
