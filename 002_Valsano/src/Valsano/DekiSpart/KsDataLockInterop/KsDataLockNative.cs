@@ -85,15 +85,25 @@ namespace Valsano.DekiSpart.KsDataLockInterop
         /// <returns>
         ///  オプションの数　0の場合はオプションリストにはNULL（空文字列）が出力される　失敗した場合は-1
         /// </returns>
+        public static int ListUpNowLockOptions(StringBuilder kojiFile, StringBuilder exeName, ref StringBuilder options, StringBuilder text)
+        {
+            return ListUpNowLockOptionsNative(kojiFile, exeName, options, text);
+        }
+
         [DllImport("KsDataLock.dll", EntryPoint = "ListUpNowLockOptions", CharSet = CharSet.Ansi)]
-        public static extern int ListUpNowLockOptions(StringBuilder kojiFile, StringBuilder exeName, ref StringBuilder options, StringBuilder text);
+        private static extern int ListUpNowLockOptionsNative(StringBuilder kojiFile, StringBuilder exeName, StringBuilder options, StringBuilder text);
 
 
         /// <summary>
         /// 現在選択されている小口図郭・工事ファイルを出力
         /// </summary>
+        public static int NowSelectKojiFile(ref StringBuilder kojiFile)
+        {
+            return NowSelectKojiFileNative(kojiFile);
+        }
+
         [DllImport("KsDataLock.dll", EntryPoint = "NowSelectKojiFile", CharSet = CharSet.Ansi)]
-        public static extern int NowSelectKojiFile(ref StringBuilder kojiFile);
+        private static extern int NowSelectKojiFileNative(StringBuilder kojiFile);
         
 
 
