@@ -74,11 +74,12 @@ namespace Valsano.DekiSpart
                     htTopLevel = SystemEnvironmentUtility.SetDisableTopLevelForms();
                 }
             }
-            // A start failure throws before the try, so the windows disabled above are never
-            // re-enabled on that path.
-            Process OptionProcess = Process.Start(exceName, arguments);
+            // A start failure throws inside the try, so the windows disabled above are
+            // re-enabled on that path as well.
+            Process OptionProcess = null;
             try
             {
+                OptionProcess = Process.Start(exceName, arguments);
                 while (OptionProcess.HasExited == false)
                 {
                     // Waits in 300 ms steps and pumps messages in between, so the disabled windows
