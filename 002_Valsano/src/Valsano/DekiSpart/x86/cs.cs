@@ -234,7 +234,7 @@ namespace Valsano.DekiSpart.x86
 			System.Drawing.Graphics gr = System.Drawing.Graphics.FromImage(imgBmp);
 			IntPtr bmpDC = gr.GetHdc();
 			// The style argument is ignored here, and the picture is always drawn in colour.
-			PctViewNative.DrawPctView(pvExports, bmpDC, DrawStyle.Color, Convert.ToByte(Matching), nLeft, nTop, nRight, nBottom);
+			PctViewNative.DrawPctView(pvExports, bmpDC, DrawStyle.Color, Convert.ToByte(Matching), 0, 0, width, height);
 			// The HDC must be released before the bitmap is saved. While GDI+ holds the DC, the
 			// image is locked.
 			gr.ReleaseHdc(bmpDC);
@@ -305,7 +305,15 @@ namespace Valsano.DekiSpart.x86
 		/// </summary>
 		public void SetFillTexts(IntPtr pvExports, PctViewFillTextStruct[] structs)
 		{
-			PctViewNative.SetFillTexts(pvExports, structs.Length, System.Runtime.InteropServices.Marshal.UnsafeAddrOfPinnedArrayElement(structs, 0));
+			GCHandle pin = GCHandle.Alloc(structs, GCHandleType.Pinned);
+			try
+			{
+				PctViewNative.SetFillTexts(pvExports, structs.Length, System.Runtime.InteropServices.Marshal.UnsafeAddrOfPinnedArrayElement(structs, 0));
+			}
+			finally
+			{
+				pin.Free();
+			}
 		}
 	}
 
