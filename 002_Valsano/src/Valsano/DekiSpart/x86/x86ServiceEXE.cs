@@ -56,6 +56,11 @@ namespace Valsano.DekiSpart.x86
             }
 
             //x86Service用のチャンネルにオーナープロセスを追加
+            if (iChannel != null && iChannel.State != CommunicationState.Opened)
+            {
+                iChannel.Abort();
+                iChannel = null;
+            }
             if (iChannel == null)
             {
                 // Connection is retried up to 50 times with a 100 ms pause, so the helper gets
@@ -102,6 +107,11 @@ namespace Valsano.DekiSpart.x86
 
                 if (!bOpened)
                 {
+                    if (iChannel != null)
+                    {
+                        iChannel.Abort();
+                        iChannel = null;
+                    }
                     throw new TimeoutException();
                 }
             }
