@@ -56,7 +56,7 @@ public static class TempFileUtil
             catch (IOException)
             {
                 //変更できなかった場合、ゴミファイルが残るので追加する
-                AddTempFileList(pathNew);
+                AddTempFileList(path);
                 continue;
             }
         }
