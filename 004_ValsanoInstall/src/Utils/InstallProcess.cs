@@ -713,8 +713,8 @@ namespace Valsano.Install.Utils
                     case ".msi":
                         // For a .msi, args must be a format string that places the package path at
                         // {0}, and msiexec.exe is what runs. If args is null, as it is from
-                        // RestartInstall or when no params are configured, string.Format throws.
-                        args = string.Format(args, installFile);
+                        // RestartInstall or when no params are configured, a plain /i install is used.
+                        args = string.Format(args ?? "/i \"{0}\"", installFile);
                         installFile = "msiexec.exe";
                         break;
                 }
