@@ -62,6 +62,7 @@ namespace Valsano.Install.Utils.DssUtils
             // A missing folder or tool returns false but leaves _isFolderShared as it was.
             if (!this.CheckFolderShared(folder))
             {
+                this._installFolder = null;
                 return false;
             }
 
