@@ -98,6 +98,7 @@ namespace FontEnumeration
 			EnumFontFamilyProc callback = new EnumFontFamilyProc(this.EnumFontFamExProc);
 			var procPtr = Marshal.GetFunctionPointerForDelegate(callback);
 			EnumFontFamiliesEx(hdc, lplf, procPtr, IntPtr.Zero, 0);
+			GC.KeepAlive(callback);
 
 			Marshal.FreeHGlobal(lplf);
 		}
