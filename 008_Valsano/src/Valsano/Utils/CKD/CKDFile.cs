@@ -8,7 +8,7 @@ namespace Valsano.Utils.CKD
 {
 	/// <summary>
 	/// Loads an encrypted CKD estimate, builds a CKD task tree from its XML and copies that tree
-	/// into a KSDX task tree. The KSDX root comes from a fresh KSDXFile and is refilled by each
+	/// into a KSDX task tree. The KSDX root comes from a fresh KSDXFile, taken anew by each
 	/// load.
 	/// </summary>
 	public class CKDFile
@@ -71,7 +71,8 @@ namespace Valsano.Utils.CKD
 		}
 
 		/// <summary>
-		/// Decrypts to a temp file, parses it, converts it to KSDX and then deletes the temp file.
+		/// Decrypts to a temp file, parses it, converts it to KSDX and then deletes the temp file, also
+		/// when a step throws.
 		/// The conversion runs even when parsing returned false, so the KSDX root is overwritten
 		/// from whatever was parsed. A decryption failure throws instead of returning false.
 		/// </summary>
@@ -81,15 +82,22 @@ namespace Valsano.Utils.CKD
 			// Clears the freshly reserved temp name so the decryptor writes a new file at that
 			// path.
 			FileUtility.DeleteFile(decodedFilePath);
-			bool ret = LoadFromCKDFile(filename, decodedFilePath);
-			if (ret)
+			try
 			{
-				ret = LoadFromClearCKDFile(decodedFilePath);
-				ConvertToKSDXTaskTree((CustomCKDTaskItem)cf_CKDRootTask, null);
+				bool ret = LoadFromCKDFile(filename, decodedFilePath);
+				if (ret)
+				{
+					cf_CKDRootTask = new CKDRootTaskItem("", 0);
+					ret = LoadFromClearCKDFile(decodedFilePath);
+					ConvertToKSDXTaskTree((CustomCKDTaskItem)cf_CKDRootTask, null);
+				}
+
+				return ret;
+			}
+			finally
+			{
 				FileUtility.DeleteFile(decodedFilePath);
 			}
-
-			return ret;
 		}
 
 		private bool LoadFromCKDFile(string encodeCkdFilePath, string decodedFilePath)
@@ -474,6 +482,7 @@ namespace Valsano.Utils.CKD
 				else
 				{
 					// 第1階層のCKDアイテム(ルートアイテム）の場合
+					cf_KSDXRootTask = new Valsano.Utils.KSDX.KSDXFile().ルート工種;
 					CopyToKSDXTask(srcTaskItem, cf_KSDXRootTask);
 					taskItem = cf_KSDXRootTask;
 				}
@@ -593,7 +602,7 @@ namespace Valsano.Utils.CKD
 					double? dPrevQuantity;
 					if (ConvertKSDXType(GetTaskItemType(p)) == Valsano.Utils.KSDX.KSDXTaskItemType.工種)
 					{
-						dPrevQuantity = p.TaskAttribute.Quantity;
+						dPrevQuantity = p.TaskAttribute.Quantityは有効値 ? p.TaskAttribute.Quantity : (double?)null;
 					}
 					else
 					{
@@ -625,7 +634,7 @@ namespace Valsano.Utils.CKD
 					double? dPrevQuantity;
 					if (ConvertKSDXType(GetTaskItemType(p)) == Valsano.Utils.KSDX.KSDXTaskItemType.工種)
 					{
-						dPrevQuantity = p.TaskAttribute.Quantity;
+						dPrevQuantity = p.TaskAttribute.Quantityは有効値 ? p.TaskAttribute.Quantity : (double?)null;
 					}
 					else
 					{
@@ -727,9 +736,9 @@ namespace Valsano.Utils.CKD
 			XmlDocument doc = new XmlDocument();
 			doc.XmlResolver = null;
 			doc.Load(KCMFilePath);
-			// Assumes the first node is the root element. A leading XML declaration or comment
-			// makes this null, and the loop would then throw.
-			XmlElement rootElement = doc.FirstChild as XmlElement;
+			// Takes the document element as the root, so a leading XML declaration or comment
+			// is skipped.
+			XmlElement rootElement = doc.DocumentElement;
 
 
 
