@@ -145,17 +145,20 @@ namespace Valsano.Utils.CKDM {
 		/// <param name="config2">追加するバー</param>
 		/// <returns>true:成功/false:失敗</returns>
 		internal bool TryMerge(CKDMBarItem config1, CKDMBarItem config2) {
-			// config1 is removed before the merged bar is added, so the merged range is not
-			// rejected as overlapping its own source bar.
-			bool result = this.m_Configs.Remove(config1);
-			int i;
-			for(i = 0; i < config2.休日リスト.Count; i++) {
-				(config1.休日リスト as CKDMHolidays).AddHoliday(config2.休日リスト[i]);
-			}
 			// The merged bar spans config1's start to config2's end, and the constructor throws
 			// when config2 ends before config1 starts.
 			CKDMBarItem config = new CKDMBarItem(config1.開始日, config2.終了日, config1.休日リスト);
-			result = result && this.TryAdd(config);
+			int i;
+			for(i = 0; i < config2.休日リスト.Count; i++) {
+				(config.休日リスト as CKDMHolidays).AddHoliday(new KsDateData(config2.休日リスト[i]));
+			}
+			// config1 is removed before the merged bar is added, so the merged range is not
+			// rejected as overlapping its own source bar.
+			bool result = this.m_Configs.Remove(config1);
+			if(result && !this.TryAdd(config)) {
+				this.TryAdd(config1);
+				result = false;
+			}
 			return result;
 		}
 
