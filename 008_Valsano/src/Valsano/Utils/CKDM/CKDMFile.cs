@@ -40,13 +40,20 @@ namespace Valsano.Utils.CKDM
             string tempFile = LormedorEnvironmentWrapper.GetTempFileName();
 
             // The temp name is deleted first so the decrypter writes to a path with no file on it.
-            // If FileLoad throws, the temp copy is not deleted, since the second Delete is not in
-            // a finally.
+            // The temp copy is deleted in a finally, so it is removed even when decoding or
+            // loading throws.
             File.Delete(tempFile);
-            bool tempFlag = FileDecode(filename, tempFile);
-            if (tempFlag)
+            bool tempFlag = false;
+            try
             {
-                tempFlag = FileLoad(tempFile);
+                tempFlag = FileDecode(filename, tempFile);
+                if (tempFlag)
+                {
+                    tempFlag = FileLoad(tempFile);
+                }
+            }
+            finally
+            {
                 File.Delete(tempFile);
             }
 
