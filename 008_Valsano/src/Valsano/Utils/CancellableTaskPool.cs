@@ -270,12 +270,14 @@ namespace Valsano.Utils
 
     private void startManager()
     {
+      lock (this.positionQueue)
+      {
       if (this._stop == true)
       {
         return;
       }
-      // At most one manager runs at a time. This check and the assignment below are not under a
-      // lock.
+      // At most one manager runs at a time. This check and the assignment below are under the
+      // queue lock.
       if (this.positionManagerTask != null)
       {
         return;
@@ -346,8 +348,8 @@ namespace Valsano.Utils
                 lock (this.positionQueue)
                 {
                   // An item picked up after cancellation goes back to the front of the queue, so
-                  // Start runs it first. If the token was already cancelled before this task
-                  // began, the task never runs and the item is dropped.
+                  // Start runs it first. This also holds when the token was already cancelled
+                  // before this task began.
                   this.positionQueue.Insert(0, runInfo);
                 }
               }
@@ -357,7 +359,7 @@ namespace Valsano.Utils
                 // removes it from the list and runs OnFinished.
                 runInfo.Callback(runInfo.State);
               }
-            }, cancellationTokenRef);
+            });
 
             lock (this.taskList)
             {
@@ -368,15 +370,21 @@ namespace Valsano.Utils
             }
 
             task.ContinueWith((taskRef) => {
-              if (runInfo.OnFinished != null)
+              try
               {
-                // Also runs for items that were put back in the queue on cancellation, so
-                // OnFinished can fire more than once for one item.
-                runInfo.OnFinished(runInfo.FinishedState);
+                if (runInfo.OnFinished != null)
+                {
+                  // Also runs for items that were put back in the queue on cancellation, so
+                  // OnFinished can fire more than once for one item.
+                  runInfo.OnFinished(runInfo.FinishedState);
+                }
               }
-              lock (this.taskList)
+              finally
               {
-                this.taskList.Remove(taskRef);
+                lock (this.taskList)
+                {
+                  this.taskList.Remove(taskRef);
+                }
               }
             });
           }
@@ -385,11 +393,18 @@ namespace Valsano.Utils
       }, cancellationTokenRef);
 
       this.positionManagerTask.ContinueWith((taskRef) => {
-        // Clears the field so a later call can start a new manager.
-        this.positionManagerTask.Dispose();
-        this.positionManagerTask = null;
+        lock (this.positionQueue)
+        {
+          // Clears the field so a later call can start a new manager.
+          this.positionManagerTask.Dispose();
+          this.positionManagerTask = null;
+          if (this.positionQueue.Count > 0)
+          {
+            this.startManager();
+          }
+        }
       }, TaskContinuationOptions.ExecuteSynchronously);
-
+      }
     }
   }
 }
