@@ -26,7 +26,7 @@ namespace Valsano.Utils {
 		/// </summary>
 		~AdvancedMutex() {
 			if(null != mutex)
-				Dispose();
+				mutex.Close();
 		}
 	}
     /// <summary>
@@ -459,7 +459,7 @@ namespace Valsano.Utils {
 			if(hasError) {
 				return;
 			}
-			if(isFirstEdit) {
+			if(isFirstEdit || !isNewValueEdit) {
 				double dbValue = double.Parse(_Value1);
 				dbValue = System.Math.Sqrt(dbValue);
 				_Value1 = (double.IsNaN(dbValue)) ? valueNan : dbValue.ToString();
@@ -498,7 +498,7 @@ namespace Valsano.Utils {
 			if(hasError) {
 				return;
 			}
-			if(isFirstEdit == true) {
+			if(isFirstEdit == true || !isNewValueEdit) {
 				double dbValue = double.Parse(_Value1);
 				dbValue = -dbValue;
 				_Value1 = dbValue.ToString();
@@ -608,6 +608,7 @@ namespace Valsano.Utils {
 							//スレッドが打ち切られたら、実行中だったタスクをキューへ戻す
 							if(threadInfo != null)
 								queue.Add(threadInfo);
+							threadInfo = null;
 						}
 					}
 					//スレッドの量を検証する
