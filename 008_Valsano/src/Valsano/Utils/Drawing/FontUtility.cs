@@ -257,7 +257,9 @@ namespace Valsano.Utils.Drawing
 						}
 						else if (fontHandle != IntPtr.Zero)
 						{
+							GdiNativeMethods.SelectObject(new HandleRef(this, this.GetHdc()), new HandleRef(this, GdiNativeMethods.GetStockObject(GdiNativeMethods.SYSTEM_FONT)));
 							GdiNativeMethods.DeleteObject(new HandleRef(this, fontHandle));
+							fontHandle = IntPtr.Zero;
 						}
 					}
 				}
@@ -279,7 +281,7 @@ namespace Valsano.Utils.Drawing
 
 			public void ReleaseHdc()
 			{
-				// Setting null deletes the font handle that is still selected before the HDC goes
+				// Setting null deselects and deletes the font handle before the HDC goes
 				// back to the Graphics.
 				this.SelectedFont = null;
 				if (this.gHandle != IntPtr.Zero)
@@ -301,6 +303,11 @@ namespace Valsano.Utils.Drawing
 
 				[DllImport("Gdi32", CharSet = System.Runtime.InteropServices.CharSet.Auto, SetLastError = true)]
 				public static extern bool DeleteObject(HandleRef hObject);
+
+				public const int SYSTEM_FONT = 13;
+
+				[DllImport("Gdi32", SetLastError = true)]
+				public static extern IntPtr GetStockObject(int fnObject);
 			}
 		}
 
