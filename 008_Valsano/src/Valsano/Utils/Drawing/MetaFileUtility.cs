@@ -38,6 +38,9 @@ namespace Valsano.Utils.Drawing
         [DllImport("user32.dll")]
         static extern int CloseClipboard();
 
+        [DllImport("gdi32.dll")]
+        static extern IntPtr CopyEnhMetaFile(IntPtr hemfSrc, IntPtr hNULL);
+
 
         /// <summary>
         /// クリップボード上の画像データに変換
@@ -57,9 +60,10 @@ namespace Valsano.Utils.Drawing
                     {
                         IntPtr hene = GetClipboardData(CF_ENHMETAFILE);
 
-                        // The second argument gives the handle to the Metafile, so it will be
-                        // deleted when the Metafile is disposed.
-                        metafile = new Metafile(hene, true);
+                        // The clipboard keeps its own handle; a copy is made and the second
+                        // argument gives the copy to the Metafile, so it will be deleted when the
+                        // Metafile is disposed.
+                        metafile = new Metafile(CopyEnhMetaFile(hene, IntPtr.Zero), true);
                     }
                 }
                 catch (Exception ex)
