@@ -637,12 +637,12 @@ namespace Valsano.Utils
             {
                 // The small offset absorbs binary error just below an integer, so 0.29*100 =
                 // 28.999999999999996 truncates to 29 rather than 28.
-                dd2 = (int)(dd * n + 0.00000040);
+                dd2 = Math.Truncate(dd * n + 0.00000040);
             }
             else
             {
-                dd2 = (int)(dd * n - 0.00000040);
-                // The cast truncates toward zero. For negative input, stepping down once moves to
+                dd2 = Math.Truncate(dd * n - 0.00000040);
+                // Math.Truncate goes toward zero. For negative input, stepping down once moves to
                 // the floor, so this path rounds toward minus infinity rather than toward zero.
                 if (dd2 > dd * n)
                 {
