@@ -93,9 +93,10 @@ namespace Valsano.Utils
 
                 reqStream.Close();
 
-                // On success the response is never read or closed, and no global setting is
+                // On success the response is closed without being read, and no global setting is
                 // changed.
                 WebResponse response = request.GetResponse();
+                response.Close();
             }
             catch (WebException webEx)
             {
