@@ -43,7 +43,7 @@ namespace Valsano.Utils
 					return num;
 				}
 				string value = sSrc.Substring(start, i + 1);
-				if (!double.TryParse(value, out num2))
+				if (!double.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out num2))
 				{
 					break;
 				}
