@@ -59,12 +59,14 @@ namespace Valsano.Utils
 
         public static bool operator != (PathString a, PathString b)
         {
-            // Dereferences a, so a null left operand throws rather than comparing.
-            return !(a.Equals( b));
+            // A null operand on either side is compared by reference.
+            return !(a == b);
         }
 
         public static bool operator == (PathString a, PathString b)
         {
+            if ((object)a == null || (object)b == null)
+                return (object)a == (object)b;
             return a.Equals(b);
         }
 
@@ -192,6 +194,8 @@ namespace Valsano.Utils
         public void SetFileName( string Fname, bool bExt)
         {
             string path = this.GetPath();
+            if (this.Path.IndexOfAny(new char[]{'\\', '/', ':'}) < 0)
+                path = "";
 
             string F = Fname;
             if (!bExt)
@@ -210,9 +214,10 @@ namespace Valsano.Utils
         // 拡張子指定
         public void SetExt( string Ext)					// 拡張子を差し替える
         {
-            // When the path has no folder part, GetPath returns the whole path, and the name would
-            // then appear twice in the result.
-            this.Path = this.GetPath() + this.GetFileName( false ) + Ext;
+            // When the path has no folder part, GetPath returns the whole path, so the folder
+            // part is taken as empty then.
+            string path = (this.Path.IndexOfAny(new char[]{'\\', '/', ':'}) < 0) ? "" : this.GetPath();
+            this.Path = path + this.GetFileName( false ) + Ext;
         }
 
         public bool IsSameExt(string sExt)
