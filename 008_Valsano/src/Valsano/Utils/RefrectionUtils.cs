@@ -284,8 +284,8 @@ namespace Valsano.Utils
             {
                 // Intermediate values are passed as they are, so a null intermediate yields no
                 // PropertyInfo and the branch writes nothing.
-                foreach (PropertyInfo pi in pis)
-                    SetProperty(pi.GetValue(obj, null), keys, index + 1, value);
+                foreach (object tempObject in GetObject(obj, keys[index]))
+                    SetProperty(tempObject, keys, index + 1, value);
             }
             else
             {
