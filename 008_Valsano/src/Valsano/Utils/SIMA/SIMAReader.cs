@@ -38,9 +38,9 @@ namespace Valsano.Utils.SIMA
         /// </summary>
         public void Dispose()
         {
-            // Dispose does not check for null, so calling it after Close throws.
-            the_stream.Dispose();
-            the_reader.Dispose();
+            // Dispose checks for null, so calling it after Close does nothing.
+            the_stream?.Dispose();
+            the_reader?.Dispose();
         }
 
         /// <summary>
