@@ -136,7 +136,7 @@ namespace Valsano.Utils
             // Empty strings skip splitting and fall back to plain string order.
             if (AValue1 == "" || AValue2 == "")
             {
-                return string.Compare(AValue1, AValue2);
+                return 昇順 ? string.Compare(AValue1, AValue2) : -string.Compare(AValue1, AValue2);
             }
 
             var 対象A = new List<分解したデータ>();
@@ -175,9 +175,9 @@ namespace Valsano.Utils
                     if (vd.判定結果 == 判定結果.数値)
                     {
                         double 数値 = Convert.ToDouble(vd.Value);
-                        return MathEx.CompareDbl(0, 数値, 8);
+                        return 昇順 ? MathEx.CompareDbl(0, 数値, 8) : -MathEx.CompareDbl(0, 数値, 8);
                     }
-                    return -1;
+                    return 昇順 ? -1 : 1;
                 }
                 if (i == 対象B.Count)
                 {
@@ -185,9 +185,9 @@ namespace Valsano.Utils
                     if (vd.判定結果 == 判定結果.数値)
                     {
                         double 数値 = Convert.ToDouble(vd.Value);
-                        return MathEx.CompareDbl(数値, 0, 8);
+                        return 昇順 ? MathEx.CompareDbl(数値, 0, 8) : -MathEx.CompareDbl(数値, 0, 8);
                     }
-                    return 1;
+                    return 昇順 ? 1 : -1;
                 }
 
                 var データA = 対象A[i];
@@ -230,14 +230,14 @@ namespace Valsano.Utils
                     else
                     {
                         // どちらかが符号付きだったら、符号つきの方を大きいとする
-                        if (判定(a[0]) == 判定結果.符号) return 1;
-                        if (判定(b[0]) == 判定結果.符号) return -1;
+                        if (判定(a[0]) == 判定結果.符号) return 昇順 ? 1 : -1;
+                        if (判定(b[0]) == 判定結果.符号) return 昇順 ? -1 : 1;
                     }
                     result = string.Compare(a, b);
                 }
 
                 // 0以外で決定する
-                if (result != 0) return result;
+                if (result != 0) return 昇順 ? result : -result;
             }
 
             // 0で終了
