@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Text;
 using Microsoft.Speech.Synthesis;
 using System.IO;
 using System.ComponentModel;
@@ -303,13 +304,27 @@ namespace Valsano.Utils.Speech
 			// full-width.
 			conv = this.OneDigitConv(conv);
 
-			foreach (KeyValuePair<string, string> kvp in this._speechDictionaly)
+			StringBuilder sb = new StringBuilder();
+			int pos = 0;
+			while (pos < conv.Length)
 			{
-				// Replacements run in order on text that already holds earlier results. A later
-				// key can match inside an inserted sub element.
-				conv = conv.Replace(kvp.Key, "<sub alias=\"" + kvp.Value + "\">~~~</sub>");
+				bool matched = false;
+				foreach (KeyValuePair<string, string> kvp in this._speechDictionaly)
+				{
+					// Keys are matched only against the original text, longest first, so an
+					// inserted sub element is never searched again.
+					if (kvp.Key.Length > 0 && pos + kvp.Key.Length <= conv.Length
+						&& string.CompareOrdinal(conv, pos, kvp.Key, 0, kvp.Key.Length) == 0)
+					{
+						sb.Append("<sub alias=\"" + kvp.Value + "\">~~~</sub>");
+						pos += kvp.Key.Length;
+						matched = true;
+						break;
+					}
+				}
+				if (!matched) { sb.Append(conv[pos]); pos++; }
 			}
-			return conv;
+			return sb.ToString();
 		}
 
 		/// <summary>
