@@ -95,7 +95,7 @@ namespace Valsano.Utils
 		{
 			// m3は㎥に変換
 			if( value.IndexOf( "m3") >= 0)  			    
-				value = value.Replace( "m3", "㎥");		
+				value = Regex.Replace( value, "(?<![cm])m3", "㎥");		
 
 			// ℓ、mm2、cm2、cm3はそのままのため変換しない
 			
@@ -228,9 +228,8 @@ namespace Valsano.Utils
         /// <returns>バイト値</returns>
         public static byte CharB( string stTarget, int iByte)
         {
-            // Decodes one byte alone. A lead byte on its own does not decode to its own value, so
-            // the byte returned is reliable only for single-byte characters.
-            return (byte)MidB( stTarget, iByte, 1)[0];
+            // Returns the raw Shift_JIS byte at the given position, including lead and trail bytes.
+            return GetBytes( stTarget)[iByte];
         }
 
         /// <summary>
