@@ -321,9 +321,14 @@ namespace Valsano.Utils.Office.Excel.Command
                     }
                     else
                     {
-                        // Assumes every running command with this name is a panel command; a
-                        // non-panel command would cause a null dereference here.
+                        // A command without a panel is always returned; a panel command only
+                        // when its pane is visible.
                         IExcelUserControlCommand uslrCommand = command as IExcelUserControlCommand;
+                        if (uslrCommand == null)
+                        {
+                            yield return command;
+                            continue;
+                        }
                         Valsano.Utils.Office.Excel.Control.IExcelCustomTaskPane pane = uslrCommand.CustomPaneControl.GetCustomPane(uslrCommand.UserControl);
                         if (pane.Visible)
                         {
@@ -341,7 +346,7 @@ namespace Valsano.Utils.Office.Excel.Command
         /// <returns></returns>
         public bool IsRunningCommand(string commandName)
         {
-            // Counts only commands whose panel is currently visible, in any window.
+            // Counts non-panel commands and commands whose panel is currently visible, in any window.
             return FindRunningCommand(commandName, false, false).Count() > 0;
         }
 
