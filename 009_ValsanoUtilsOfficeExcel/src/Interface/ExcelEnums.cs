@@ -26,10 +26,10 @@ namespace Valsano.Utils.Office.Excel.Interface
         /// <summary>
         /// Values follow the host's native constants and are passed through unchanged.
         /// </summary>
-        XL_DOWNWARD = -4171,
-        XL_HORIZONTAL = -4170,
-        XL_UPWARD = -4166,
-        XL_VERTICAL = -4128,
+        XL_DOWNWARD = -4170,
+        XL_HORIZONTAL = -4128,
+        XL_UPWARD = -4171,
+        XL_VERTICAL = -4166,
         /// <summary>
         /// XL_ANGLE is not a host constant; it marks a custom angle held in OrientationAngle.
         /// </summary>
