@@ -117,7 +117,7 @@ namespace Valsano.Utils.Office.Excel.PlugIn
             {
                 bool hasMarged = false;
                 XmlNode nodeFromPlugIn = plugInCustomUI.ChildNodes[i];
-                XmlAttribute atrFromPlugIn = nodeFromPlugIn.Attributes["label"];
+                XmlAttribute atrFromPlugIn = nodeFromPlugIn.Attributes == null ? null : nodeFromPlugIn.Attributes["label"];
                 if (atrFromPlugIn == null)
                 {
                     // labelが指定されていなければ、タグとしてカスタマイズ対象となることは制限する
@@ -137,7 +137,7 @@ namespace Valsano.Utils.Office.Excel.PlugIn
                 {
                     foreach (XmlNode nodeCustomUI in xmlCustomUI.ChildNodes)
                     {
-                        XmlAttribute atrCustomUI = nodeCustomUI.Attributes["label"];
+                        XmlAttribute atrCustomUI = nodeCustomUI.Attributes == null ? null : nodeCustomUI.Attributes["label"];
                         if (atrCustomUI != null && atrCustomUI.Value == atrFromPlugIn.Value)
                         {
                             MargeCustomUINodes(nodeCustomUI, nodeFromPlugIn, className);
@@ -169,7 +169,7 @@ namespace Valsano.Utils.Office.Excel.PlugIn
         /// <param name="className"></param>
         private void ReSetAttribute(XmlNode node, string className)
         {
-            XmlAttribute atr = node.Attributes["command"];
+            XmlAttribute atr = node.Attributes == null ? null : node.Attributes["command"];
             if (atr != null)
             {
                 // Prefixes commands with the plug-in's full type name, e.g. "Ns.MyPlugIn_Print",
