@@ -13,6 +13,10 @@ namespace Valsano.Utils.Office.Excel.PlugIn
         {
             foreach (XmlNode nodeMarge in xmlMarge.ChildNodes)
             {
+                if (nodeMarge.Attributes == null)
+                {
+                    continue;
+                }
                 XmlNode nodeOwner = null;
                 XmlAttribute atrMarge = nodeMarge.Attributes["label"];
                 if (atrMarge == null)
@@ -82,7 +86,7 @@ namespace Valsano.Utils.Office.Excel.PlugIn
                 // 同じ位置に挿入されるコントロールが存在すれば、直前に挿入する
                 foreach (XmlNode nodeExists in xmlOwner.ChildNodes)
                 {
-                    XmlAttribute atrExists = nodeExists.Attributes["order"];
+                    XmlAttribute atrExists = nodeExists.Attributes == null ? null : nodeExists.Attributes["order"];
                     if (atrExists != null)
                     {
                         int orderExists = Convert.ToInt32(atrExists.Value);
@@ -114,6 +118,10 @@ namespace Valsano.Utils.Office.Excel.PlugIn
         {
             foreach (XmlNode node in xmlOwner.ChildNodes)
             {
+                if (node.Attributes == null)
+                {
+                    continue;
+                }
                 XmlAttribute atrLabel = node.Attributes["label"];
                 if (atrLabel != null && atrLabel.Value == labelName)
                 {
