@@ -110,11 +110,15 @@ public interface IOleObject
 public interface IStorage
 {
     [PreserveSig]
+    ComHelper.HRESULT CreateStream([MarshalAs(UnmanagedType.LPWStr)] string pwcsName, STGM grfMode, int reserved1, int reserved2, out System.Runtime.InteropServices.ComTypes.IStream ppstm);
+    [PreserveSig]
+    ComHelper.HRESULT OpenStream([MarshalAs(UnmanagedType.LPWStr)] string pwcsName, IntPtr reserved1, STGM grfMode, int reserved2, out System.Runtime.InteropServices.ComTypes.IStream ppstm);
+    [PreserveSig]
     ComHelper.HRESULT CreateStorage([MarshalAs(UnmanagedType.LPWStr)] string pwcsName, STGM grfMode, int reserved1, int reserved2, out IStorage ppstg);
     [PreserveSig]
     ComHelper.HRESULT OpenStorage([MarshalAs(UnmanagedType.LPWStr)] string pwcsName, IStorage pstgPriority, STGM grfMode, [MarshalAs(UnmanagedType.LPArray)] string[] snbExclude, int reserved, out IStorage ppstg);
     [PreserveSig]
-    ComHelper.HRESULT CopyTo(int ciidExclude, [MarshalAs(UnmanagedType.LPArray)] Guid[] rgiidExclude, [MarshalAs(UnmanagedType.LPArray)] string[] snbExclude, out IStorage pstgDest);
+    ComHelper.HRESULT CopyTo(int ciidExclude, [MarshalAs(UnmanagedType.LPArray)] Guid[] rgiidExclude, [MarshalAs(UnmanagedType.LPArray)] string[] snbExclude, IStorage pstgDest);
     [PreserveSig]
     ComHelper.HRESULT MoveElementTo([MarshalAs(UnmanagedType.LPWStr)] string pwcsName, IStorage pstgDest, [MarshalAs(UnmanagedType.LPWStr)] string pwcsNewName, STGMOVE grfFlags);
     [PreserveSig]
@@ -122,13 +126,19 @@ public interface IStorage
     [PreserveSig]
     ComHelper.HRESULT Revert();
     [PreserveSig]
+    ComHelper.HRESULT EnumElements(int reserved1, IntPtr reserved2, int reserved3, out IntPtr ppenum);
+    [PreserveSig]
     ComHelper.HRESULT DestroyElement([MarshalAs(UnmanagedType.LPWStr)] string pwcsName);
     [PreserveSig]
     ComHelper.HRESULT RenameElement([MarshalAs(UnmanagedType.LPWStr)] string pwcsOldName, [MarshalAs(UnmanagedType.LPWStr)] string pwcsNewName);
     [PreserveSig]
+    ComHelper.HRESULT SetElementTimes([MarshalAs(UnmanagedType.LPWStr)] string pwcsName, IntPtr pctime, IntPtr patime, IntPtr pmtime);
+    [PreserveSig]
     ComHelper.HRESULT SetClass([In] ref Guid clsid);
     [PreserveSig]
     ComHelper.HRESULT SetStateBits(int grfStateBits, int grfMask);
+    [PreserveSig]
+    ComHelper.HRESULT Stat(out System.Runtime.InteropServices.ComTypes.STATSTG pstatstg, int grfStatFlag);
 }
 
 [ComVisible(false), ComImport, Guid("0000010d-0000-0000-C000-000000000046"), InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
