@@ -21,7 +21,7 @@ namespace Valsano.DekiSpart.KojiBasalAttr
             }
 
             // アイテムグループとアイテムを登録
-            foreach (System.Xml.XmlElement itemOrItemGroupElement in groupElement.ChildNodes)
+            foreach (System.Xml.XmlElement itemOrItemGroupElement in groupElement.SelectNodes("*"))
             {
                 if (itemOrItemGroupElement.Name == "itemGroup")
                 {
