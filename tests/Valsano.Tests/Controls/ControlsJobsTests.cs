@@ -109,6 +109,27 @@ namespace Valsano.Tests.Controls
             }
         }
 
+        // 3. 日付: 閏年の 2 月 29 日のまま年を平年に変えると、日は 28 日に寄る (和暦の年でも、入力中の西暦年でも)
+        [Fact]
+        public void DateTimeSelectorEx_ClampsFebruary29WhenTheYearChangesToACommonYear()
+        {
+            DateTimeSelectorEx d = new DateTimeSelectorEx(null);
+            object cal = typeof(DateTimeSelectorEx).GetField("_企業カレンダ", Any).GetValue(d);
+            PropertyInfo value = cal.GetType().GetProperty("Value", Any);
+            value.SetValue(cal, new DateTime(2008, 2, 29));
+            cal.GetType().GetProperty("和Year", Any).SetValue(cal, new Valsano.Utils.和暦年("平成", 21));
+            Assert.Equal(new DateTime(2009, 2, 28), value.GetValue(cal));
+            using (Show(d))
+            {
+                value.SetValue(cal, new DateTime(2008, 2, 29));
+                IntMovEditEx year = (IntMovEditEx)typeof(DateTimeSelectorEx).GetField("integerInput西暦", Any).GetValue(d);
+                year.Focus();
+                year.Value = 2009;
+                Call(d, typeof(DateTimeSelectorEx), "値補正");
+                Assert.Equal(new DateTime(2009, 2, 28), value.GetValue(cal));
+            }
+        }
+
         // 4. スタイル選択: 列挙の並び、「色なし」、日本語フォント名
         [Fact]
         public void StylePickers_ListTheirValues_AndColorPickerOffersNoColor()
@@ -218,6 +239,13 @@ namespace Valsano.Tests.Controls
                 Assert.Equal(DialogResult.OK, f.ShowDialog());
                 Assert.Equal(42, result);
             }
+            // 処理が例外で終わり、完了を受ける者がいなければ Cancel で閉じる
+            using (BackgroundWorkerForm f = new BackgroundWorkerForm())
+            {
+                f.OnDoWork += (s, e) => { throw new InvalidOperationException("work failed"); };
+                f.Load += (s, e) => System.Threading.SynchronizationContext.SetSynchronizationContext(new OwnThread(f));
+                Assert.Equal(DialogResult.Cancel, f.ShowDialog());
+            }
         }
 
         class OwnThread : System.Threading.SynchronizationContext
@@ -235,17 +263,21 @@ namespace Valsano.Tests.Controls
             TreeNode a = tv.Nodes.Add("a"), b = tv.Nodes.Add("b");
             using (Show(tv))
             {
-                Func<DragEventArgs> drop = () =>
+                Func<DragDropEffects, DragEventArgs> drop = effect =>
                 {
                     Point p = tv.PointToScreen(new Point(b.Bounds.X + 2, b.Bounds.Y + 2));
-                    return new DragEventArgs(new DataObject(a), 0, p.X, p.Y, DragDropEffects.Move, DragDropEffects.Move);
+                    return new DragEventArgs(new DataObject(a), 0, p.X, p.Y, effect, effect);
                 };
                 TreeNodeMoveEventHandler cancel = (s, e) => e.Effect = DragDropEffects.None;
                 tv.BeforeTreeNodeMove += cancel;
-                Call(tv, typeof(Control), "OnDragDrop", drop());
+                Call(tv, typeof(Control), "OnDragDrop", drop(DragDropEffects.Move));
                 Assert.Null(a.Parent);
                 tv.BeforeTreeNodeMove -= cancel;
-                Call(tv, typeof(Control), "OnDragDrop", drop());
+                // Copy はノードを残し、複製をドロップ先の子に加える
+                Call(tv, typeof(Control), "OnDragDrop", drop(DragDropEffects.Copy));
+                Assert.Null(a.Parent);
+                Assert.Equal("a", b.Nodes.Cast<TreeNode>().Single(n => n != a).Text);
+                Call(tv, typeof(Control), "OnDragDrop", drop(DragDropEffects.Move));
                 Assert.Same(b, a.Parent);
             }
         }
@@ -284,6 +316,19 @@ namespace Valsano.Tests.Controls
             {
                 Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", old);
                 if (Directory.Exists(dir)) Directory.Delete(dir, true);
+            }
+        }
+
+        // 10. 印刷プレビュー: 文書がなければ幅合わせは倍率を変えない
+        [Fact]
+        public void PrintPreviewControlEx_KeepsItsZoomWhenAdjustingWidthWithoutADocument()
+        {
+            PrintPreviewControlEx pv = new PrintPreviewControlEx { Size = new Size(200, 180) };
+            using (Show(pv))
+            {
+                double zoom = pv.Zoom;
+                pv.AdjustWidth();
+                Assert.Equal(zoom, pv.Zoom);
             }
         }
 

@@ -201,6 +201,9 @@ namespace Valsano.Tests.Controls
                 Assert.Equal("舗装2", t[0, 1].Value);
                 t.SelectAll();
                 Assert.Equal(new[] { "土工\t1", "舗装2\t1" }, t.GetClipboardContent().GetText().Split('\n').Select(l => l.TrimEnd('\r')).Where(l => l != ""));
+                // 空のツリーセルも区切りを残し、後ろの列は左へずれない
+                t[0, 1].Value = null;
+                Assert.Equal(new[] { "土工\t1", "\t1" }, t.GetClipboardContent().GetText().Split('\n').Select(l => l.TrimEnd('\r')).Where(l => l != ""));
 
                 Assert.Throws<ArgumentOutOfRangeException>(() => ((DataTreeGridViewNodeRow)t.Rows[1]).MoveLevelDown());
             }

@@ -109,10 +109,12 @@ namespace Valsano.Tests.DekiSpart
             var doc = new XmlDocument();
             doc.Load(added.FileName + ".docinfo");
             Assert.Equal(2, doc.GetElementsByTagName("Link").Count);
+            added.AddPctID(new[] { "" });   // 空の ID は中身の無い <Link></Link> になる
 
             data.Load(root);   // 読み直しても木は重ならない
             Assert.Equal(2, data.RootFolder.Count());
             added = ((DNSSendBinder)data.RootFolder.Child).Documents.Single(d => d.FileName.EndsWith(").pdf"));
+            Assert.Equal(new[] { "P1", "P2", "" }, added.docInfoFile.PctIDItems);
             added.Remove();
             Assert.False(File.Exists(added.FileName));
             Assert.False(File.Exists(added.FileName + ".docinfo"));
@@ -220,9 +222,10 @@ namespace Valsano.Tests.DekiSpart
         {
             string dir = f.InRoot("Common Files", "KojiBasalAttr");
             Directory.CreateDirectory(dir);
-            File.WriteAllText(Path.Combine(dir, "KojiBasalAttrSetting.xml"), "<?xml version=\"1.0\" encoding=\"utf-8\"?><KojiBasalAttrSetting><category name=\"工事\">" +
-                "<item title=\"工事名\" nameRange=\"工事名\" /><item title=\"路線名\" nameRange=\"路線名\" /><item title=\"請負者\" nameRange=\"請負者\" /></category></KojiBasalAttrSetting>");
+            File.WriteAllText(Path.Combine(dir, "KojiBasalAttrSetting.xml"), "<?xml version=\"1.0\" encoding=\"utf-8\"?><KojiBasalAttrSetting><!-- 工事情報 --><category name=\"工事\"><!-- 項目 -->" +
+                "<itemGroup title=\"名称\"><!-- 名称 --><item title=\"工事名\" nameRange=\"工事名\" /></itemGroup><item title=\"路線名\" nameRange=\"路線名\" /><item title=\"請負者\" nameRange=\"請負者\" /></category></KojiBasalAttrSetting>");
             var categories = new Valsano.DekiSpart.KojiBasalAttr.工事情報Categories(dir + "/");
+            Assert.Equal(new[] { "工事名", "路線名", "請負者" }, categories[0].Get工事情報Items().Select(i => i.NameRange).ToArray());   // コメントは読み飛ばす
             foreach (string name in new[] { "工事名", "路線名", "請負者" }) categories.GetItemByNameRange(name).Data = "新" + name;
             Valsano.Utils.Office.Excel.ExcelUtils.SetPluginPath(AppDomain.CurrentDomain.BaseDirectory);
             var app = Valsano.Utils.Office.Excel.ExcelUtils.CreateExcelApplication(null);

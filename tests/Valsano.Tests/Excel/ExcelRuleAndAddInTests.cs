@@ -1,5 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Xml;
 using Microsoft.Win32;
 using Valsano.Utils.Office.Excel;
 using Valsano.Utils.Office.Excel.Interface;
@@ -125,6 +129,39 @@ namespace Valsano.Tests.Excel
             Assert.True(enabled);
             manager.ExecuteCommand(tag, "見出し");
             Assert.Equal("", sheet.GetRange(1, 1).Text);
+
+            // パネルを持たないコマンドも実行中と分かり、中断を頼める
+            var commands = new Valsano.Utils.Office.Excel.Command.ExcelCommandManager(app, app.CustomTaskPaneManager);
+            commands.LoadCommand(typeof(Valsano.Utils.Office.Excel.Example.PlugIn.ExamplePlugIn).Assembly.Location);
+            commands.ExecuteCommand(plugIn + "WriteTitleCommand", "見出し");
+            Assert.Equal("見出し", sheet.GetRange(1, 1).Text);
+            Assert.True(commands.IsRunningCommand(plugIn + "WriteTitleCommand"));
+            commands.SleepCommand(plugIn + "WriteTitleCommand");
+
+            // XML 宣言とコメントのあるリボン XML も、ほかのプラグインのリボンとマージできる
+            var plugIns = (List<IExcelPlugIn>)typeof(PlugInManager).GetField("m_listPlugIn", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(manager);
+            plugIns.Insert(0, new CommentedPlugIn());
+            Assert.Equal(new[] { typeof(CommentedPlugIn).FullName + "_PrintCommand", tag },
+                manager.GetCustomUIXML().SelectNodes("//@command").Cast<XmlNode>().Select(a => a.Value).ToArray());
+
+            var owner = new XmlDocument();
+            owner.LoadXml("<customUI><!-- 標準 --><group label=\"表\"><button label=\"A\" order=\"1\"/><!-- 後 --><button label=\"C\" order=\"3\"/></group></customUI>");
+            var extra = new XmlDocument();
+            extra.LoadXml("<?xml version=\"1.0\" encoding=\"utf-8\"?><!-- 追加 --><customUI><group label=\"表\"><button label=\"B\" order=\"2\"/></group></customUI>");
+            PlugInUtils.MargeCommandXML(owner, extra);
+            Assert.Equal(new[] { "A", "B", "C" }, owner.SelectNodes("//button/@label").Cast<XmlNode>().Select(a => a.Value).ToArray());
+        }
+
+        /// <summary>リボン XML に XML 宣言とコメントを持つプラグイン</summary>
+        public class CommentedPlugIn : Valsano.Utils.Office.Excel.Example.PlugIn.ExamplePlugIn, IExcelPlugIn
+        {
+            public new XmlDocument GetCustomUIXML()
+            {
+                var doc = new XmlDocument();
+                doc.LoadXml("<?xml version=\"1.0\" encoding=\"utf-8\"?><!-- 表 --><customUI xmlns=\"http://schemas.microsoft.com/office/2009/07/customui\"><ribbon><tabs><!-- 表 -->"
+                    + "<tab id=\"TableTab\" label=\"例\"><group id=\"TableGroup\" label=\"表\"><!-- 印刷 --><button id=\"Print\" label=\"印刷\" command=\"PrintCommand\"/></group></tab></tabs></ribbon></customUI>");
+                return doc;
+            }
         }
     }
 }

@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using Valsano.Data;
+using Valsano.Utils;
 using Valsano.Utils.Drawing;
 using Valsano.Utils.KPD;
 using Xunit;
@@ -26,6 +28,18 @@ namespace Valsano.Tests.Utils
             Assert.Equal(12, GDICommentUtils.GetParamValue<int>(comment, "W"));
             Assert.Null(GDICommentUtils.GetParamValue<int>(comment, "H"));
             Assert.Equal(new[] { 3, 5 }, GDICommentUtils.GetParamArray<int>(comment, "Pt"));
+        }
+
+        private class Inner { public string Name { get; set; } }
+        private class Outer { public Inner Inner { get; set; } = new Inner(); }
+
+        [Fact]
+        public void RefrectionUtils_SetValueWithDottedPath_SetsEverySelectedObject()
+        {
+            var selected = new List<Outer> { new Outer(), new Outer() };
+            RefrectionUtils.SetValue(selected, "Inner.Name", "x");
+            Assert.Equal("x", selected[0].Inner.Name);
+            Assert.Equal("x", selected[1].Inner.Name);
         }
     }
 }

@@ -95,6 +95,9 @@ namespace Valsano.Tests.Utils
             // SaveToFile は既存ファイルを PathString.IsFileExists（kernel32 FindFirstFile のスタンドイン）で見て消してから書く
             using (var tmp = new TempFolder())
             {
+                var name = new PathString("b.txt");
+                name.SetExt(".ksd");   // フォルダのない名前でも拡張子だけ差し替わる
+                Assert.Equal("b.ksd", name.Path);
                 string src = tmp.File("a.ksd"), saved = tmp.File("b.ksd");
                 File.WriteAllLines(src, new[]
                 {
@@ -194,6 +197,7 @@ namespace Valsano.Tests.Utils
                     Assert.Equal("100.000", sima.ReadFields()[3]);
                     Assert.Equal("A99", sima.ReadFields()[0]);
                     Assert.True(sima.EndOfData);
+                    sima.Close();   // using の Dispose が後から呼ばれても例外にならない
                 }
             }
         }

@@ -73,6 +73,13 @@ namespace Valsano.Tests.Utils
             Assert.Equal(1, pool.GetTaskItemsCount());
             pool.Clear();
             Assert.Equal(0, pool.GetTaskItemsCount());
+
+            // 終了時の処理が例外を投げても、次の作業は動く
+            var single = new CancellableTaskPool(1);
+            var ran = new ManualResetEventSlim();
+            single.QueueWorkItem(s => Thread.Sleep(100), null, s => { throw new InvalidOperationException("finished"); }, null);
+            single.QueueWorkItem(s => ran.Set(), null);
+            Assert.True(ran.Wait(5000));
         }
 
         [Fact]

@@ -54,6 +54,8 @@ namespace Valsano.Tests.Utils
             var list = new List<string> { "No.10+5", "No.9+20", "No.10", "No.9+3.5", "Ｎｏ．２" };
             list.Sort((a, b) => SortUtility.測点で並べ替え(a, b));
             Assert.Equal(new[] { "Ｎｏ．２", "No.9+3.5", "No.9+20", "No.10", "No.10+5" }, list);
+            list.Sort((a, b) => SortUtility.測点で並べ替え(a, b, false));
+            Assert.Equal(new[] { "No.10+5", "No.10", "No.9+20", "No.9+3.5", "Ｎｏ．２" }, list);
         }
 
         [Fact]
@@ -80,6 +82,10 @@ namespace Valsano.Tests.Utils
             Assert.True(StringUtility.StringToInt("1,234", out n));
             Assert.Equal(1234, n);
             Assert.False(StringUtility.StringToInt("abc", out n));
+            Assert.Equal("㎥", StringUtility.ConvertUnitShift_JISToUniCode("m3"));
+            Assert.Equal("cm3", StringUtility.ConvertUnitShift_JISToUniCode("cm3"));
+            Assert.Equal(StringUtility._MBC_LEAD, StringUtility.GetNByteType("あa", 0));
+            Assert.Equal(StringUtility._MBC_TRAIL, StringUtility.GetNByteType("あa", 1));
         }
 
         [Fact]
@@ -142,6 +148,22 @@ namespace Valsano.Tests.Utils
             calc.actionNumber("4");
             calc.actionEqual();
             Assert.Equal("3.75", shown);
+            calc.actionC();
+            calc.actionNumber("9");
+            calc.actionOperator(Operator.Plus);
+            calc.actionNumber("1");
+            calc.actionNumber("6");
+            calc.actionSqrt();   // √ は入力中の 16 にかかる
+            Assert.Equal("4", shown);
+            calc.actionEqual();
+            Assert.Equal("13", shown);
+            calc.actionC();
+            calc.actionNumber("5");
+            calc.actionOperator(Operator.Minus);
+            calc.actionNumber("3");
+            calc.actionPlusMinus();   // ± も入力中の 3 にかかる
+            calc.actionEqual();
+            Assert.Equal("8", shown);
             Assert.Equal("0", calc.Calculate("1", "0", Operator.Devide));
             Assert.Equal("E", calc.Calculate("99999999999999", "99", Operator.Multiplication));
         }
