@@ -149,22 +149,22 @@ namespace Valsano.DekiSpart.KojiBasalAttr
 
                                 for( int i = 0; i < targetRangeList.Count; i++ )
                                 {
-                                    IExcelRange leftRange = targetRangeList[i].Offset( 0, -1 );
-                                    // The change note goes into the cell to the left. When that
+                                    IExcelRange aboveRange = targetRangeList[i].Offset( 0, -1 );
+                                    // The change note goes into the cell above. When that
                                     // cell is unavailable, non-empty or merged, a row is inserted
-                                    // at the reference's row and the left cell is fetched again.
-                                    if( leftRange == null || !leftRange.IsEmpty || leftRange.MergeCells )
+                                    // at the reference's row and the cell above is fetched again.
+                                    if( aboveRange == null || !aboveRange.IsEmpty || aboveRange.MergeCells )
                                     {
                                         sheet.InsertRow( targetRangeList[i].Row );
-                                        leftRange = targetRangeList[i].Offset( 0, -1 );
+                                        aboveRange = targetRangeList[i].Offset( 0, -1 );
                                     }
-                                    leftRange.Show();
-                                    leftRange.Select();
-                                    leftRange.NumberFormat = "General";
-                                    leftRange.Font.Color = ColorTranslator.ToOle( Color.Red );
+                                    aboveRange.Show();
+                                    aboveRange.Select();
+                                    aboveRange.NumberFormat = "General";
+                                    aboveRange.Font.Color = ColorTranslator.ToOle( Color.Red );
                                     // The new data is written in red, as General format, into the
-                                    // left-hand cell.
-                                    workApp.ActiveSheet.WriteSheetNameRange( item.NameRange, item.Data, leftRange );
+                                    // cell above.
+                                    workApp.ActiveSheet.WriteSheetNameRange( item.NameRange, item.Data, aboveRange );
                                 }
                             }
                             else if( ret == buttonInfos.Operation2.Title )
