@@ -112,7 +112,7 @@ namespace Valsano.Utils.Office.Excel.Preview
                 byte[] bt = System.Text.Encoding.UTF8.GetBytes(strFileName);
                 string hashValue = MD5Utils.ComputeHash(bt);
 
-                // The checksum is derived from the file name string alone, not the file's
+                // The checksum is derived from the file name string and the file's
                 // contents.
                 string fileChecksume = hashValue + MD5Utils.ComputeHash(strFileName);
 

@@ -239,7 +239,7 @@ namespace Valsano.DekiSpart.x86
                 ksCvUtils = new KsCvUtilsWrapper();
                 userSetting = new UserSettingClient();
                 ksExplorer = new KsExplorerWrapper();
-                // Unlike its neighbours this is a pipe proxy; its constructor blocks for up to
+                // Like its neighbours this is a pipe proxy; its constructor blocks for up to
                 // about 5 seconds and throws TimeoutException if the helper's PDF endpoint does
                 // not open, which fails this whole static constructor.
                 ksPdfLibrary = new PdfLibraryPipeProxy();
