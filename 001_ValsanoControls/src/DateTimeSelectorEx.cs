@@ -153,10 +153,10 @@ namespace Valsano.Controls {
             // checks and rewrite the fields being filled.
             this.値設定中 = true;
             DateTime d = this._企業カレンダ.Value;
-            和暦年 釜 = this._企業カレンダ.和Year;
+            和暦年 年 = this._企業カレンダ.和Year;
 
-            this.cbx元号.SelectedItem = KsWarekiManager.Instance.ConvertName(釜.元号, this.IsShort);
-            this.integerInput和暦.Value = 釜.Year;
+            this.cbx元号.SelectedItem = KsWarekiManager.Instance.ConvertName(年.元号, this.IsShort);
+            this.integerInput和暦.Value = 年.Year;
             this.integerInput西暦.Value = this._企業カレンダ.Year;
             this.integerInput月.Value = this._企業カレンダ.Month;
             this.integerInput日.Value = this._企業カレンダ.Day;
