@@ -137,6 +137,14 @@ namespace Valsano.Utils
         }
 
         /// <summary>
+        /// GetPath, or "" when the path has no folder part (GetPath then returns the whole path).
+        /// </summary>
+        string GetFolder()
+        {
+            return (this.Path.IndexOfAny(new char[]{'\\', '/', ':'}) < 0) ? "" : this.GetPath();
+        }
+
+        /// <summary>
         /// Keeps the current file name with its extension and moves it under the given folder; a
         /// '\\' is added to the folder if it lacks one.
         /// </summary>
@@ -193,9 +201,7 @@ namespace Valsano.Utils
         // ファイル名を置き換え拡張子があれば維持する
         public void SetFileName( string Fname, bool bExt)
         {
-            string path = this.GetPath();
-            if (this.Path.IndexOfAny(new char[]{'\\', '/', ':'}) < 0)
-                path = "";
+            string path = this.GetFolder();
 
             string F = Fname;
             if (!bExt)
@@ -214,10 +220,7 @@ namespace Valsano.Utils
         // 拡張子指定
         public void SetExt( string Ext)					// 拡張子を差し替える
         {
-            // When the path has no folder part, GetPath returns the whole path, so the folder
-            // part is taken as empty then.
-            string path = (this.Path.IndexOfAny(new char[]{'\\', '/', ':'}) < 0) ? "" : this.GetPath();
-            this.Path = path + this.GetFileName( false ) + Ext;
+            this.Path = this.GetFolder() + this.GetFileName( false ) + Ext;
         }
 
         public bool IsSameExt(string sExt)
