@@ -720,7 +720,7 @@ namespace Valsano.Controls {
             {
                 if (this.integerInput西暦.Value.HasValue)
                 {
-                    this._企業カレンダ.Value = this._企業カレンダ.ClampDate((int)this.integerInput西暦.Value, this._企業カレンダ.Month, this._企業カレンダ.Day);
+                    this._企業カレンダ.Year = (int)this.integerInput西暦.Value;
                     this.integerInput西暦.Value = this._企業カレンダ.Year;
                 }
             }

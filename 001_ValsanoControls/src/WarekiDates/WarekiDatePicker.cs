@@ -172,6 +172,8 @@ namespace WarekiDates
 				// Equal values raise no event, so a subscriber sees only real changes.
 				if (_year == value) return;
 				_year = value;
+				// A 29 February becomes the 28th when the new year has no such day.
+				_day = System.Math.Min(_day, System.DateTime.DaysInMonth(_year, _month));
 				RaiseDateChanged();
 			}
 		}
@@ -220,8 +222,8 @@ namespace WarekiDates
 		{
 			get
 			{
-				// Built fresh on each read; an invalid field combination left by Year, Month or
-				// Day throws here.
+				// Built fresh on each read; an invalid field combination left by Month or Day
+				// throws here.
 				return new System.DateTime(_year, _month, _day);
 			}
 			set
