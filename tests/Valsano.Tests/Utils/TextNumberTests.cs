@@ -113,6 +113,11 @@ namespace Valsano.Tests.Utils
                 Assert.Equal(1.5, back.ReadDouble("Scale", 0));
                 Assert.True(back.ReadBoolean("Window/Max", false));
                 Assert.Equal("none", back.ReadString("Window/Missing", "none"));
+                // node 要素のない構成（コメントだけ）は読めないと答え、止まらない
+                File.WriteAllText(confFile, "<configuration><!-- 空 --></configuration>");
+                var load = System.Threading.Tasks.Task.Run(() => new XmlConfiguration(confFile, "test").Load());
+                Assert.True(load.Wait(10000));
+                Assert.False(load.Result);
             }
         }
 

@@ -628,7 +628,10 @@ namespace Valsano.Utils.Configuration
 					{
 						// skip forward to <node> (since we're on whitespace)
 						while (nav.NodeType != XPathNodeType.Element || nav.Name != XMLTAG_NODE)
-							nav.MoveToNext();
+						{
+							if (nav.MoveToNext() == false)
+								return false;
+						}
 
 						// setup a callback for when an external assembly needs to be loaded
 						// otherwise version conflicts occur
