@@ -4,6 +4,7 @@ using Valsano.Data;
 using Valsano.Utils;
 using Valsano.Utils.Drawing;
 using Valsano.Utils.KPD;
+using Valsano.Utils.Linq;
 using Xunit;
 
 namespace Valsano.Tests.Utils
@@ -40,6 +41,14 @@ namespace Valsano.Tests.Utils
             RefrectionUtils.SetValue(selected, "Inner.Name", "x");
             Assert.Equal("x", selected[0].Inner.Name);
             Assert.Equal("x", selected[1].Inner.Name);
+        }
+
+        [Fact]
+        public void GenericLinq_OffsetItem_MovesItemsAndLeavesTheListForAMissingItem()
+        {
+            var list = new[] { "a", "b", "c" };
+            Assert.Equal(new[] { "b", "a", "c" }, list.OffsetItem(new[] { "a" }, 1));
+            Assert.Equal(list, list.OffsetItem(new[] { "x" }, 1));
         }
     }
 }

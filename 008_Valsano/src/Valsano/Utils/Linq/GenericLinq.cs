@@ -197,10 +197,10 @@ namespace Valsano.Utils.Linq
         {
             var list = items.ToList();
             var indexes = moveItems.Select(q => list.IndexOf(q)).ToList();
-            // An item that is missing from the list gives an IndexOf result of -1, which usually
-            // fails the bounds check and makes the list come back unchanged.
+            // An item that is missing from the list gives an IndexOf result of -1, and the list
+            // comes back unchanged.
             if (indexes.Count == 0
-                || indexes.Any(q => list.GetItemC(q + offset) == null))
+                || indexes.Any(q => q < 0 || list.GetItemC(q + offset) == null))
             {
                 return list;
             }
