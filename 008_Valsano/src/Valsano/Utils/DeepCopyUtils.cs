@@ -52,7 +52,7 @@ namespace Valsano.Utils
 				clone = (T)formatter.Deserialize( memStream );
 				if ( clone is IHasShallowCopyMember )
 				{
-					((IHasShallowCopyMember)clone).ShallowCopyTo( target );
+					((IHasShallowCopyMember)target).ShallowCopyTo( clone );
 				}
 			}
 			finally
