@@ -134,8 +134,8 @@ namespace Valsano.Utils.Office.Excel
 
                 // Copies values and subkeys recursively; existing values with the same names are
                 // overwritten, others are kept.
-                AddKeys(keyTemp, key);
-                AddKeys(keyTempInc, keyInc);
+                AddKeys(keyTemp, key, mode);
+                AddKeys(keyTempInc, keyInc, mode);
             }
         }
         /// <summary>
@@ -163,7 +163,7 @@ namespace Valsano.Utils.Office.Excel
                 AddKeys(sSubKey, dSubKey);
             }
         }
-        private static void AddKeys(RegistryKeyEx skey, RegistryKeyEx dkey)
+        private static void AddKeys(RegistryKeyEx skey, RegistryKeyEx dkey, RegistryKeyEx.Mode mode)
         {
             string[] valueNames = skey.GetValueNames();
             foreach (string valName in valueNames) {
@@ -171,11 +171,10 @@ namespace Valsano.Utils.Office.Excel
             }
             string[] subKeys = skey.GetSubKeyNames();
             foreach (string subName in subKeys) {
-                // Subkeys are always opened in the 64-bit view, whatever view the parent keys were
-                // opened with.
-                RegistryKeyEx sSubKey = skey.OpenSubKey(subName, RegistryKeyEx.Mode.X64);
-                RegistryKeyEx dSubKey = dkey.CreateSubKey(subName, RegistryKeyEx.Mode.X64);
-                AddKeys(sSubKey, dSubKey);
+                // Subkeys are opened in the same view as the parent keys.
+                RegistryKeyEx sSubKey = skey.OpenSubKey(subName, mode);
+                RegistryKeyEx dSubKey = dkey.CreateSubKey(subName, mode);
+                AddKeys(sSubKey, dSubKey, mode);
             }
         }
 
