@@ -87,7 +87,14 @@ namespace LorbeTra
             {
                 using (var sr = new System.IO.StreamReader(stream))
                 {
-                    rob = JsonConvert.DeserializeObject<ResultObject<NetUnconnect_MainteInfo>>(sr.ReadToEnd());
+                    try
+                    {
+                        rob = JsonConvert.DeserializeObject<ResultObject<NetUnconnect_MainteInfo>>(sr.ReadToEnd());
+                    }
+                    catch (JsonException)
+                    {
+                        // Jsonから変換できない本文（HTML のエラーページなど）は接続できないものとする
+                    }
                 }
             }
 

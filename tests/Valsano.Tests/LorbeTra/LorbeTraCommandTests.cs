@@ -111,6 +111,20 @@ namespace Valsano.Tests.LorbeTra
             {
                 File.Delete(flag);
             }
+            // JSON でない本文（HTML のエラーページ）は接続できない（null）として返す
+            var html = new HttpListener();
+            string url = "http://127.0.0.1:" + LorbeTraServerFixture.FreePort() + "/";
+            html.Prefixes.Add(url);
+            html.Start();
+            html.BeginGetContext(r =>
+            {
+                var res = html.EndGetContext(r).Response;
+                var body = Encoding.UTF8.GetBytes("<html><body>503</body></html>");
+                res.OutputStream.Write(body, 0, body.Length);
+                res.Close();
+            }, null);
+            try { Assert.Null(global::LorbeTra.HttpUtils.GetMaintenanceInfo(url.TrimEnd('/'), null, 5000, true)); }
+            finally { html.Close(); }
         }
 
         [Theory]
