@@ -148,8 +148,9 @@ namespace Valsano.Controls.Grids {
 
             DataTreeGridViewNodeRowCollection collection;
 
-            // The new row joins the collection of the row above it, or the top-level collection if
-            // that row has no parent.
+            // A row inserted above a node joins that node's collection at its position; otherwise
+            // it joins the collection of the row above it, or the top-level collection if that row
+            // has no parent.
             if (rowIndex > 0 && (this[rowIndex - 1] as DataTreeGridViewNodeRow).Parent != null) {
                 collection = (this[rowIndex - 1] as DataTreeGridViewNodeRow).Parent.Nodes;
             } else {
@@ -157,7 +158,7 @@ namespace Valsano.Controls.Grids {
             }
 
             if (nodeIndex >= 0) {
-                collection.InsertNode(nodeIndex, currentRow);
+                originalRow.GetParentNodes().InsertNode(nodeIndex, currentRow);
             } else {
                 collection.AttachNode(currentRow);
             }
@@ -167,8 +168,8 @@ namespace Valsano.Controls.Grids {
         /// <param name="rowIndex">指定されたインデックス(0から始まる)</param>
         /// <param name="count">挿入する新しい行の個数</param>
         public override void Insert(int rowIndex, int count) {
-            // Bulk inserts always go into the top-level list at consecutive node positions,
-            // whatever level the original row was at.
+            // Bulk inserts go into the original row's list at consecutive node positions, at the
+            // level of the original row.
             DataTreeGridViewNodeRow originalRow = this[rowIndex] as DataTreeGridViewNodeRow;
 
             int nodeIndex = originalRow.NodeIndex;
@@ -178,7 +179,7 @@ namespace Valsano.Controls.Grids {
                 DataTreeGridViewNodeRow currentRow = this[rowIndex + i] as DataTreeGridViewNodeRow;
 
                 if (nodeIndex >= 0) {
-                    nodeRowCollection.InsertNode(nodeIndex + i, currentRow);
+                    originalRow.GetParentNodes().InsertNode(nodeIndex + i, currentRow);
                 } else {
                     nodeRowCollection.AttachNode(currentRow);
                 }
@@ -198,7 +199,7 @@ namespace Valsano.Controls.Grids {
             DataTreeGridViewNodeRow currentRow = this[rowIndex] as DataTreeGridViewNodeRow;
 
             if (nodeIndex >= 0) {
-                nodeRowCollection.InsertNode(nodeIndex, currentRow);
+                originalRow.GetParentNodes().InsertNode(nodeIndex, currentRow);
             } else {
                 nodeRowCollection.AttachNode(currentRow);
             }
@@ -218,7 +219,7 @@ namespace Valsano.Controls.Grids {
                 DataTreeGridViewNodeRow currentRow = this[indexDestination + i] as DataTreeGridViewNodeRow;
 
                 if (nodeIndex >= 0) {
-                    nodeRowCollection.InsertNode(nodeIndex + i, currentRow);
+                    originalRow.GetParentNodes().InsertNode(nodeIndex + i, currentRow);
                 } else {
                     nodeRowCollection.AttachNode(currentRow);
                 }
@@ -238,7 +239,7 @@ namespace Valsano.Controls.Grids {
             DataTreeGridViewNodeRow currentRow = this[indexDestination] as DataTreeGridViewNodeRow;
 
             if (nodeIndex >= 0) {
-                nodeRowCollection.InsertNode(nodeIndex, currentRow);
+                originalRow.GetParentNodes().InsertNode(nodeIndex, currentRow);
             } else {
                 nodeRowCollection.AttachNode(currentRow);
             }
@@ -257,7 +258,7 @@ namespace Valsano.Controls.Grids {
                 DataTreeGridViewNodeRow currentRow = this[rowIndex + i] as DataTreeGridViewNodeRow;
 
                 if (nodeIndex >= 0) {
-                    nodeRowCollection.InsertNode(nodeIndex + i, currentRow);
+                    originalRow.GetParentNodes().InsertNode(nodeIndex + i, currentRow);
                 } else {
                     nodeRowCollection.AttachNode(currentRow);
                 }

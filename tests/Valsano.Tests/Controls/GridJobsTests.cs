@@ -210,6 +210,25 @@ namespace Valsano.Tests.Controls
             finally { Close(f); }
         }
 
+        [Fact]
+        public void DataTreeGridView_InsertedRowsJoinTheLevelOfTheRowBelowThem()
+        {
+            DataTreeGridView t = new DataTreeGridView { AllowUserToAddRows = false };
+            t.Columns.Add(new DataTreeGridViewTreeColumn { Name = "a" });
+            // Mono ではテンプレートから作った行が子リストを共有するので、親になる行は一つずつ作る
+            t.Rows.Add(new DataTreeGridViewNodeRow(t, null));
+            t.Rows.Add(new DataTreeGridViewNodeRow(t, null));
+            ((DataTreeGridViewNodeRow)t.Rows[0]).Nodes.Add(new DataTreeGridViewNodeRow(t, null));
+            t[0, 0].Value = "P"; t[0, 1].Value = "C0"; t[0, 2].Value = "T";
+            t.Rows.Insert(1, new DataTreeGridViewNodeRow(t, null)); t[0, 1].Value = "N1";   // 親の直下、最初の子の前
+            t.Rows.Insert(3, new DataTreeGridViewNodeRow(t, null)); t[0, 3].Value = "N2";   // 子と次の親の間
+            t.Rows.Insert(1, 1); t[0, 1].Value = "N3";
+            t.Rows.InsertCopy(2, 1); t[0, 1].Value = "N4";
+            Func<DataTreeGridViewNodeRowCollection, string> tree = null;
+            tree = nodes => string.Join(" ", nodes.Cast<DataTreeGridViewNodeRow>().Select(r => t[0, r.Index].Value + (r.Nodes.Count > 0 ? "[" + tree(r.Nodes) + "]" : "")));
+            Assert.Equal("P[N4 N3 N1 C0] N2 T", tree(((DataTreeGridViewRowCollection)t.Rows).Nodes));
+        }
+
         // 4. 型付きセル: 電卓セルの丸め方 4 種、Enum セルと線種・塗りのセルの編集コントロール
         [Fact]
         public void TypedCells_RoundByDigitSetting_AndEditThroughTheirControls()
