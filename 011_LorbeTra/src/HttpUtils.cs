@@ -82,21 +82,8 @@ namespace LorbeTra
                 return null;
             }
 
-            ResultObject<NetUnconnect_MainteInfo> rob = null;
-            using (var stream = response.GetResponseStream())
-            {
-                using (var sr = new System.IO.StreamReader(stream))
-                {
-                    try
-                    {
-                        rob = JsonConvert.DeserializeObject<ResultObject<NetUnconnect_MainteInfo>>(sr.ReadToEnd());
-                    }
-                    catch (JsonException)
-                    {
-                        // Jsonから変換できない本文（HTML のエラーページなど）は接続できないものとする
-                    }
-                }
-            }
+            // Jsonから変換できない本文（HTML のエラーページなど）は null になり、接続できないものとする
+            ResultObject<NetUnconnect_MainteInfo> rob = response.GetContent<ResultObject<NetUnconnect_MainteInfo>>();
 
             if (response != null)
             {
